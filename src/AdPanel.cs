@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIUnitySample;
 using UnityEngine.UI;
 
 

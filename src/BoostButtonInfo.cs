@@ -13,7 +13,7 @@ public class BoostButtonInfo : MonoBehaviour {
 	public int boostLevel;
 
 	[System.NonSerialized]
-	public BoostInfoAsset buttonBoostInfo;
+	public BoostInfo buttonBoostInfo;
 
 	public RectTransform equippedMark;
 	public LocalizationUIElement boostNameText;
@@ -38,7 +38,7 @@ public class BoostButtonInfo : MonoBehaviour {
 	{
 		if(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.BoostPanel))
 		{
-			MenuPanels.instance.getInstance(Gval.MENUPANEL.BoostPanel).GetComponent<BoostPanel>().selectBoost(buttonBoostInfo, boostIndex, boostLevel, transform);
+			MenuPanels.instance.getInstance(Gval.MENUPANEL.BoostPanel).GetComponent<BoostInfoPanel>().selectBoost(buttonBoostInfo, boostIndex, boostLevel, transform);
 		}
 	}
 }

@@ -15,6 +15,7 @@ public class BoostInfo : ScriptableObject {
 		public ParticleSystem boostBuff;	//particles when this boost is activated
 		public float unlockPrice;       //price to unlock this boost
 		public GGval.EeffectsClips audioClip;
+		public RestrictionValues restrictionValues;
 		
 		#region c'tor
 		/// <summary>
@@ -80,6 +81,7 @@ public class BoostInfo : ScriptableObject {
 		[System.NonSerialized]
 		public int currLevel;//aktualny poziom (zestaw danycj)
 		public float rechargePrice;
+		public Gval.GLOBALTYPE myGlobalType;
 		
 		#region Ctor
 		/// <summary>
@@ -136,8 +138,23 @@ public class BoostInfo : ScriptableObject {
 			// triggerScore; e.g. "Lasts {0}s" with duration 5 gives "Lasts 5s".
 			return string.Format(Loc.getString(effectInfo), boostLevels[currLevel].duration, boostLevels[currLevel].effect, boostLevels[currLevel].extraValue, boostLevels[currLevel].triggerScore);
 		}
+
+		// curr gives a blank level past the last one, so this never throws
+		public Sprite getBoostIcon()
+		{
+			return curr.icon;
+		}
     }
 	
 	public Gval.BOOSTTYPE buttonType;//npr walki
 	public Boost[] boosts;
+
+	// index in boosts of the entry of that global type, -1 if none
+	public int globalTypeToIndex(Gval.GLOBALTYPE type)
+	{
+		for (int i = 0; i < boosts.Length; i++)
+			if (boosts[i].myGlobalType == type)
+				return i;
+		return -1;
+	}
 }

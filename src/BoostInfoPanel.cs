@@ -572,7 +572,7 @@ public class BoostInfoPanel : MonoBehaviour {
 							ProgressPanelsV2.instance.boostItemsPanel.GetChild(i + GlobalController.selectedCharacter.characterBoost.boosts.Length).GetChild(0).gameObject.SetActive(true);
 							setGeneralBoostButtonSelectionActive(1);
 							
-						}else if(previouslySelectedButton != null  && previouslySelectedButton.GetComponent<boostButtonInfo>().buttonBoostInfo.buttonType != Gval.BOOSTTYPE.NORMALBOOST)
+						}else if(previouslySelectedButton != null  && previouslySelectedButton.GetComponent<BoostButtonInfo>().buttonBoostInfo.buttonType != Gval.BOOSTTYPE.NORMALBOOST)
 						{
 							ProgressPanelsV2.instance.boostItemsPanel.GetChild(i + GlobalController.selectedCharacter.characterBoost.boosts.Length).GetChild(0).gameObject.SetActive(false);
 							GlobalController.currentGeneralBoost.powerUpType = Gval.POWERUPS.NONE;

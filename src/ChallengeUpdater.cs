@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using p31;
 
 public class ChallengeUpdater
 {    
@@ -274,8 +273,8 @@ public class ChallengeUpdater
         if (ScoreCounter.instance.currentRuntimeChallenges.Count <= 0 && !forceUpdate)
         {
             allGoalsDoneBeforeReset = true;           
-               string challengeNumber = Loc.getString(Loc.ID.ui_challenge) + " 1";
-               infoView.updateChallengeStatus(challengeNumber);
+               string challengeOne = Loc.getString(Loc.ID.ui_challenge) + " 1";
+               infoView.updateChallengeStatus(challengeOne);
                MainMenu.instance.mapPathController.updateStarCount((ThemeInfo.THEME)(GlobalController.currentThemeIndexValue + 1), GlobalController.currentLevelIndexValue + 1, 1);
                infoView.updateProgressLayout(1);
             return;

@@ -1,4 +1,3 @@
-using FRG;
 using UnityEngine;
 
 public class EffectTrigger : MonoBehaviour

@@ -12,6 +12,9 @@ public class NotificationEventDispatcher : MonoBehaviour {
 	/// </summary>
 	public int currentAvailableEventId = 0;
 
+	public void AddEventToNotificationEventList(Loc.ID NotificationEventType, Transform caller) {
+		AddEventToNotificationEventList (NotificationEventType, caller, string.Empty);
+	}
 	public void AddEventToNotificationEventList(Loc.ID NotificationEventType, Transform caller, string arg) {
 		AddEventToNotificationEventList (NotificationEventType, caller, arg, string.Empty, false);
 	}

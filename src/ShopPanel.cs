@@ -501,7 +501,7 @@ public class ShopPanel : MenuPanelBase
         else if (ResLoad.instance.globalTypeInfoAsset.checkFlag(gType, Gval.GLOBALTYPE_FLAG.GeneralBoost))
         {
             // General boosts are all read from the asset found with GLOBALTYPE.None.
-            BoostInfoAsset boostAssets = ResLoad.instance.findBoostInfoAsset_all(Gval.GLOBALTYPE.None);
+            BoostInfo boostAssets = ResLoad.instance.findBoostInfoAsset_all(Gval.GLOBALTYPE.None);
             int totalBoosts = boostAssets.boosts.Length;
             for (int i = 0; i < totalBoosts; i++)
             {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CharacterAssetsList : ScriptableObject
+{
+	public CharacterInfoAsset[] characters;	// every character of every theme
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The feed of client-event entries (NotificationObjects under FeedLayout) with its count badge.
+/// </summary>
+public class FeedView : MonoBehaviour
+{
+	public Transform FeedLayout;
+	public Text countText;
+
+	[System.NonSerialized]
+	public NotificationObject openedNotificationObject;
+
+	public void checkFeedCount()
+	{
+		int count = FeedLayout.childCount;
+		countText.text = count.ToString();
+		countText.gameObject.SetActive(count > 0);
+	}
+}

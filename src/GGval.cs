@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+public static class GGval
+{
+	public enum EeffectsClips { NONE }
+
+	public static List<AudioObject> audioObjects = new List<AudioObject>();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelAchievementsAsset : ScriptableObject
+{
+	public ThemeInfo.Challenge[] achievements;	// three per player level
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelController : MonoBehaviour {
+	public Gval.BOSSLEVELTYPE bossLevelType;
+
+	void Awake() {
+		Gval.levelController = this;
+	}
+}

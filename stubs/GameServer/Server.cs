@@ -1,0 +1,132 @@
+// Stands in for the game's server: the load balancer's gateway list and a gateway that creates accounts behind a SHA-512 puzzle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Packets: int32 payload length, int16 id, payload (BinaryWriter encoding).
+	/// </summary>
+	public class Server
+	{
+		// Numbers of Network.PacketID (src/Network/PacketID.cs), which stubs can't reference.
+		const short Login = 3, SyncServerInfos = 8, SessionToken = 18;
+		const string constString = "escape";
+		const int max = 100000;
+
+		public int loadBalancerPort, gatewayPort, gatewayVersion;
+		TcpListener loadBalancer, gateway;
+		List<TcpClient> clients = new List<TcpClient>();
+		int lastUserID = 1000;
+
+		// A port of 0 takes any free port; the fields then hold the ports in use.
+		public void Start(int loadBalancerPort, int gatewayPort, int gatewayVersion)
+		{
+			this.gatewayVersion = gatewayVersion;
+			loadBalancer = listen(loadBalancerPort, false);
+			gateway = listen(gatewayPort, true);
+			this.loadBalancerPort = ((IPEndPoint)loadBalancer.LocalEndpoint).Port;
+			this.gatewayPort = ((IPEndPoint)gateway.LocalEndpoint).Port;
+		}
+
+		public void Stop()
+		{
+			loadBalancer.Stop();
+			gateway.Stop();
+			lock (clients) {
+				foreach (TcpClient c in clients) {
+					c.Close();
+				}
+			}
+		}
+
+		TcpListener listen(int port, bool isGateway)
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+			listener.Start();
+			Thread t = new Thread(() => {
+				try {
+					while (true) {
+						TcpClient c = listener.AcceptTcpClient();
+						lock (clients) {
+							clients.Add(c);
+						}
+						Thread s = new Thread(() => serve(c, isGateway));
+						s.IsBackground = true;
+						s.Start();
+					}
+				} catch (Exception) { }
+			});
+			t.IsBackground = true;
+			t.Start();
+			return listener;
+		}
+
+		void serve(TcpClient c, bool isGateway)
+		{
+			string baseString = null;
+			byte[] challenge = null;
+			bool refused = false;
+			try {
+				using (c) {
+					NetworkStream stream = c.GetStream();
+					BinaryReader r = new BinaryReader(stream);
+					while (true) {
+						int length = r.ReadInt32();
+						short id = r.ReadInt16();
+						BinaryReader p = new BinaryReader(new MemoryStream(r.ReadBytes(length)));
+						MemoryStream answer = new MemoryStream();
+						BinaryWriter w = new BinaryWriter(answer);
+						if (id == SyncServerInfos && !isGateway) {
+							w.Write(1);
+							w.Write(gatewayVersion);
+							w.Write("127.0.0.1");
+							w.Write(gatewayPort);
+						} else if (id == Login && isGateway && length == 0) {
+							// a new account: the client must find n with SHA-512(constString + baseString + n) == challenge
+							baseString = Convert.ToBase64String(RandomNumberGenerator.GetBytes(12));
+							challenge = hash(baseString, Random.Shared.Next(1, max + 1));
+							w.Write(constString);
+							w.Write(baseString);
+							w.Write(Convert.ToBase64String(challenge));
+							w.Write(max);
+						} else if (id == Login && isGateway) {
+							refused = challenge == null || !hash(baseString, p.ReadInt32()).SequenceEqual(challenge);
+							challenge = null;
+							id = SessionToken;
+							w.Write(refused ? 0 : Interlocked.Increment(ref lastUserID));
+						} else {
+							continue;
+						}
+						send(stream, id, answer);
+						if (refused) {
+							return;
+						}
+					}
+				}
+			} catch (Exception) { }
+		}
+
+		static byte[] hash(string baseString, int n)
+		{
+			return SHA512.HashData(Encoding.ASCII.GetBytes(constString + baseString + n));
+		}
+
+		static void send(Stream stream, short id, MemoryStream payload)
+		{
+			MemoryStream m = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(m);
+			w.Write((int)payload.Length);
+			w.Write(id);
+			w.Write(payload.ToArray());
+			stream.Write(m.ToArray(), 0, (int)m.Length);
+		}
+	}
+}

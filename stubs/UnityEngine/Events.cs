@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public class UnityEvent
+	{
+		List<UnityAction> calls = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
+	}
+}

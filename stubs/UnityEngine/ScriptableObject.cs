@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.ScriptableObject: a data asset (loaded from JSON by Resources.Load).
+namespace UnityEngine
+{
+	public class ScriptableObject : Object { }
+}
