@@ -54,6 +54,7 @@ public class GameplayTests
 		var barrel = Obj("Barrel", Vector3.zero);
 		var smoke = Obj("Smoke", Vector3.zero, barrel.transform).AddComponent<ParticleSystem>();
 		barrel.AddComponent<ExplodeFromCollision>();
+		var shaker = Obj("Camera", new Vector3(0, 10, 0)).AddComponent<CameraShaker>();
 		Engine.Frame();
 
 		barrel.SendMessage("OnTriggerEnter", Thrown("Untagged", 0));
@@ -72,8 +73,10 @@ public class GameplayTests
 		Assert.True(barrel == null);
 		Assert.True(smoke.isPlaying);
 		Assert.Null(smoke.transform.parent);
+		Assert.NotEqual(new Vector3(0, 10, 0), shaker.transform.position);
 		Engine.RunFrames(181);
 		Assert.True(smoke == null);
+		Assert.Equal(new Vector3(0, 10, 0), shaker.transform.position);
 	}
 
 	[Fact]
