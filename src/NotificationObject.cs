@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// A feed entry or badge. A click makes it the feed's opened entry (before its MouseDownMethodCall acts); a selfDestruct one then goes.
+/// A feed entry or badge. A click on a feed entry makes it the feed's opened one (before its MouseDownMethodCall acts); a selfDestruct one then goes.
 /// </summary>
 public class NotificationObject : MonoBehaviour, IPointerClickHandler
 {
@@ -14,7 +14,9 @@ public class NotificationObject : MonoBehaviour, IPointerClickHandler
 
 	public void OnPointerClick(PointerEventData eventData)
 	{
-		ProgressPanelsV2.instance.FeedView.openedNotificationObject = this;
+		FeedView feed = ProgressPanelsV2.instance.FeedView;
+		if (transform.parent == feed.FeedLayout)
+			feed.openedNotificationObject = this;
 		if (selfDestruct)
 			Destroy(gameObject);
 	}
