@@ -9,8 +9,7 @@ public static class Program
 	public static void Main()
 	{
 		GameServer.Server server = new GameServer.Server();
-		server.Start(0, 0, 14);
-		Network.LoadBalancerConnection.host = "127.0.0.1";
+		server.Start(14);
 		Network.LoadBalancerConnection.port = server.loadBalancerPort;
 		Scenes.register(true);
 		SceneManager.LoadScene(0);

@@ -93,12 +93,23 @@ public static class Scenes
 			ui<Text>("Uses", ui<RectTransform>("Counter", boost.transform));
 		}
 
+		// the table map's hunters' base, its targets taken out from the top
+		panels.tableMap = new GameObject("TableMap").AddComponent<TableMap>();
+		Hunters_base hunters = new GameObject("HuntersBase").AddComponent<Hunters_base>();
+		hunters.transform.SetParent(panels.tableMap.transform);
+		hunters.targets = new Transform[4];
+		for (int i = 0; i < 4; i++)
+			(hunters.targets[i] = new GameObject("Target" + i).transform).SetParent(hunters.transform);
+		panels.tableMap.huntersBase = hunters.transform;
+
 		characters(canvas, panels);
 		panels.levelPanel = ui<LevelPanel>("LevelPanel", canvas);
 		panels.levelPanel.progressPanels = panels;
 		panels.levelPanel.levelThumbnailLayoutter = ui<RectTransform>("Levels", panels.levelPanel.transform);
 		panels.levelPanel.levelText = ui<Text>("LevelName", panels.levelPanel.transform);
 		panels.levelPanel.starsLayouter = ui<RectTransform>("Stars", panels.levelPanel.transform);
+		for (int i = 0; i < 3; i++)
+			ui<Image>("Star" + i, panels.levelPanel.starsLayouter);
 		panels.levelPanel.levelThumbnailPrefab = Resources.Load<RectTransform>("Prefabs/Menu/Templates/LevelThumbnail");
 
 		// goal view: 0-1 title and status, 2 progress, 3-5 goal slots, 6-8 level up, reward, stars, 9 skip, 10 continue

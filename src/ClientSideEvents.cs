@@ -28,7 +28,6 @@ public class ClientSideEvents : ClientSideEventsBase
 			if (e.eventId != eventId)
 				continue;
 			ScoreCounter.instance.playerCoins += e.reward_koins;
-			Settings.setSettingUser(DatabaseEscape.KeyValueUser.koins, DataUtils.intToString((int)ScoreCounter.instance.playerCoins));
 			ScoreCounter.instance.payWithDiamonds(-e.reward_diamonds);
 			Settings.saveSettingsUserAsync();
 			registeredEvents.RemoveAt(i);

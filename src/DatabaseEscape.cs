@@ -25,7 +25,7 @@ public class DatabaseEscape : DatabaseLegacy {
 	}
 
 	/// <summary>Multistage id: job.statement runs once per bind list in job.customData (List&lt;List&lt;object&gt;&gt;), in one transaction.</summary>
-	public const int idSaveRows = 1;
+	const int idSaveRows = 1;
 	const int idLoadFirst = idMultistageEnd + 1;
 
 	static readonly string[] tables = {
@@ -47,7 +47,6 @@ public class DatabaseEscape : DatabaseLegacy {
 		"SELECT theme, level, challengeId, challengeType, score FROM completed_challenges",
 		"SELECT id, completed, score FROM achievements",
 		"SELECT owner, idx, unlocked, usesLeft, currLevel FROM boosts" };
-	static readonly string[] loadNames = { "loadUser", "loadDevice", "loadCharacters", "loadLevels", "loadChallengeSets", "loadChallenges", "loadAchievements", "loadBoosts" };
 
 	static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true, IgnoreReadOnlyProperties = true };
 
@@ -75,15 +74,9 @@ public class DatabaseEscape : DatabaseLegacy {
 		dbThread.Start();
 	}
 
-	/// <summary>Collects the finished jobs (so allJobsDone can become true) and routes the named ones.</summary>
+	/// <summary>Collects the finished jobs, so allJobsDone can become true (named jobs run only at the open).</summary>
 	public void Update(){
 		getFinishedJobs(ref finishedJobs);
-		for(int i = 0; i < finishedJobs.Count; ++i){
-			Job job = finishedJobs[i];
-			if(job.id > idMultistageEnd && job.id < idNamedEnd){
-				namedJobFinished(ref job);
-			}
-		}
 		finishedJobs.Clear();
 	}
 
@@ -174,12 +167,6 @@ public class DatabaseEscape : DatabaseLegacy {
 	}
 
 	protected override string idToString(int id){
-		if(id == idSaveRows){
-			return "saveRows";
-		}
-		if(id >= idLoadFirst && id < idLoadFirst + loadNames.Length){
-			return loadNames[id - idLoadFirst];
-		}
 		return id.ToString();
 	}
 
@@ -223,12 +210,6 @@ public class DatabaseEscape : DatabaseLegacy {
 			listUnlockedLevels.Add(key);
 			write("INSERT OR IGNORE INTO unlocked_levels(theme, level) VALUES(?, ?)", theme, level);
 		}
-	}
-
-	/// <summary>A completed challenge of a level (1-based); five fill a star.</summary>
-	public void addCompletedChallenge(ThemeInfo.THEME theme, short level, ChallengeValues values){
-		challengesOf(new KeyValuePair<ThemeInfo.THEME, short>(theme, level)).Add(values);
-		write("INSERT INTO completed_challenges(theme, level, challengeId, challengeType, score) VALUES(?, ?, ?, ?, ?)", theme, level, values.challengeId, values.challengeType, values.score);
 	}
 
 	/// <summary>Stores boosts[index] of owner's boost asset (owner None: the general boosts).</summary>

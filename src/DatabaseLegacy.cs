@@ -311,6 +311,7 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 					}else{
 						executeMultistage(job);
 					}
+					job.done = 1;
 				}
 				lock(listJobsDone){
 					listJobsDone.AddRange(transJobs);
@@ -342,6 +343,7 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 					executeMultistage(job);
 				}
 			}
+			job.done = 1;
 
 			lock(listJobsDone){
 				listJobsDone.Add(job);

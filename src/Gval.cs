@@ -22,9 +22,7 @@ public static class Gval
 		ArcticWolf,
 		ArcticPenguin,
 		BoostMagnet,
-		BoostShield,
-		BoostDoubleKoin,
-		AccessoryHat
+		BoostShield
 	}
 
 	public enum GLOBALTYPE_FLAG { Player, GeneralBoost }
@@ -46,11 +44,11 @@ public static class Gval
 
 	public enum BOOSTTYPE { NONE, NORMALBOOST, GENERALBOOST, ACCESSORY }
 
-	public enum POWERUPS { NONE, MAGNET, SHIELD, DOUBLEKOIN }
+	public enum POWERUPS { NONE, MAGNET, SHIELD }
 
 	public enum MENUPANEL { ShopPanel, SkipGoalPanel, ClientEventPanel, CreditsPanel, UnlockPanel, BoostPanel, GameOverPanel }
 
-	public enum BOSSLEVELTYPE { None, ForestBoss, DesertBoss, ArcticBoss }
+	public enum BOSSLEVELTYPE { None, ForestBoss }
 
 	public enum CLIENTSIDEEVENTS
 	{

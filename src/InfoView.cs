@@ -51,13 +51,19 @@ public class InfoView : MonoBehaviour
 
 	public void showAllGoalsDone()
 	{
-		text(1).text = Loc.getString(Loc.ID.ui_text_completed);
-		goalView.GetChild(9).gameObject.SetActive(false);
+		showResult(Loc.ID.ui_text_completed);
 	}
 
 	public void showEventPassed()
 	{
-		text(0).text = Loc.getString(Loc.ID.goal_dailyevent_passed);
+		showResult(Loc.ID.goal_dailyevent_passed);
+	}
+
+	// No challenge left: its title replaces the last one shown, nothing to skip.
+	void showResult(Loc.ID title)
+	{
+		text(0).text = Loc.getString(title);
+		text(1).text = string.Empty;
 		goalView.GetChild(9).gameObject.SetActive(false);
 	}
 

@@ -134,7 +134,6 @@ public class Loc
 		ui_starter_pack,
 		ui_event_pack,
 		ui_text_not_enough_coins,
-		ui_text_level_needed,
-		// data ids
+		ui_text_level_needed
 	}
 }

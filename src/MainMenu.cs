@@ -24,7 +24,7 @@ public class MainMenu : MonoBehaviour
 		darken.SetActive(on);
 	}
 
-	// Online start (issue 6): the load balancer's gateways, a new account, Google linking.
+	// Startup steps Init runs: the load balancer's gateways, a new account, Google linking.
 	public System.Collections.IEnumerator Startup_CheckLoadBalancer(bool b)
 	{
 		Network.LoadBalancerConnection loadBalancer = new Network.LoadBalancerConnection();
@@ -54,7 +54,7 @@ public class MainMenu : MonoBehaviour
 		}
 	}
 
-	// The start (issue 7): the database's values, the device settings, the intro cartoon.
+	// The database's values, the device settings, the intro cartoon.
 	public GameObject cartoon;	// off until it plays
 
 	[System.NonSerialized]
@@ -69,6 +69,10 @@ public class MainMenu : MonoBehaviour
 		Settings.instance.loadSettings();
 		ScoreCounter.instance.loadValues();
 		new ChallengeUpdater().init();
+		ChallengeUpdater.instance.LEGACY_checkUpdateLevelUnlocksAndStarBasedOnPlayerLevel();
+		ChallengeUpdater.instance.LEGACY_checkAllCharactersForProgressHasBeenUnlocked();
+		ChallengeUpdater.instance.LEGACY_checkAllHelpersForProgressHasBeenUnlocked();
+		ChallengeUpdater.instance.LEGACY_checkDefenceModeCatapultStatus();
 		Init.instance.loadDone(Init.LoadProgress.DatabaseLoaded);
 	}
 

@@ -41,6 +41,12 @@ public class ProgressPanelsV2 : MonoBehaviour
 		instance = this;
 	}
 
+	// The character chosen until the player picks one.
+	void Start()
+	{
+		GlobalController.selectedCharacter = ResLoad.instance.themeInfos[0].characters[0];
+	}
+
 	public void changeMenuScreen(int screen)
 	{
 		menuScreens[(int)currentMenuScreen].hideAllAnimated();

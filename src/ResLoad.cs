@@ -33,8 +33,6 @@ public class ResLoad : MonoBehaviour
 
 	[System.NonSerialized]
 	public List<Transform> activeVehicles = new List<Transform>();
-	[System.NonSerialized]
-	public int roadBlocksPlayerLevel;
 
 	void Awake()
 	{
@@ -120,9 +118,8 @@ public class ResLoad : MonoBehaviour
 			activeVehicles.Add(vehicle);
 	}
 
-	// the map has no road blocks to act on: the level is kept for them
+	// the map has no road blocks to open
 	public void checkRoadBlocks(int playerLevel)
 	{
-		roadBlocksPlayerLevel = playerLevel;
 	}
 }

@@ -116,6 +116,8 @@ public class foxGuide : MonoBehaviour
 	{
 		ProgressPanelsV2 panels = ProgressPanelsV2.instance;
 		MainMenu.instance.isLoadingLevel = true;
+		ScoreCounter.instance.numPlays++;
+		Settings.saveSettingsUserAsync();
 		GlobalController.currentThemeIndexValue = panels.selectedThemeIndex;
 		GlobalController.currentLevelIndexValue = panels.selectedLevelIndex;
 		// a level's scene is named after its theme and number, e.g. FOREST1

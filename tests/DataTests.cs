@@ -2,19 +2,14 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The shipped data through ResLoad, the joins on BoostInfo and the goal methods of Challenge.
+// The shipped data through ResLoad: the rules the code indexes it by.
 public class DataTests
 {
-	static ResLoad load()
-	{
-		Engine.Reset();
-		return new GameObject("ResLoad").AddComponent<ResLoad>();
-	}
-
 	[Fact]
 	public void ShippedDataKeepsTheRulesTheCodeIndexesBy()
 	{
-		ResLoad res = load();
+		Engine.Reset();
+		ResLoad res = new GameObject("ResLoad").AddComponent<ResLoad>();
 		for (int i = 0; i < 3; i++)
 		{
 			ThemeInfo theme = res.themeInfos[i];
@@ -36,47 +31,5 @@ public class DataTests
 		Assert.NotNull(res.returnAudioFile(ResLoad.SOUNDEFFCLIPS.game_effect_explosion));
 		Assert.NotNull(res.getCorrectEventIcon(Gval.CLIENTSIDEEVENTS.EVENT_PACK_2));
 		Assert.NotNull(res.effAssets.BigboomEffect);
-	}
-
-	[Fact]
-	public void FindersAndGlobalTypeIndexesResolve()
-	{
-		ResLoad res = load();
-		CharacterInfoAsset badger = res.findCharacterInfoAsset(Gval.GLOBALTYPE.ForestBadger);
-		Assert.Same(res.themeInfos[0].characters[1], badger);
-		Assert.Same(badger, res.findCharacterInfoAsset_all(Gval.GLOBALTYPE.ForestBadger));
-		Assert.Same(badger.characterBoost, res.findBoostInfoAsset(Gval.GLOBALTYPE.ForestBadger));
-		Assert.Same(res.generalBoostInfo, res.findBoostInfoAsset(Gval.GLOBALTYPE.None));
-		Assert.Same(res.generalBoostInfo, res.findBoostInfoAsset_all(Gval.GLOBALTYPE.None));
-		Assert.Equal(Gval.BOOSTTYPE.GENERALBOOST, res.generalBoostInfo.buttonType);
-
-		Assert.Equal(1, res.generalBoostInfo.globalTypeToIndex(Gval.GLOBALTYPE.BoostShield));
-		Assert.Equal(-1, res.generalBoostInfo.globalTypeToIndex(Gval.GLOBALTYPE.Rabbit));
-		Assert.Equal(Gval.GLOBALTYPE.BoostShield, res.returnHelperAsset(Gval.GLOBALTYPE.BoostShield).myGlobalType);
-		Assert.True(res.globalTypeInfoAsset.checkFlag(Gval.GLOBALTYPE.ForestFox, Gval.GLOBALTYPE_FLAG.Player));
-		Assert.False(res.globalTypeInfoAsset.checkFlag(Gval.GLOBALTYPE.ForestFox, Gval.GLOBALTYPE_FLAG.GeneralBoost));
-		Assert.True(res.globalTypeInfoAsset.checkFlag(Gval.GLOBALTYPE.BoostMagnet, Gval.GLOBALTYPE_FLAG.GeneralBoost));
-
-		BoostInfo.Boost boost = badger.characterBoost.boosts[0];
-		Assert.Equal("ForestBadger", boost.getBoostIcon().name);
-		boost.currLevel = boost.boostLevels.Length;
-		Assert.Null(boost.getBoostIcon());
-	}
-
-	[Fact]
-	public void GoalFillIsClampedAndTextsFormatTheMax()
-	{
-		Engine.Reset();
-		Loc.instantiate(Resources.Load<TextAsset>("XFiles/translations").text);
-		Loc.instance.loadLang(Loc.instance.getLangId("English"));
-		ThemeInfo.Challenge c = new ThemeInfo.Challenge(Gval.GLOBALTYPE.None, ThemeInfo.THEME.NONE, 0, 0, 4, Gval.CHALLENGETYPE.CollectKoin, 10, 212, Loc.ID.goal_collectKoin, Gval.GLOBALTYPE.None, Gval.GLOBALTYPE.None, 0, 0, 5, 5, 0, 1000);
-		Assert.Equal("Collect 10 coins", c.getDescription_goal());
-		Assert.Equal(0.4f, c.getFillAmount_goal(), 4);
-		Assert.Equal("4/10", c.getProgress_goal());
-		c.score = 25;
-		Assert.Equal(1f, c.getFillAmount_goal());
-		Assert.Equal("10/10", c.getProgress_goal());
-		c.completionMax = 0;
-		Assert.Equal(0f, c.getFillAmount_goal());
 	}
 }

@@ -3,20 +3,18 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static MenuScene;
+using static MenuTests;
 
 // J14, J15: client events, the notification queue, its listeners and the feed.
 public class EventsTests : IDisposable
 {
 	List<NotificationEventListener> listeners = new List<NotificationEventListener>();
 
-	// The listeners leave the dispatcher's static event (Engine.Reset sends no OnDisable); the network is off again.
+	// The listeners leave the dispatcher's static event (Engine.Reset sends no OnDisable).
 	public void Dispose()
 	{
 		foreach (NotificationEventListener l in listeners)
 			l.gameObject.SetActive(false);
-		if ((object)Network.NetworkClient.instance != null)
-			Network.NetworkClient.instance.connected = false;
 	}
 
 	// An inactive object listening for type (arg filter arg), with a T beside it; the caller activates it.
@@ -64,7 +62,7 @@ public class EventsTests : IDisposable
 	{
 		build();
 		feed();
-		new GameObject("Network").AddComponent<Network.NetworkClient>().connected = true;
+		Network.NetworkClient.instance.connected = true;
 		ClientSideEventsBase.ClientSideEvent daily = new ClientSideEventsBase.ClientSideEvent { eventType = 4, eventId = 11, eventDescId = (int)Loc.ID.goal_hitEnemies, reward_koins = 50, reward_diamonds = 5 };
 		ClientSideEvents.instance.registeredEvents.Add(daily);
 		clientEvent("4", "11");
@@ -97,7 +95,7 @@ public class EventsTests : IDisposable
 	{
 		build();
 		feed();
-		new GameObject("Network").AddComponent<Network.NetworkClient>().connected = true;
+		Network.NetworkClient.instance.connected = true;
 		ClientSideEvents.instance.registeredEvents.Add(new ClientSideEventsBase.ClientSideEvent { eventType = 5, eventId = -1 });
 		clientEvent("5", "0");
 		click(panels.FeedView.FeedLayout.GetChild(0));
@@ -152,7 +150,7 @@ public class EventsTests : IDisposable
 	{
 		build();
 		feed();
-		Network.NetworkClient network = new GameObject("Network").AddComponent<Network.NetworkClient>();
+		Network.NetworkClient network = Network.NetworkClient.instance;
 		Func<bool, string> entries = online =>
 		{
 			network.connected = online;

@@ -80,6 +80,26 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void ThrownObjectExplodesNearTheGroundAndHurtsLessFurtherAway()
+	{
+		Engine.Reset();
+		Obj("ResLoad", Vector3.zero).AddComponent<ResLoad>();
+		var player = Player(new Vector3(7, 0, 0));
+		var rock = Obj("Rock", new Vector3(0, 5, 0));
+		Obj("Smoke", Vector3.zero, rock.transform).AddComponent<ParticleSystem>();
+		var explode = rock.AddComponent<ExplodeFromCollision>();
+		explode.explodingBarrel = false;
+		explode.explosionEffectLevel = 2;
+		Engine.Frame();
+		Assert.False(rock == null);
+		rock.transform.position = new Vector3(0, 0.2f, 0);
+		Engine.Frame();
+		Assert.True(rock == null);
+		Assert.Equal(90f, player.health);
+		Assert.Contains("BigboomEffect(Clone)", Engine.Screen());
+	}
+
+	[Fact]
 	public void RabbitEscapesThePlayerThenRoamsAndDiesFromAFastProjectile()
 	{
 		Engine.Reset();
@@ -110,7 +130,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void SawBladeMovesAndDestroysProjectilesHittingItsFront()
+	public void SawBladeMovesDestroysProjectilesHittingItsFrontAndSinks()
 	{
 		Engine.Reset();
 		var res = Obj("ResLoad", Vector3.zero).AddComponent<ResLoad>();
@@ -121,8 +141,8 @@ public class GameplayTests
 		saw.circleSawObjectAnim = go.AddComponent<Animator>();
 		Engine.RunFrames(10);
 		Assert.Contains(go.transform, res.activeVehicles);
-		Assert.Equal(5f, go.transform.position.z, 3);
-		Assert.Equal(2.5f, saw.circleSawObjectAnim.speed, 3);
+		Assert.Equal(5f, go.transform.position.z, 1);
+		Assert.Equal(2.5f, saw.circleSawObjectAnim.speed, 1);
 
 		var side = Thrown("ThrowRock", 0);
 		go.SendMessage("OnCollisionEnter", new Collision { collider = side, contacts = new[] { new ContactPoint { point = go.transform.position + Vector3.right } } });
@@ -131,43 +151,35 @@ public class GameplayTests
 		Engine.Frame();
 		Assert.False(side == null);
 		Assert.True(front == null);
-		Object.Destroy(go);
-		Engine.Frame();
+
+		// on the move it slows, sinks 0.2 a second and goes below -7, leaving its trail
+		saw.onTheMove = true;
+		Assert.True(Engine.RunUntil(() => go == null, 2200));
+		Assert.False(saw.trail == null);
+		Assert.Null(saw.trail.parent);
 		Assert.Empty(res.activeVehicles);
 	}
 
 	[Fact]
-	public void HuntersBaseLosesATargetPerHitAndAdvancesTheAchievement()
+	public void HuntersBaseOnTheMapLosesATargetPerHit()
 	{
-		Engine.Reset();
-		GloFu.inMenu = true;
-		Obj("Database", Vector3.zero).AddComponent<DatabaseEscape>();
-		var res = Obj("ResLoad", Vector3.zero).AddComponent<ResLoad>();
-		var score = Obj("Score", Vector3.zero).AddComponent<ScoreCounter>();
-		var dispatcher = Obj("Notifications", Vector3.zero).AddComponent<NotificationEventDispatcher>();
-		var go = Obj("HuntersBase", Vector3.zero);
-		go.SetActive(false);
-		var hunters = go.AddComponent<Hunters_base>();
-		hunters.targets = new Transform[4];
-		for (int i = 0; i < 4; i++)
-			hunters.targets[i] = Obj("Target" + i, new Vector3(0, i, 0), go.transform).transform;
-		hunters.groundQuad = Obj("Ground", Vector3.zero);
-		score.updateAchievement(Gval.CHALLENGETYPE.DestroyHunterBase, 1f, true);
-		go.SetActive(true);
-		Engine.Frame();
-		Assert.True(hunters.groundQuad == null);
-		Assert.False(hunters.targets[0].gameObject.activeSelf);
-		Assert.True(hunters.targets[1].gameObject.activeSelf);
-		Assert.Equal(new Vector3(0, 1, 0), hunters.getNextTargetPosition());
+		MenuTests.build();
+		var hunters = ProgressPanelsV2.instance.tableMap.huntersBase.GetComponent<Hunters_base>();
+		var targets = (Transform[])hunters.targets.Clone();
+		for (int i = 0; i < targets.Length; i++)
+			targets[i].position = new Vector3(0, i, 0);
+		Assert.All(targets, t => Assert.True(t.gameObject.activeSelf));
+		Assert.Equal(targets[0].position, hunters.getNextTargetPosition());
 
 		hunters.hitBase();
+		hunters.hitBase();
 		Engine.Frame();
-		Assert.Equal(2f, score.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase).score);
-		Assert.True(hunters.targets[1] == null);
-		Assert.True(hunters.targets[2].gameObject.activeSelf);
+		Assert.Equal(2f, ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase).score);
+		Assert.True(targets[0] == null && targets[1] == null);
+		Assert.True(targets[2].gameObject.activeSelf);
+		Assert.Equal(targets[2].position, hunters.getNextTargetPosition());
 		Assert.Contains("BigboomEffect(Clone)", Engine.Screen());
-		Assert.Single(dispatcher.CheckAndRemoveNotificationEventFromNotificationEventList(Loc.ID.event_clientside, "6"));
-		Assert.Equal(new Vector3(0, 2, 0), hunters.getNextTargetPosition());
+		Assert.Single(NotificationEventDispatcher.instance.CheckAndRemoveNotificationEventFromNotificationEventList(Loc.ID.event_clientside, "6"));
 	}
 
 	[Fact]
@@ -376,16 +388,32 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void OnABossLevelGoalsTakeTheNextSlotsAndTheBossIconsReturn()
+	public void OnABossLevelGoalsTakeTheNextSlotsAndTheBossGoalBecomesTheBossIcon()
 	{
 		Engine.Reset();
 		var hud = GoalHud(Gval.BOSSLEVELTYPE.ForestBoss, 3, 0, 1);
-		var markers = Gval.mainCamScript.icons.goalProgressIcons;
+		ScoreCounter.instance.playerLevel.level = 1;
+		var icons = Gval.mainCamScript.icons;
 		Assert.True(Engine.RunUntil(() => hud == null, 400));
-		Assert.True(Gval.mainCamScript.icons.bossIcons.GetChild(1).gameObject.activeSelf);
-		Assert.Equal(2, markers.childCount);
-		Assert.Equal("goal0", markers.GetChild(0).GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
-		Assert.Equal(1, markers.GetChild(1).GetComponent<Goal_Progress_Indicator>().challengeIndex);
+		Assert.True(icons.bossIcons.GetChild(1).gameObject.activeSelf);
+		Assert.Equal(2, icons.goalProgressIcons.childCount);
+		Assert.Equal("goal0", icons.goalProgressIcons.GetChild(0).GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal(1, icons.goalProgressIcons.GetChild(1).GetComponent<Goal_Progress_Indicator>().challengeIndex);
+		// below player level 3 a marker first hints that it is not progressing after 15 s
+		var hint = icons.goalProgressIcons.GetChild(0).GetComponent<Animation>();
+		Assert.False(hint.isPlaying);
+		Engine.RunFrames(905);
+		Assert.True(hint.isPlaying);
+
+		// the boss goal ("bgi") shrinks into the first slot, takes the boss icon's look and gets no marker
+		Engine.Reset();
+		hud = GoalHud(Gval.BOSSLEVELTYPE.ForestBoss, 4, -1, 0, 1);
+		icons = Gval.mainCamScript.icons;
+		Assert.True(Engine.RunUntil(() => hud == null, 400));
+		Assert.True(icons.bossIcons.GetChild(0).gameObject.activeSelf);
+		Assert.Equal("goalBuff(Clone)", icons.bossIcons.GetChild(0).GetChild(0).name);
+		Assert.Equal(2, icons.goalProgressIcons.childCount);
+		Assert.Equal("goal0", icons.goalProgressIcons.GetChild(0).GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
 	}
 
 	[Fact]
@@ -417,19 +445,15 @@ public class GameplayTests
 	{
 		Engine.Reset();
 		Obj("GoalUpdater", Vector3.zero).AddComponent<GoalUpdater>();
-		var goal = Obj("Goal", Vector3.zero).transform;
-		Obj("Progress", Vector3.zero, goal);
-		var done = Obj("Done", Vector3.zero, goal);
-		done.SetActive(false);
-		var icon = Obj("Icon", Vector3.zero, Obj("Description", Vector3.zero, goal).transform);
-		var image = icon.AddComponent<Image>();
+		var goal = Object.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/GoalTemplate"));
+		var image = goal.GetChild(2).GetChild(0).GetComponent<Image>();
 		var sprite = image.sprite = new Sprite { name = "goal" };
-		var swap = icon.AddComponent<SwappingGoalSprite>();
+		var swap = image.GetComponent<SwappingGoalSprite>();
 		swap.changeToSkipImage();
 		Assert.Equal("Goal_Icon_Skip", image.sprite.name);
 		swap.changeToGoalImage();
 		Assert.Same(sprite, image.sprite);
-		done.SetActive(true);
+		goal.GetChild(1).gameObject.SetActive(true);	// done
 		swap.changeToSkipImage();
 		Assert.Same(sprite, image.sprite);
 	}

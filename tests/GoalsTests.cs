@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static MenuScene;
+using static MenuTests;
+using static Scenes;
 
 // J11-J13: levels, challenges and goals in the main menu's views.
 public class GoalsTests
@@ -19,10 +20,10 @@ public class GoalsTests
 	public void J11_ChooseALevelShowsItsNameAndStars()
 	{
 		build();
-		for (int i = 0; i < 3; i++)
-			ui<Image>("Star" + i, panels.levelPanel.starsLayouter);
+		var completed = new System.Collections.Generic.List<DatabaseEscape.ChallengeValues>();
 		for (int i = 0; i < 7; i++)
-			DatabaseEscape.instance.addCompletedChallenge(ThemeInfo.THEME.WILDWEST, 2, new DatabaseEscape.ChallengeValues { challengeId = i + 1 });
+			completed.Add(new DatabaseEscape.ChallengeValues { challengeId = i + 1 });
+		DatabaseEscape.instance.dictChallenges[new System.Collections.Generic.KeyValuePair<ThemeInfo.THEME, short>(ThemeInfo.THEME.WILDWEST, 2)] = completed;
 		panels.showThemeLevel(1, 0);
 		Transform thumbnails = panels.levelPanel.levelThumbnailLayoutter;
 		Assert.Equal(5, thumbnails.childCount);
@@ -124,6 +125,53 @@ public class GoalsTests
 		panels.infoView.updateGoals();
 		Assert.Equal(System.Array.ConvertAll(saved, c => c.completionMax), ScoreCounter.instance.currentRuntimeChallenges.ConvertAll(c => c.completionMax).ToArray());
 		Assert.Equal(0f, ScoreCounter.instance.currentRuntimeChallenges[0].score);
+	}
+
+	[Fact]
+	public void GoalViewsOfTheBossAFinishedLevelAndADailyEvent()
+	{
+		build();
+		ChallengeUpdater challenges = ChallengeUpdater.instance;
+		InfoView info = panels.infoView;
+		panels.showThemeLevel(0, 4);
+		info.updateGoals();	// the boss level: the player level's fixed goals
+		Assert.Equal(("Boss Challenge", "3 Goals to complete"), (text(info, 0), text(info, 1)));
+
+		challenges.findChallengeSet(0, 1).challengeId = 7;	// past challenge 6: all done, nothing to skip
+		panels.showThemeLevel(0, 1);
+		info.updateGoals();
+		Assert.Equal(("Completed", "", false), (text(info, 0), text(info, 1), info.goalView.GetChild(9).gameObject.activeSelf));
+		Assert.Empty(ScoreCounter.instance.currentRuntimeChallenges);
+
+		challenges.currentClientDailyEvent = new ClientSideEventsBase.ClientSideEvent { goalType = (int)Gval.CHALLENGETYPE.HitEnemies, goalTypeValue = 3, dailyEventType = (int)Gval.DAILYEVENTTYPES.DET_CRASHTIMED };
+		challenges.populateDailyEventChallenge();
+		ThemeInfo.Challenge goal = ScoreCounter.instance.currentlyOngoingRuntimeChallenge;
+		Assert.Equal((Gval.CHALLENGETYPE.HitEnemies, Loc.ID.goal_timed, 3), (goal.challengeType, goal.stringId, goal.challengeCompletionReward));
+		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_EVENT;
+		panels.currentMenuScreen = ProgressPanelsV2.MenuScreen.GameOver;
+		info.updateGoals();
+		Assert.Equal(("Daily event passed", ""), (text(info, 0), text(info, 1)));
+	}
+
+	// A player level saved without the challenges behind it: challenges, characters, helpers and hunter bases follow it.
+	[Fact]
+	public void LegacyRepairsRebuildProgressFromThePlayerLevel()
+	{
+		build();
+		ChallengeUpdater challenges = ChallengeUpdater.instance;
+		ScoreCounter.instance.playerLevel.level = 8;
+		challenges.LEGACY_checkUpdateLevelUnlocksAndStarBasedOnPlayerLevel();
+		Assert.Equal((7, 2, 1), (challenges.findChallengeSet(0, 0).challengeId, challenges.findChallengeSet(0, 1).challengeId, challenges.findChallengeSet(0, 2).challengeId));
+		challenges.LEGACY_checkDefenceModeCatapultStatus();	// level 1 is past its defence challenge
+		Assert.Equal(1f, ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase).score);
+
+		ScoreCounter.instance.playerLevel.level = 20;
+		challenges.LEGACY_checkAllCharactersForProgressHasBeenUnlocked();
+		challenges.LEGACY_checkAllHelpersForProgressHasBeenUnlocked();
+		challenges.LEGACY_checkAllHelpersForProgressHasBeenUnlocked();	// once only
+		Assert.Contains(Gval.GLOBALTYPE.WildWestArmadillo, DatabaseEscape.instance.listUnlockedCharacters);
+		Assert.DoesNotContain(Gval.GLOBALTYPE.ArcticPenguin, DatabaseEscape.instance.listUnlockedCharacters);	// premium
+		Assert.All(ResLoad.instance.generalBoostInfo.boosts, b => Assert.Equal((true, 5), (b.unlocked, b.usesLeft)));
 	}
 
 	[Fact]

@@ -1,13 +1,64 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static MenuScene;
+using static Scenes;
 
-// J6-J10, J16, J17, J19, J20: the menu panels opened through MenuPanels, clicks through MouseDownMethodCall and the router.
+// J6-J10, J16-J20: the main menu the host starts (the example's scenes), its panels opened through
+// MenuPanels, clicks through MouseDownMethodCall and the router. Its helpers serve the other menu tests.
 public class MenuTests
 {
+	public static ProgressPanelsV2 panels { get { return ProgressPanelsV2.instance; } }
+
+	// Starts the game from scene 0, offline, on a fresh data folder, and runs it to the main menu.
+	public static void build()
+	{
+		Engine.Reset();
+		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
+		Network.LoadBalancerConnection.receivedSomething = false;	// statics other tests leave set
+		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
+		Scenes.register(false);
+		SceneManager.LoadScene(0);
+		Engine.Frame();
+		Assert.True(waitFor(() => Init.instance == null));
+	}
+
+	public static bool waitFor(Func<bool> condition)
+	{
+		for (int i = 0; i < 5000 && !condition(); i++)
+		{
+			Engine.Frame();
+			Thread.Sleep(1);
+		}
+		return condition();
+	}
+
+	public static void click(Component c)
+	{
+		Engine.Click(c.gameObject);
+	}
+
+	// The floating texts shown now, joined.
+	public static string floatingTexts()
+	{
+		string all = "";
+		foreach (Transform t in panels.floatingTextHolder)
+			all += t.GetComponent<Text>().text + "|";
+		return all;
+	}
+
+	static MouseDownMethodCall button(Loc.ID id, string arg)
+	{
+		MouseDownMethodCall mdm = ui<MouseDownMethodCall>("Button_" + id, panels.transform);
+		mdm.arg2 = id;
+		mdm.arg1 = arg;
+		return mdm;
+	}
+
 	static Transform open(Gval.MENUPANEL panel)
 	{
 		return MenuPanels.instance.getInstance(panel);
@@ -18,46 +69,71 @@ public class MenuTests
 		return open(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().shopItemsLayout;
 	}
 
+	static void addEvent(int type, int id)
+	{
+		ClientSideEvents.instance.registeredEvents.Add(new ClientSideEventsBase.ClientSideEvent { eventType = type, eventId = id, eventDescId = (int)Loc.ID.ui_starter_pack, reward_koins = 100 });
+	}
+
 	[Fact]
-	public void J6_ShopSellsCoinsAndEnergyForDiamonds()
+	public void J6_ShopSellsForDiamondsAndListsPacksFromEvents()
 	{
 		build();
 		ScoreCounter score = ScoreCounter.instance;
 		score.playerDiamonds = 15f;
 		score.playerEnergy = 42.5f;
-		click(button(Loc.ID.button_openchest, "0", panels.transform));
+		addEvent(3, 21);
+		click(button(Loc.ID.button_openchest, "0"));
 		Transform layout = shopLayout();
 		List<string> names = new List<string>();
 		foreach (Transform entry in layout)
 			names.Add(entry.name);
-		Assert.Equal("KOIN DIAMOND ENERGY ENERGY_FILL ENERGY_FROM_AD ShopItemTemplate(Clone)", string.Join(" ", names));
+		Assert.Equal("KOIN DIAMOND ENERGY ENERGY_FILL ENERGY_FROM_AD ShopItemTemplate(Clone) 21", string.Join(" ", names));
+		Assert.Equal("99.99€", layout.GetChild(6).GetChild(5).GetChild(0).GetComponent<Text>().text);
 
 		click(layout.GetChild(0).GetChild(0));	// 500 coins for 10 diamonds
-		Assert.Equal((5f, 500f, "500"), (score.playerDiamonds, score.playerCoins, panels.coinText.text));
+		Assert.Equal((5f, 500f, "500", "500"), (score.playerDiamonds, score.playerCoins, panels.coinText.text, Settings.getSettingUser(DatabaseEscape.KeyValueUser.koins)));
 		click(layout.GetChild(0).GetChild(0));
 		Assert.Equal((5f, "Not enough diamonds|"), (score.playerDiamonds, floatingTexts()));
+		click(layout.GetChild(1).GetChild(0));	// without billing the diamonds are granted
+		Assert.Equal(55f, score.playerDiamonds);
 
-		score.playerDiamonds = 30f;
-		click(layout.GetChild(3).GetChild(5));	// fill: ceil(57.5 / 10) = 6 times 4 diamonds and 10 energy
-		Assert.Equal((6f, 102.5f, "102"), (score.playerDiamonds, score.playerEnergy, panels.energyText.text));
+		click(layout.GetChild(2).GetChild(5));	// 10 energy for 5 diamonds
+		Assert.Equal((50f, "52", "52.500"), (score.playerDiamonds, panels.energyText.text, Settings.getSettingUser(DatabaseEscape.KeyValueUser.energy)));
+		Assert.True(NotificationEventDispatcher.instance.checkIfNotificationEventOnList(Loc.ID.shop_energy_add_1));
+		click(layout.GetChild(3).GetChild(5));	// fill: ceil(47.5 / 10) = 5 times 4 diamonds and 10 energy
+		Assert.Equal((30f, 102.5f, "102"), (score.playerDiamonds, score.playerEnergy, panels.energyText.text));
 		Assert.Equal("Max", layout.GetChild(3).GetChild(4).GetChild(0).GetComponent<Text>().text);
 		click(layout.GetChild(2).GetChild(5));
 		Assert.EndsWith("Energy is full|", floatingTexts());
+		Supersonic.Agent.lastPlacementRequested = null;
+		click(layout.GetChild(4).GetChild(5));	// no video to offer
+		Assert.Null(Supersonic.Agent.lastPlacementRequested);
+
+		open(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().packItemBought(21);
+		Engine.Frame();
+		Assert.Equal((6, 0, 600f), (layout.childCount, ClientSideEvents.instance.registeredEvents.Count, score.playerCoins));
 	}
 
 	[Fact]
-	public void J7_StoreDiamondsGoThroughBillingUnpaid()
+	public void J7_StoreQueriesBuysAndConsumesThroughBillingUnpaid()
 	{
 		build();
-		Prime31.GoogleIAB.paymentsSucceed = false;
+		Prime31.InAppPurchase store = GlobalController.inAppPurchase;
 		Assert.Equal("YOUR_GOOGLE_PLAY_LICENSE_KEY", Prime31.GoogleIAB.publicKey);
-		click(button(Loc.ID.button_openchest, "1", panels.transform));
-		Assert.Equal(0.99f, shopLayout().parent.parent.GetComponent<ScrollRect>().horizontalNormalizedPosition);
 		Settings.instance.features.inAppBilling = true;
-		click(shopLayout().GetChild(1).GetChild(0));
-		Assert.Equal("614", Prime31.GoogleIAB.lastPurchaseRequested);
-		Assert.Equal(0f, ScoreCounter.instance.playerDiamonds);
-		Assert.Empty(GlobalController.inAppPurchase.purchases);
+		addEvent(7, 22);
+		click(button(Loc.ID.button_openchest, "1"));
+		Assert.Same(store.skus, Prime31.GoogleIAB.queriedSkus);	// the pack asked for the store's list
+		Transform layout = shopLayout();
+		Assert.Equal((6, 0.99f), (layout.childCount, layout.parent.parent.GetComponent<ScrollRect>().horizontalNormalizedPosition));
+
+		click(layout.GetChild(1).GetChild(0));
+		Assert.Equal(("614", 0f), (Prime31.GoogleIAB.lastPurchaseRequested, ScoreCounter.instance.playerDiamonds));
+		store.purchases.Add(new Prime31.GooglePurchase { productId = "614" });	// owned: the next buy consumes it
+		Prime31.GoogleIAB.lastPurchaseRequested = null;
+		click(layout.GetChild(1).GetChild(0));
+		Assert.Equal(("614", null), (Prime31.GoogleIAB.lastConsumeRequested, Prime31.GoogleIAB.lastPurchaseRequested));
+		Assert.Empty(store.purchases);
 	}
 
 	[Fact]
@@ -82,31 +158,44 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J9_BoostPanelSelectsAndUpgradesThroughUnlockPanel()
+	public void J9_BoostPanelSelectsAndChangesBoostsThroughUnlockPanel()
 	{
 		build();
 		CharacterInfoAsset fox = GlobalController.selectedCharacter;
 		fox.characterBoost.boosts[0].unlocked = true;
+		ScoreCounter.instance.playerCoins = 1000f;
 		panels.updateCharacterDisplay();
 		MenuPanels.instance.showPanel(Gval.MENUPANEL.BoostPanel);
 		BoostInfoPanel boosts = BoostInfoPanel.instance;
 		click(panels.boostItemsPanel.GetChild(1));	// the first general boost, locked
-		Assert.Equal(("UNLOCK", "300", "LOCKED"), (boosts.unlockText.text, boosts.unlockPriceText.text, boosts.rechargePriceText.text));
+		Assert.Equal(("Magnet", "UNLOCK", "300", "LOCKED"), (boosts.textBoostName.text, boosts.unlockText.text, boosts.unlockPriceText.text, boosts.rechargePriceText.text));
+		click(boosts.unlockButton);
+		Assert.Equal(UnlockPanel.SetupType.UnlockBoost, UnlockPanel.setupType);
+		click(open(Gval.MENUPANEL.UnlockPanel).GetChild(1));
+		Assert.Equal((700f, true, "50"), (ScoreCounter.instance.playerCoins, ResLoad.instance.generalBoostInfo.boosts[0].unlocked, boosts.rechargePriceText.text));
+
 		click(panels.boostItemsPanel.GetChild(0));	// the fox's own, at level 1 of 3
 		Assert.True(boosts.descriptionWindow.gameObject.activeSelf && panels.boostItemsPanel.GetChild(0).GetChild(0).gameObject.activeSelf);
-		Assert.Equal(("UPGRADE", "300", "1", "50"), (boosts.unlockText.text, boosts.unlockPriceText.text, boosts.textLevelNumber.text, boosts.rechargePriceText.text));
-
-		ScoreCounter.instance.playerCoins = 1000f;
+		Assert.Equal(("Fox Dash", "UPGRADE", "300", "1"), (boosts.textBoostName.text, boosts.unlockText.text, boosts.unlockPriceText.text, boosts.textLevelNumber.text));
 		click(boosts.unlockButton);
 		Assert.False(panels.boostItemsPanel.gameObject.activeSelf);
 		UnlockPanel unlock = open(Gval.MENUPANEL.UnlockPanel).GetComponent<UnlockPanel>();
 		Assert.Equal((UnlockPanel.SetupType.UpgradeBoost, "300"), (UnlockPanel.setupType, unlock.priceText.text));
 		click(unlock.transform.GetChild(1));
-		Assert.Equal((700f, 1), (ScoreCounter.instance.playerCoins, fox.characterBoost.boosts[0].currLevel));
-		Assert.Equal(("2", "900", "700"), (boosts.textLevelNumber.text, boosts.unlockPriceText.text, panels.coinText.text));
+		Assert.Equal((400f, 1), (ScoreCounter.instance.playerCoins, fox.characterBoost.boosts[0].currLevel));
+		Assert.Equal(("2", "900", "400"), (boosts.textLevelNumber.text, boosts.unlockPriceText.text, panels.coinText.text));
 		Assert.True(panels.boostItemsPanel.gameObject.activeSelf);
 		Engine.RunFrames(30);
 		Assert.False(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.UnlockPanel));
+
+		click(boosts.rechargeButton);	// 5 more uses for 50 coins
+		Assert.Equal(UnlockPanel.SetupType.RechargeBoost, UnlockPanel.setupType);
+		click(open(Gval.MENUPANEL.UnlockPanel).GetChild(1));
+		Assert.Equal((350f, "5"), (ScoreCounter.instance.playerCoins, boosts.textUsesLeft.text));
+		MouseDownMethodCall accessory = button(Loc.ID.button_boost, null);	// a button without a boost asset: accessory 1
+		accessory.gameObject.AddComponent<BoostButtonInfo>().boostIndex = 1;
+		click(accessory);
+		Assert.Equal("Scarf", boosts.textBoostName.text);
 	}
 
 	[Fact]
@@ -140,10 +229,11 @@ public class MenuTests
 		Transform credits = open(Gval.MENUPANEL.CreditsPanel);
 		ScrollRect scroll = credits.GetChild(1).GetComponent<ScrollRect>();
 		Assert.Equal("Version 1.0", credits.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text);
+		float opened = Time.time;
 		Engine.RunFrames(110);
 		Assert.Equal(1f, scroll.verticalNormalizedPosition);
 		Assert.True(Engine.RunUntil(() => scroll.verticalNormalizedPosition <= 0f, 3000));
-		Assert.InRange(Time.time, 43f, 44.5f);	// 2 s, then 0.024 of the way a second
+		Assert.InRange(Time.time - opened, 43f, 44.5f);	// 2 s, then 0.024 of the way a second
 		click(credits.GetChild(0));
 		Assert.Equal(ProgressPanelsV2.MenuScreen.Settings, panels.currentMenuScreen);
 		Engine.RunFrames(30);
@@ -174,6 +264,34 @@ public class MenuTests
 		menu.hideAllAnimated();
 		Engine.RunFrames(31);
 		Assert.False(element.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J18_PopupShowsItsTextsAndWaitsForTheClick()
+	{
+		build();
+		Popups popup = panels.popup;
+		panels.showPopup(PopupPanel.POPUPTYPE.SOFTWARE_UPDATE, "Update", false);
+		Engine.Frame();
+		Assert.Equal(("", "Update", "GREAT!"), (popup.headerText.text, popup.infoText.text, popup.buttonText.text));
+		Assert.False(popup.currencyImage.gameObject.activeSelf);
+		bool ended = false;
+		popup.StartCoroutine(waitPressed(popup, () => ended = true));
+		Engine.RunFrames(3);
+		Assert.False(ended);
+		click(popup.button);
+		Engine.RunFrames(2);
+		Assert.True(ended);
+		popup.hide();
+		Assert.False(popup.gameObject.activeSelf);
+		popup.setup("Reward", "100", true);
+		Assert.True(popup.currencyImage.gameObject.activeSelf);
+	}
+
+	static System.Collections.IEnumerator waitPressed(Popups popup, Action done)
+	{
+		yield return popup.StartCoroutine(popup.waitButtonPressed());
+		done();
 	}
 
 	[Fact]
@@ -275,7 +393,11 @@ public class MenuTests
 		guide.foxGuideEventReceivedTarget(Loc.ID.ui_max, null, anchor);
 		guide.foxGuideEventReceivedTarget(Loc.ID.ui_text_nointernetconnection, "", anchor);
 		Assert.Equal("Reach level 3 first|Max|No internet connection|", floatingTexts());
-		guide.foxGuideEventReceivedTarget(Loc.ID.event_vault_explosion, "", null);
+		Hunters_base hunters = panels.tableMap.huntersBase.GetComponent<Hunters_base>();
+		for (int i = 0; i < 4; i++)
+			hunters.hitBase();	// the last hit destroys the vault: the map says so when it shows again
+		hunters.gameObject.SetActive(false);
+		hunters.gameObject.SetActive(true);
 		Assert.Equal("The hunters' vault exploded!", guide.message.text);
 		guide.foxGuideEventReceived(Loc.ID.ui_watch_ad, "IAP_Store");
 		Assert.Equal("IAP_Store", Supersonic.Agent.lastPlacementRequested);
@@ -308,7 +430,7 @@ public class MenuTests
 		ClientSideEvents.instance.registeredEvents.Add(new ClientSideEventsBase.ClientSideEvent { eventType = 4, eventId = 11, eventDescId = (int)Loc.ID.ui_daily_event, reward_koins = 5 });
 		panels.FeedView.openedNotificationObject = ui<NotificationObject>("Entry", panels.FeedView.FeedLayout);
 		panels.FeedView.openedNotificationObject.eventId = 11;
-		click(button(Loc.ID.event_clientside, "4", anchor));
+		click(button(Loc.ID.event_clientside, "4"));
 		ClientEventPanel eventPanel = open(Gval.MENUPANEL.ClientEventPanel).GetComponent<ClientEventPanel>();
 		Assert.Equal("Daily event", eventPanel.headerText.text);
 		Engine.RegisterScene(1, "FOREST1", () => new GameObject("Level"));
@@ -319,27 +441,10 @@ public class MenuTests
 		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "FOREST1", 10));
 	}
 
-	class OrderPanel : MenuPanelBase
-	{
-		public string calls = "";
-		public override void init() { calls += "init "; }
-		public override void show() { calls += "show "; }
-		protected override void setupInfo(string arg) { calls += "setup " + arg + " "; }
-		protected override void closeMe() { calls += "close "; }
-		protected override void destroyed() { calls += "destroyed"; }
-	}
-
 	[Fact]
-	public void PanelsRunInitShowSetupThenCloseAndCloseLastFirst()
+	public void PanelsOpenOnceAndCloseLastFirst()
 	{
 		build();
-		OrderPanel order = new GameObject("Order").AddComponent<OrderPanel>();
-		order.open("x");
-		order.close();
-		Object.Destroy(order.gameObject);
-		Engine.Frame();
-		Assert.Equal("init show setup x close destroyed", order.calls);
-
 		MenuPanels.instance.showPanel(Gval.MENUPANEL.ShopPanel);
 		MenuPanels.instance.showPanel(Gval.MENUPANEL.CreditsPanel);
 		Transform credits = open(Gval.MENUPANEL.CreditsPanel);
@@ -350,7 +455,5 @@ public class MenuTests
 		Assert.True(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.ShopPanel));
 		MenuPanels.instance.closeLastPanel();
 		Assert.False(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.ShopPanel));
-		MenuPanels.instance.showPanel(Gval.MENUPANEL.GameOverPanel);
-		Assert.Equal(11, open(Gval.MENUPANEL.GameOverPanel).GetComponent<GameOverPanel>().infoView.goalView.childCount);
 	}
 }

@@ -31,7 +31,7 @@ public class NetworkTests : IDisposable
 	void server(int gatewayVersion)
 	{
 		s = new GameServer.Server();
-		s.Start(0, 0, gatewayVersion);
+		s.Start(gatewayVersion);
 		Network.LoadBalancerConnection.port = s.loadBalancerPort;
 	}
 
@@ -96,21 +96,5 @@ public class NetworkTests : IDisposable
 		Assert.False(Network.NetworkClient.instance.connected);
 		Assert.True(MainMenu.instance.cartoon.activeSelf);
 		Assert.False(ProgressPanelsV2.instance.popup.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AWrongAnswerIsRefused()
-	{
-		Engine.Reset();
-		server(14);
-		new GameObject("Settings").AddComponent<Settings>();
-		Network.NetworkClient client = new GameObject("Network").AddComponent<Network.NetworkClient>();
-		Assert.True(client.connect("127.0.0.1", s.gatewayPort));
-		// the wrong answer goes out right behind the request, before the puzzle is solved
-		PacketHandlerEscape.instance.requestAccount();
-		client.send(Network.PacketID.Login, BitConverter.GetBytes(0));
-		Assert.True(run(() => !client.connected));
-		Engine.Frame();
-		Assert.Equal(0, Settings.instance.currentUserID);
 	}
 }

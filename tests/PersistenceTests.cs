@@ -55,11 +55,14 @@ public class PersistenceTests
 		db.unlockLevel(ThemeInfo.THEME.FOREST, 2);
 		ThemeInfo.Challenge goal = new ThemeInfo.Challenge { challengeType = Gval.CHALLENGETYPE.HitEnemies, score = 2f, completionMax = 5f };
 		ResLoad.MapLevelChallengeSet set = new ResLoad.MapLevelChallengeSet(1, 2, 3, new[] { goal });
-		db.executeAsync(db.updateChallengeSet(Settings.instance.currentUserID, set, false));
+		DatabaseLegacy.Job setJob = db.updateChallengeSet(Settings.instance.currentUserID, set, false);
+		db.executeAsync(setJob);
 		set.challengeSet = null;	// as the callers do: the job took its values already
 		Assert.Contains(set, db.listChallengeSets);
 		score.markLevelGoalCompleted(1);
+		db.saveBoost(Gval.GLOBALTYPE.None, 1, new BoostInfo.Boost { unlocked = true, usesLeft = 3, currLevel = 2 });
 		Assert.True(waitFor(() => db.allJobsDone));
+		Assert.Equal(1, setJob.done);	// else its finalizer runs it again
 		db.OnApplicationQuit();
 
 		Engine.Reset();
@@ -77,6 +80,8 @@ public class PersistenceTests
 		Assert.Equal(goal, Assert.Single(read.challengeSet));
 		Assert.True(ResLoad.instance.levelAchievements.achievements[1].completed);
 		Assert.False(ResLoad.instance.levelAchievements.achievements[0].completed);
+		BoostInfo.Boost boost = ResLoad.instance.findBoostInfoAsset(Gval.GLOBALTYPE.None).boosts[1];
+		Assert.Equal((true, 3, 2), (boost.unlocked, boost.usesLeft, boost.currLevel));
 		db.OnApplicationQuit();
 	}
 

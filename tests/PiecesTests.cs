@@ -1,77 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J18 popups, the row of J19, and the small J22 pieces, each run by the engine stand-in.
+// The small J22 pieces, each run by the engine stand-in.
 public class PiecesTests
 {
-	static T Child<T>(Transform parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent);
-		return go.AddComponent<T>();
-	}
-
-	[Fact]
-	public void PopupShowsItsTextsAndWaitsForTheClick()
-	{
-		Engine.Reset();
-		var go = new GameObject("Popup");
-		go.SetActive(false);
-		var popup = go.AddComponent<Popups>();
-		popup.headerText = Child<Text>(go.transform, "Header");
-		popup.infoText = Child<Text>(go.transform, "Info");
-		popup.button = Child<Button>(go.transform, "Button");
-		popup.buttonText = Child<Text>(popup.button.transform, "Label");
-		popup.currencyImage = Child<Image>(go.transform, "Currency");
-		go.SetActive(true);
-		Engine.Frame();
-
-		popup.setup("Header", "Info", true);
-		Assert.Equal("Header", popup.headerText.text);
-		Assert.Equal("GREAT!", popup.buttonText.text);
-		Assert.True(popup.currencyImage.gameObject.activeSelf);
-		bool ended = false;
-		popup.StartCoroutine(Wait(popup, () => ended = true));
-		Engine.RunFrames(3);
-		Assert.False(ended);
-		Engine.Click(popup.button.gameObject);
-		Engine.RunFrames(2);
-		Assert.True(ended);
-		popup.hide();
-		Assert.False(go.activeSelf);
-	}
-
-	static System.Collections.IEnumerator Wait(Popups popup, System.Action done)
-	{
-		yield return popup.StartCoroutine(popup.waitButtonPressed());
-		done();
-	}
-
-	[Fact]
-	public void AccountRowShowsDeleteBoxOnlyAfterAFullSecond()
-	{
-		Engine.Reset();
-		var held = new GameObject("Row").AddComponent<AccountManagerRow>();
-		held.deleteImage = Child<Image>(held.transform, "Delete");
-		held.deleteImage.enabled = false;
-		var released = new GameObject("Row2").AddComponent<AccountManagerRow>();
-		released.deleteImage = Child<Image>(released.transform, "Delete");
-		released.deleteImage.enabled = false;
-
-		held.mouseDown();
-		released.mouseDown();
-		Engine.RunFrames(30);
-		released.mouseUp();
-		Engine.RunFrames(40);
-		Assert.True(held.deleteImage.enabled);
-		Assert.False(released.deleteImage.enabled);
-
-		held.deleteClicked();
-		Engine.Frame();
-		Assert.True(held == null);
-	}
-
 	public class Receiver : MonoBehaviour
 	{
 		public GameObject clicked;

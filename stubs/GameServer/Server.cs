@@ -21,19 +21,20 @@ namespace GameServer
 		const string constString = "escape";
 		const int max = 100000;
 
-		public int loadBalancerPort, gatewayPort, gatewayVersion;
+		public int loadBalancerPort;
+		int gatewayPort, gatewayVersion;
 		TcpListener loadBalancer, gateway;
 		List<TcpClient> clients = new List<TcpClient>();
 		int lastUserID = 1000;
 
-		// A port of 0 takes any free port; the fields then hold the ports in use.
-		public void Start(int loadBalancerPort, int gatewayPort, int gatewayVersion)
+		// Listens on free ports of this machine, kept in the fields.
+		public void Start(int gatewayVersion)
 		{
 			this.gatewayVersion = gatewayVersion;
-			loadBalancer = listen(loadBalancerPort, false);
-			gateway = listen(gatewayPort, true);
-			this.loadBalancerPort = ((IPEndPoint)loadBalancer.LocalEndpoint).Port;
-			this.gatewayPort = ((IPEndPoint)gateway.LocalEndpoint).Port;
+			loadBalancer = listen(false);
+			gateway = listen(true);
+			loadBalancerPort = ((IPEndPoint)loadBalancer.LocalEndpoint).Port;
+			gatewayPort = ((IPEndPoint)gateway.LocalEndpoint).Port;
 		}
 
 		public void Stop()
@@ -47,9 +48,9 @@ namespace GameServer
 			}
 		}
 
-		TcpListener listen(int port, bool isGateway)
+		TcpListener listen(bool isGateway)
 		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			Thread t = new Thread(() => {
 				try {

@@ -13,10 +13,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { parameters[name] = value ? 1f : 0f; }
 		public void SetTrigger(string name) { parameters[name] = 1f; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public bool GetBool(string name) { return get(name) != 0f; }
-		public int GetInteger(string name) { return (int)get(name); }
-		public float GetFloat(string name) { return get(name); }
 	}
 
 	public struct AnimatorStateInfo

@@ -15,7 +15,5 @@ namespace UnityEngine
 				if (awoken && !destroyed && go.activeInHierarchy) Engine.send(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return on && go.activeInHierarchy; } }
 	}
 }

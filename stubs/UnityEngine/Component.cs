@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.Component: a part of a GameObject.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,8 +18,16 @@ namespace UnityEngine
 		public bool CompareTag(string tag) { return go.tag == tag; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
+
+		// Active objects only, this one first.
+		public T[] GetComponentsInParent<T>()
+		{
+			List<T> l = new List<T>();
+			for (Transform t = transform; (object)t != null; t = t.parentT)
+				if (t.go.activeInHierarchy)
+					foreach (Component c in t.go.comps)
+						if (c is T r) l.Add(r);
+			return l.ToArray();
+		}
 	}
 }

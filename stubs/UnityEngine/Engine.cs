@@ -28,7 +28,6 @@ namespace UnityEngine
 		static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static int pendingScene = -1;
-		static LoadSceneMode pendingMode;
 		static AsyncOperation pendingOp;
 		internal static Scene activeScene;
 		internal static int building;
@@ -171,10 +170,9 @@ namespace UnityEngine
 			throw new ArgumentException("No scene registered as " + (name ?? index.ToString()));
 		}
 
-		internal static void requestScene(int index, LoadSceneMode mode, AsyncOperation op)
+		internal static void requestScene(int index, AsyncOperation op)
 		{
 			pendingScene = index;
-			pendingMode = mode;
 			pendingOp = op;
 		}
 
@@ -187,10 +185,9 @@ namespace UnityEngine
 			int index = pendingScene;
 			pendingScene = -1;
 			pendingOp = null;
-			if (pendingMode == LoadSceneMode.Single)
-				foreach (GameObject g in objects.ToArray())
-					if (!g.destroyed && !g.keep && (object)g.tr.parentT == null) destroyNow(g);
-			activeScene = new Scene { name = scenes[index].Key, buildIndex = index };
+			foreach (GameObject g in objects.ToArray())
+				if (!g.destroyed && !g.keep && (object)g.tr.parentT == null) destroyNow(g);
+			activeScene = new Scene { name = scenes[index].Key };
 			building++;
 			try { scenes[index].Value(); }
 			finally { building--; }

@@ -5,11 +5,7 @@ namespace UnityEngine.EventSystems
 	{
 	}
 
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerClickHandler : IEventSystemHandler
+	public interface IPointerClickHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
 	}

@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 		List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
 	}
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal bool self = true, keep;
 		internal readonly bool inScene;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -59,22 +57,6 @@ namespace UnityEngine
 			foreach (Component c in comps)
 				if (c.GetType().Name == type) return c;
 			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> l = new List<T>();
-			foreach (Component c in comps)
-				if (c is T r) l.Add(r);
-			return l.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> l = new List<T>();
-			for (Transform t = tr; (object)t != null; t = t.parentT)
-				if (includeInactive || t.go.activeInHierarchy) l.AddRange(t.go.GetComponents<T>());
-			return l.ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

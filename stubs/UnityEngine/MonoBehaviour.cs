@@ -20,8 +20,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { stop(c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { stop(c => c.root == routine); }
-		public void StopCoroutine(Coroutine routine) { stop(c => c == routine); }
 		public void StopAllCoroutines() { stop(c => true); }
 
 		Coroutine start(IEnumerator routine, string methodName)

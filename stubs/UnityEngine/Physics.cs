@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public float mass = 1f;
 		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -41,13 +40,10 @@ namespace UnityEngine
 	}
 
 	public class BoxCollider : Collider { }
-	public class SphereCollider : Collider { }
-	public class CapsuleCollider : Collider { }
-	public class MeshCollider : Collider { }
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 	}
 
 	// Built by the host and sent with SendMessage("OnCollisionEnter", collision).
@@ -55,26 +51,19 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public ContactPoint[] contacts = new ContactPoint[0];
-		public Vector3 relativeVelocity;
-		GameObject other;
 
-		// The other object: set it, or it is the collider's.
-		public GameObject gameObject { get { return other != null ? other : collider.gameObject; } set { other = value; } }
+		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Physics

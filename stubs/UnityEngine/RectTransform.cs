@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RectTransform: a Transform with a rectangle (anchors, pivot, size).
+// Stand-in for UnityEngine.RectTransform: a Transform with a rectangle (anchors, size).
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
@@ -7,7 +7,6 @@ namespace UnityEngine
 
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
 		public Rect rect
@@ -15,14 +14,8 @@ namespace UnityEngine
 			get
 			{
 				Vector2 s = sizeDelta + stretch();
-				return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
+				return new Rect(-0.5f * s.x, -0.5f * s.y, s.x, s.y);
 			}
-		}
-
-		public Vector2 anchoredPosition
-		{
-			get { Vector2 a = anchorPoint(); return new Vector2(lp.x - a.x, lp.y - a.y); }
-			set { Vector2 a = anchorPoint(); lp = new Vector3(a.x + value.x, a.y + value.y, lp.z); }
 		}
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
@@ -42,15 +35,6 @@ namespace UnityEngine
 			return new Vector2(r.width * (anchorMax.x - anchorMin.x), r.height * (anchorMax.y - anchorMin.y));
 		}
 
-		// The anchor reference point in the parent's local space.
-		Vector2 anchorPoint()
-		{
-			RectTransform p = parentT as RectTransform;
-			if ((object)p == null) return Vector2.zero;
-			Rect r = p.rect;
-			return new Vector2(r.x + r.width * (anchorMin.x + (anchorMax.x - anchorMin.x) * pivot.x), r.y + r.height * (anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y));
-		}
-
 		internal override void copyFrom(Transform s)
 		{
 			base.copyFrom(s);
@@ -58,7 +42,6 @@ namespace UnityEngine
 			if ((object)r == null) return;
 			anchorMin = r.anchorMin;
 			anchorMax = r.anchorMax;
-			pivot = r.pivot;
 			sizeDelta = r.sizeDelta;
 		}
 	}

@@ -10,7 +10,6 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		internal Renderer owner;
 		public Vector2 mainTextureScale = Vector2.one, mainTextureOffset;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -18,11 +17,10 @@ namespace UnityEngine
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			mainTextureScale = source.mainTextureScale;
 			mainTextureOffset = source.mainTextureOffset;
 			floats = new Dictionary<string, float>(source.floats);
@@ -31,7 +29,6 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
@@ -88,14 +85,12 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[2];
 
-		public int positionCount { get { return positions.Length; } set { System.Array.Resize(ref positions, value); } }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public Vector3 GetPosition(int index) { return positions[index]; }
 	}

@@ -25,21 +25,17 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite;
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture;
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		string m_Text = "";
 
@@ -72,24 +68,19 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue, maxValue = 1f;
+		public float maxValue = 1f;
 		float m_Value;
 
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, 0f, maxValue); } }
 	}
 
 	public class ScrollRect : UIBehaviour
 	{
 		// 0..1; vertical 1 is the top
 		public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
-		public RectTransform content;
 	}
 
-	public abstract class LayoutGroup : UIBehaviour
-	{
-	}
-
-	public class GridLayoutGroup : LayoutGroup
+	public class GridLayoutGroup : UIBehaviour
 	{
 		public Vector2 cellSize = new Vector2(100f, 100f), spacing;
 	}

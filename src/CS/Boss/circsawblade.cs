@@ -20,7 +20,6 @@ namespace CS.Boss
 		private float avoidDistance = 15.0f;
 
 		private float moveSpeed = 0.5f;
-		private float defaultMoveSpeed = 0.2f;
 
 		private bool relocateTrail = true;
 
@@ -41,8 +40,7 @@ namespace CS.Boss
 		// Update is called once per frame
 		void Update ()
 		{
-			// Nothing shown reads defaultMoveSpeed, so this decrease has no visible effect.
-			defaultMoveSpeed -= Time.deltaTime / 150.0f;
+			moveSpeed -= Time.deltaTime / 150.0f;
 			myTransform.eulerAngles = new Vector3( 0.0f, myTransform.eulerAngles.y, 0.0f );
 
 			// Blade animation speeds up with movement, for example 0.5 speed gives 2.5.
