@@ -270,7 +270,7 @@ public class AnimatedMenuElement : MonoBehaviour
 	public void setExtraPos (float elapsed)
 	{
 
-		Vector3 pos = Vector3.Lerp (showPos, extraPos, elapsed);
+		Vector3 pos = Vector3.Lerp (extraPos, showPos, elapsed);
 		switch (animType) {
 		case AnimType.PositionCanvas:
 			if (canvas == null)

@@ -839,9 +839,7 @@ public class ChallengeUpdater
                 chal.challengeCompletionReward = 0;
             }
 
-            // The int overload of Random.Range excludes its upper bound, so the value falls in
-            // MinValue to MaxValue - 1.
-            int maxValue = UnityEngine.Random.Range(chal.MinValue, chal.MaxValue);
+            int maxValue = UnityEngine.Random.Range(chal.MinValue, chal.MaxValue + 1);
             chal.completionMax = maxValue;
             chal.levelRestriction = GlobalController.currentLevelIndexValue + 1;
 
@@ -1069,8 +1067,7 @@ public class ChallengeUpdater
     public void LEGACY_checkDefenceModeCatapultStatus()
     {
         int catapultDestroyed = 0;
-        // The last theme is left out of this count.
-        for (int i = ResLoad.instance.themeInfos.Length - 1, count = 0; count < i; count++)
+        for (int i = ResLoad.instance.themeInfos.Length, count = 0; count < i; count++)
         {
             int defenceModeChallengeIndex = 555;
             for (int w = ResLoad.instance.themeInfos[count].levels.Length, k = 0; k < w; k++)

@@ -282,6 +282,9 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 			}
 		}
 
+		len = listCheckJobs.Count;
+		transactionLen = listCheckJobs_transaction.Count;
+
 		if(len == 0 && transactionLen == 0){return;}
 
 		// Here no rollback happens on failure; each job just records errors.

@@ -125,6 +125,19 @@ public class GoalsTests
 		panels.infoView.updateGoals();
 		Assert.Equal(System.Array.ConvertAll(saved, c => c.completionMax), ScoreCounter.instance.currentRuntimeChallenges.ConvertAll(c => c.completionMax).ToArray());
 		Assert.Equal(0f, ScoreCounter.instance.currentRuntimeChallenges[0].score);
+
+		// a night challenge (3): eight goals from random set 1, whose values reach MaxValue too
+		ChallengeUpdater.instance.findChallengeSet(0, 2).challengeId = 3;
+		panels.showThemeLevel(0, 2);
+		GeneralConfigsAsset.RandomGoal[] night = ResLoad.instance.generalConfigsAsset.randomChallengeSets[1].randomGoal;
+		bool maxDrawn = false;
+		for (int n = 0; n < 8; n++, ChallengeUpdater.instance.findChallengeSet(0, 2).challengeSet = null)
+		{
+			panels.infoView.updateGoals();
+			Assert.Equal(8, goals.Count);
+			maxDrawn |= goals.Exists(g => g.completionMax == System.Array.Find(night, r => r.challenge.challengeType == g.challengeType).challenge.MaxValue);
+		}
+		Assert.True(maxDrawn);
 	}
 
 	[Fact]
@@ -162,8 +175,9 @@ public class GoalsTests
 		ScoreCounter.instance.playerLevel.level = 8;
 		challenges.LEGACY_checkUpdateLevelUnlocksAndStarBasedOnPlayerLevel();
 		Assert.Equal((7, 2, 1), (challenges.findChallengeSet(0, 0).challengeId, challenges.findChallengeSet(0, 1).challengeId, challenges.findChallengeSet(0, 2).challengeId));
-		challenges.LEGACY_checkDefenceModeCatapultStatus();	// level 1 is past its defence challenge
-		Assert.Equal(1f, ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase).score);
+		challenges.findChallengeSet(2, 0).challengeId = 7;
+		challenges.LEGACY_checkDefenceModeCatapultStatus();	// forest and arctic level 1 are past their defence challenge
+		Assert.Equal(2f, ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase).score);
 
 		ScoreCounter.instance.playerLevel.level = 20;
 		challenges.LEGACY_checkAllCharactersForProgressHasBeenUnlocked();

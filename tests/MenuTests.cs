@@ -261,6 +261,9 @@ public class MenuTests
 		Assert.Equal(0f, element.transform.localPosition.y);
 		Assert.False(panels.animating);
 		Assert.True(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.CreditsPanel));
+		element.extraPos = new Vector3(0f, -50f, 0f);
+		element.showExtraImmediate();
+		Assert.Equal(-50f, element.transform.localPosition.y);
 		menu.hideAllAnimated();
 		Engine.RunFrames(31);
 		Assert.False(element.gameObject.activeSelf);

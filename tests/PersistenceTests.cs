@@ -85,6 +85,27 @@ public class PersistenceTests
 		db.OnApplicationQuit();
 	}
 
+	class HeldQueue : DatabaseEscape
+	{
+		// the worker counts the queue, then waits for the lock while a second job goes in
+		public void queueTwo(Job a, Job b) { lock (listJobsWaiting) { executeAsync(a); Thread.Sleep(700); executeAsync(b); } }
+	}
+
+	[Fact]
+	public void AJobQueuedWhileTheWorkerTakesTheQueueStillRuns()
+	{
+		Engine.Reset();
+		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
+		HeldQueue db = new GameObject("db").AddComponent<HeldQueue>();
+		Assert.True(waitFor(() => db.startupDone));
+		DatabaseLegacy.Job a = new DatabaseLegacy.Job { statement = "SELECT 1", results = new List<object[]>() };
+		DatabaseLegacy.Job b = new DatabaseLegacy.Job { statement = "SELECT 2", results = new List<object[]>() };
+		db.queueTwo(a, b);
+		Assert.True(waitFor(() => db.allJobsDone));
+		Assert.Equal(1, b.done);
+		db.OnApplicationQuit();
+	}
+
 	[Fact]
 	public void DiamondsArePaidOnlyWhenThereAreEnough()
 	{
