@@ -1,4 +1,5 @@
-// Stands in for the game's server: the load balancer's gateway list and a gateway that creates accounts behind a SHA-512 puzzle.
+// Stands in for the game's server: the load balancer's gateway list and a gateway that creates accounts behind a SHA-512 puzzle
+// and sends the client events its host gives it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,12 +13,14 @@ using System.Threading;
 namespace GameServer
 {
 	/// <summary>
-	/// Packets: int32 payload length, int16 id, payload (BinaryWriter encoding).
+	/// Packets: int32 payload length, int16 id, payload (BinaryWriter encoding). A client that connects to
+	/// the gateway gets the client events first (ConfigList): int32 count, then per event its int32 fields in
+	/// ClientEvent's order and its dates as int64 DateTime.ToBinary values.
 	/// </summary>
 	public class Server
 	{
 		// Numbers of Network.PacketID (src/Network/PacketID.cs), which stubs can't reference.
-		const short Login = 3, SyncServerInfos = 8, SessionToken = 18;
+		const short Login = 3, SyncServerInfos = 8, SessionToken = 18, ConfigList = 21;
 		const string constString = "escape";
 		const int max = 100000;
 
@@ -26,6 +29,16 @@ namespace GameServer
 		TcpListener loadBalancer, gateway;
 		List<TcpClient> clients = new List<TcpClient>();
 		int lastUserID = 1000;
+
+		// The fields of the game's ClientSideEventsBase.ClientSideEvent, which stubs can't reference.
+		public class ClientEvent
+		{
+			public int eventType, eventId, eventDescId, reward_koins, reward_diamonds, reward_freeupgrades, globalType, goalType, goalTypeValue, dailyEventType;
+			public DateTime startDate, endDate;
+		}
+
+		// The host fills it before Start.
+		public List<ClientEvent> clientEvents = new List<ClientEvent>();
 
 		// Listens on free ports of this machine, kept in the fields.
 		public void Start(int gatewayVersion)
@@ -78,6 +91,9 @@ namespace GameServer
 			try {
 				using (c) {
 					NetworkStream stream = c.GetStream();
+					if (isGateway) {
+						send(stream, ConfigList, events());
+					}
 					BinaryReader r = new BinaryReader(stream);
 					while (true) {
 						int length = r.ReadInt32();
@@ -113,6 +129,21 @@ namespace GameServer
 					}
 				}
 			} catch (Exception) { }
+		}
+
+		MemoryStream events()
+		{
+			MemoryStream m = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(m);
+			w.Write(clientEvents.Count);
+			foreach (ClientEvent e in clientEvents) {
+				foreach (int v in new int[] { e.eventType, e.eventId, e.eventDescId, e.reward_koins, e.reward_diamonds, e.reward_freeupgrades, e.globalType, e.goalType, e.goalTypeValue, e.dailyEventType }) {
+					w.Write(v);
+				}
+				w.Write(e.startDate.ToBinary());
+				w.Write(e.endDate.ToBinary());
+			}
+			return m;
 		}
 
 		static byte[] hash(string baseString, int n)
