@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The client events in play. The server would fill registeredEvents and specialEvents; after
+/// The client events in play. The server fills registeredEvents and specialEvents (PacketHandlerEscape); after
 /// a change of specialEvents, specialEventsLoaded is raised.
 /// </summary>
 public class ClientSideEvents : ClientSideEventsBase
