@@ -42,7 +42,9 @@ public static class Scenes
 		glob.AddComponent<GlobalController>();
 		glob.AddComponent<foxGuide>().message = ui<Text>("GuideMessage", glob.transform);
 		glob.AddComponent<ResLoad>();
-		glob.AddComponent<Settings>().features.network = network;
+		Settings settings = glob.AddComponent<Settings>();
+		settings.features.network = network;
+		settings.features.inAppBilling = true;	// the store stand-in answers unpaid
 		glob.AddComponent<ScoreCounter>();
 		glob.AddComponent<ClientSideEvents>();
 		glob.AddComponent<NotificationEventDispatcher>();
@@ -56,16 +58,17 @@ public static class Scenes
 		for (int i = 0; i < panels.menuScreens.Length; i++)
 		{
 			AnimatedMenu screen = ui<AnimatedMenu>("Screen" + i, canvas);
-			screen.hiddenElements = screen.extraElements = new AnimatedMenuElement[0];
-			screen.shownElements = new AnimatedMenuElement[i == 1 ? 3 : 0];
-			for (int e = 0; e < screen.shownElements.Length; e++)
-				screen.shownElements[e] = ui<AnimatedMenuElement>("Element" + e, screen.transform);
+			screen.hiddenElements = screen.shownElements = screen.extraElements = new AnimatedMenuElement[0];
 			screen.panels = new Gval.MENUPANEL[0];
 			panels.menuScreens[i] = screen;
 		}
-		panels.coinText = ui<Text>("Coins", canvas);
-		panels.diamondText = ui<Text>("Diamonds", canvas);
-		panels.energyText = ui<Text>("Energy", canvas);
+		panels.menuScreens[1].panels = new[] { Gval.MENUPANEL.BoostPanel };
+		// the HUD's counters open the shop at their entries (ShopPanel.startType)
+		panels.coinText = shopOpener("Coins", "0", canvas);
+		panels.diamondText = shopOpener("Diamonds", "1", canvas);
+		panels.energyText = shopOpener("Energy", "2", canvas);
+		panels.energyText.gameObject.AddComponent<NotificationEventListener>().MyNotificationEvents = new[] { Loc.ID.shop_energy_add_1 };
+		panels.energyText.gameObject.AddComponent<NotificationCreator>();
 		panels.headerText = ui<Text>("Header", canvas);
 		panels.floatingTextHolder = ui<RectTransform>("FloatingTexts", canvas);
 		panels.loadingView = ui<RectTransform>("Loading", canvas).gameObject;
@@ -93,8 +96,14 @@ public static class Scenes
 			ui<Text>("Uses", ui<RectTransform>("Counter", boost.transform));
 		}
 
-		// the table map's hunters' base, its targets taken out from the top
+		// the table map's hunters' base, its targets taken out from the top, its slot machine and Easter base
 		panels.tableMap = new GameObject("TableMap").AddComponent<TableMap>();
+		slotMachine(panels.tableMap.transform);
+		EnableBaseOnSpecialEvent easter = new GameObject("EasterBase").AddComponent<EnableBaseOnSpecialEvent>();
+		easter.transform.SetParent(panels.tableMap.transform);
+		GameObject eggs = new GameObject("EasterEggs");
+		eggs.transform.SetParent(easter.transform);
+		eggs.SetActive(false);	// until an Easter event is in its dates
 		Hunters_base hunters = new GameObject("HuntersBase").AddComponent<Hunters_base>();
 		hunters.transform.SetParent(panels.tableMap.transform);
 		hunters.targets = new Transform[4];
@@ -123,6 +132,10 @@ public static class Scenes
 		panels.FeedView = ui<FeedView>("Feed", canvas);
 		panels.FeedView.FeedLayout = ui<RectTransform>("FeedLayout", panels.FeedView.transform);
 		panels.FeedView.countText = ui<Text>("FeedCount", panels.FeedView.transform);
+		panels.FeedView.gameObject.AddComponent<NotificationEventListener>().MyNotificationEvents = new[] { Loc.ID.event_clientside };
+		NotificationCreator feedEntries = panels.FeedView.gameObject.AddComponent<NotificationCreator>();
+		feedEntries.myNotificationType = NotificationCreator.NOTIFICATION_CREATION_TYPE.UI_CLIENTSIDE_EVENT;
+		feedEntries.objects = new Transform[] { panels.FeedView.FeedLayout };
 
 		MainMenu menu = canvas.gameObject.AddComponent<MainMenu>();
 		menu.darken = ui<Image>("Darken", canvas).gameObject;
@@ -137,8 +150,86 @@ public static class Scenes
 				ui<Text>("Level" + l, theme);
 		}
 		menu.cartoon = ui<RectTransform>("Cartoon", canvas).gameObject;
+		menu.cartoon.AddComponent<Button>().onClick.AddListener(() => menu.cartoon.SetActive(false));
 		menu.cartoon.SetActive(false);
 		ui<MenuPanels>("Panels", canvas);
+
+		// the zero-energy ad offer, shown by nothing in the code
+		AdPanel ad = ui<AdPanel>("AdPanel", canvas);
+		ui<Button>("Watch", ad.transform).onClick.AddListener(ad.watch);
+		ui<Button>("Cancel", ad.transform).onClick.AddListener(ad.cancel);
+		ad.gameObject.SetActive(false);
+
+		// the screens' elements: the map (0) shows, the others start hidden
+		Button settingsButton = ui<Button>("SettingsButton", canvas), credits = ui<Button>("CreditsButton", canvas), back = ui<Button>("BackButton", canvas);
+		settingsButton.onClick.AddListener(() => panels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Settings));
+		credits.onClick.AddListener(() => MenuPanels.instance.showPanel(Gval.MENUPANEL.CreditsPanel));
+		back.onClick.AddListener(() => panels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Map));
+		screen(panels, ProgressPanelsV2.MenuScreen.Map, menu.mapPathController, settingsButton);
+		screen(panels, ProgressPanelsV2.MenuScreen.CharacterSelect, panels.levelPanel, panels.infoView, panels.boostItemsPanel);
+		screen(panels, ProgressPanelsV2.MenuScreen.CharacterLocked, panels.characterUnlockCostText);
+		screen(panels, ProgressPanelsV2.MenuScreen.Settings, credits, back);
+	}
+
+	static Text shopOpener(string name, string startType, Transform canvas)
+	{
+		Text counter = ui<Text>(name, canvas);
+		MouseDownMethodCall opener = counter.gameObject.AddComponent<MouseDownMethodCall>();
+		opener.arg2 = Loc.ID.button_openchest;
+		opener.arg1 = startType;
+		return counter;
+	}
+
+	// A screen's elements slide down out of view when it hides, and go inactive.
+	static void screen(ProgressPanelsV2 panels, ProgressPanelsV2.MenuScreen index, params Component[] parts)
+	{
+		AnimatedMenuElement[] elements = new AnimatedMenuElement[parts.Length];
+		for (int i = 0; i < parts.Length; i++)
+		{
+			elements[i] = parts[i].gameObject.AddComponent<AnimatedMenuElement>();
+			elements[i].animType = AnimatedMenuElement.AnimType.PositionLocal;
+			elements[i].hidePos = new Vector3(0f, -2000f, 0f);
+			elements[i].animDuration = 0.3f;
+			elements[i].animElapsed = index == ProgressPanelsV2.MenuScreen.Map ? 0f : 1f;
+		}
+		AnimatedMenu menuScreen = panels.menuScreens[(int)index];
+		menuScreen.shownElements = menuScreen.hiddenElements = elements;
+	}
+
+	// Three wheels of eight icons, the lever, a slinger throwing the coins, their collector, and the lights.
+	static void slotMachine(Transform tableMap)
+	{
+		GameObject go = new GameObject("SlotMachine");
+		go.transform.SetParent(tableMap);
+		SlotMachine slot = go.AddComponent<SlotMachine>();
+		Rigidbody[] wheels = new Rigidbody[3];
+		for (int w = 0; w < 3; w++)
+		{
+			wheels[w] = new GameObject("Wheel" + w, typeof(Rigidbody)).GetComponent<Rigidbody>();
+			wheels[w].transform.SetParent(go.transform);
+			for (int i = 0; i < 8; i++)
+			{
+				Transform icon = new GameObject("Icon" + i).transform;
+				icon.SetParent(wheels[w].transform);
+				new GameObject("Mesh", typeof(MeshRenderer)).transform.SetParent(icon);
+			}
+		}
+		slot.wheel1 = wheels[0];
+		slot.wheel2 = wheels[1];
+		slot.wheel3 = wheels[2];
+		slot.wheelIconTextures = new Texture[8];
+		slot.leverHolder = new GameObject("Lever", typeof(Button)).transform;
+		slot.leverHolder.GetComponent<Button>().onClick.AddListener(slot.lever);
+		slot.rewardSlingers = new[] { new GameObject("Slinger").transform };
+		slot.rewardItem = new GameObject("Coin", typeof(Rigidbody)).transform;
+		slot.rewardCollector = new GameObject("Collector").transform;
+		slot.patternDatas = new[] { new SlotMachine.PatternData(SlotMachine.Pattern.Rainbow, 10, 4, 1f, 1f, 0, 0, new Vector2(1f, 0f)) };
+		slot.lightsLow = new GameObject("LightsLow", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		slot.lightsHigh = new GameObject("LightsHigh", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+		foreach (Transform part in new[] { slot.leverHolder, slot.rewardSlingers[0], slot.rewardItem, slot.rewardCollector, slot.lightsLow.transform, slot.lightsHigh.transform })
+			part.SetParent(go.transform);
+		foreach (MeshRenderer lights in new[] { slot.lightsLow, slot.lightsHigh })
+			lights.sharedMaterial = new Material { mainTexture = new Texture2D { width = 100, height = 50 } };
 	}
 
 	static void characters(Transform canvas, ProgressPanelsV2 panels)
@@ -158,6 +249,7 @@ public static class Scenes
 		CharacterSelect select = ui<CharacterSelect>("Characters", characterPanel.transform);
 		select.characterPanel = characterPanel;
 		select.progressPanels = panels;
+		select.globalAlphaValueForThumbnails = 1f;
 		RectTransform templates = ui<RectTransform>("CharacterTemplates", canvas);
 		templates.gameObject.SetActive(false);
 		CharacterThumbnail thumbnail = ui<CharacterThumbnail>("Thumbnail", templates);

@@ -12,6 +12,12 @@ public class FeedView : MonoBehaviour
 	[System.NonSerialized]
 	public NotificationObject openedNotificationObject;
 
+	// Entries go at the end of a frame (destroyed), so the count follows them a frame later.
+	void Update()
+	{
+		checkFeedCount();
+	}
+
 	public void checkFeedCount()
 	{
 		int count = FeedLayout.childCount;

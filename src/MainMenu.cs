@@ -73,6 +73,7 @@ public class MainMenu : MonoBehaviour
 		ChallengeUpdater.instance.LEGACY_checkAllCharactersForProgressHasBeenUnlocked();
 		ChallengeUpdater.instance.LEGACY_checkAllHelpersForProgressHasBeenUnlocked();
 		ChallengeUpdater.instance.LEGACY_checkDefenceModeCatapultStatus();
+		ProgressPanelsV2.instance.showThemeLevel(GlobalController.currentThemeIndexValue, GlobalController.currentLevelIndexValue);
 		Init.instance.loadDone(Init.LoadProgress.DatabaseLoaded);
 	}
 

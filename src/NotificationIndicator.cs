@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An indication on objects[0] (else on this object): its Animation (the bump-scale clip) plays.
+/// An indication on objects[0] (else on this object): its Animation (the bump-scale clip), if it has one, plays.
 /// </summary>
 public class NotificationIndicator : MonoBehaviour
 {
@@ -13,6 +13,8 @@ public class NotificationIndicator : MonoBehaviour
 	public void TriggerIndicationEffect(string arg, string arg2)
 	{
 		Transform target = objects != null && objects.Length > 0 && objects[0] != null ? objects[0] : transform;
-		target.GetComponent<Animation>().Play();
+		Animation bump = target.GetComponent<Animation>();
+		if (bump != null)
+			bump.Play();
 	}
 }

@@ -47,9 +47,11 @@ public class ProgressPanelsV2 : MonoBehaviour
 		GlobalController.selectedCharacter = ResLoad.instance.themeInfos[0].characters[0];
 	}
 
+	// The same screen again is shown again (after a panel covered it), not hidden.
 	public void changeMenuScreen(int screen)
 	{
-		menuScreens[(int)currentMenuScreen].hideAllAnimated();
+		if (screen != (int)currentMenuScreen)
+			menuScreens[(int)currentMenuScreen].hideAllAnimated();
 		currentMenuScreen = (MenuScreen)screen;
 		menuScreens[screen].showAllAnimated();
 	}

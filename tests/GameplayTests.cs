@@ -179,7 +179,7 @@ public class GameplayTests
 		Assert.True(targets[2].gameObject.activeSelf);
 		Assert.Equal(targets[2].position, hunters.getNextTargetPosition());
 		Assert.Contains("BigboomEffect(Clone)", Engine.Screen());
-		Assert.Single(NotificationEventDispatcher.instance.CheckAndRemoveNotificationEventFromNotificationEventList(Loc.ID.event_clientside, "6"));
+		Assert.Equal("The hunters' vault was hit", ProgressPanelsV2.instance.FeedView.FeedLayout.GetChild(0).GetComponent<NotificationObject>().indicationText.text);	// the feed's entry
 	}
 
 	[Fact]

@@ -24,6 +24,7 @@ public class GoalsTests
 		for (int i = 0; i < 7; i++)
 			completed.Add(new DatabaseEscape.ChallengeValues { challengeId = i + 1 });
 		DatabaseEscape.instance.dictChallenges[new System.Collections.Generic.KeyValuePair<ThemeInfo.THEME, short>(ThemeInfo.THEME.WILDWEST, 2)] = completed;
+		chooseFox();
 		panels.showThemeLevel(1, 0);
 		Transform thumbnails = panels.levelPanel.levelThumbnailLayoutter;
 		Assert.Equal(5, thumbnails.childCount);
@@ -47,9 +48,8 @@ public class GoalsTests
 		Assert.Equal(15, DatabaseEscape.instance.listChallengeSets.Count);
 		Assert.Equal((1, ChallengeUpdater.bossLevelChallengeId), (challenges.findChallengeSet(2, 3).challengeId, challenges.findChallengeSet(2, 4).challengeId));
 
-		panels.showThemeLevel(0, 0);
+		chooseFox();	// challenge 1: the player level's three fixed goals
 		InfoView info = panels.infoView;
-		info.updateGoals();	// challenge 1: the player level's three fixed goals
 		Assert.Equal(("Challenge 1", "3 Goals to complete"), (text(info, 0), text(info, 1)));
 		Assert.Equal("Collect 50 coins", info.goalView.GetChild(3).GetChild(0).GetChild(2).GetComponent<Text>().text);
 
@@ -73,9 +73,8 @@ public class GoalsTests
 	{
 		build();
 		achievements[1].score = 4f;	// hit 4 of 10 enemies: 10 x 0.6 = 6 diamonds
-		panels.showThemeLevel(0, 0);
+		chooseFox();
 		InfoView info = panels.infoView;
-		info.updateGoals();
 		Transform goal = info.goalView.GetChild(4).GetChild(0);
 		Assert.Equal("1", goal.GetComponent<MouseDownMethodCall>().arg1);
 

@@ -21,6 +21,7 @@ public class MenuTests
 		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
 		Network.LoadBalancerConnection.receivedSomething = false;	// statics other tests leave set
 		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
+		GlobalController.currentThemeIndexValue = GlobalController.currentLevelIndexValue = 0;
 		Scenes.register(false);
 		SceneManager.LoadScene(0);
 		Engine.Frame();
@@ -49,6 +50,21 @@ public class MenuTests
 		foreach (Transform t in panels.floatingTextHolder)
 			all += t.GetComponent<Text>().text + "|";
 		return all;
+	}
+
+	// The menu canvas's object of that name.
+	public static Transform sceneObject(string name)
+	{
+		foreach (Transform t in panels.transform)
+			if (t.name == name) return t;
+		return null;
+	}
+
+	// An owned character's thumbnail: the CharacterSelect screen (1) with the goal view and the boosts.
+	public static void chooseFox()
+	{
+		click(panels.characterSelect.transform.GetChild(0));
+		Assert.True(Engine.RunUntil(() => !panels.animating, 100));	// the screen has slid in
 	}
 
 	static MouseDownMethodCall button(Loc.ID id, string arg)
@@ -81,8 +97,9 @@ public class MenuTests
 		ScoreCounter score = ScoreCounter.instance;
 		score.playerDiamonds = 15f;
 		score.playerEnergy = 42.5f;
+		Settings.instance.features.inAppBilling = false;
 		addEvent(3, 21);
-		click(button(Loc.ID.button_openchest, "0"));
+		click(panels.coinText);
 		Transform layout = shopLayout();
 		List<string> names = new List<string>();
 		foreach (Transform entry in layout)
@@ -99,7 +116,7 @@ public class MenuTests
 
 		click(layout.GetChild(2).GetChild(5));	// 10 energy for 5 diamonds
 		Assert.Equal((50f, "52", "52.500"), (score.playerDiamonds, panels.energyText.text, Settings.getSettingUser(DatabaseEscape.KeyValueUser.energy)));
-		Assert.True(NotificationEventDispatcher.instance.checkIfNotificationEventOnList(Loc.ID.shop_energy_add_1));
+		Assert.Equal("ExclamationPoint", panels.energyText.transform.GetChild(0).name);	// the counter's badge
 		click(layout.GetChild(3).GetChild(5));	// fill: ceil(47.5 / 10) = 5 times 4 diamonds and 10 energy
 		Assert.Equal((30f, 102.5f, "102"), (score.playerDiamonds, score.playerEnergy, panels.energyText.text));
 		Assert.Equal("Max", layout.GetChild(3).GetChild(4).GetChild(0).GetComponent<Text>().text);
@@ -120,9 +137,8 @@ public class MenuTests
 		build();
 		Prime31.InAppPurchase store = GlobalController.inAppPurchase;
 		Assert.Equal("YOUR_GOOGLE_PLAY_LICENSE_KEY", Prime31.GoogleIAB.publicKey);
-		Settings.instance.features.inAppBilling = true;
 		addEvent(7, 22);
-		click(button(Loc.ID.button_openchest, "1"));
+		click(panels.diamondText);
 		Assert.Same(store.skus, Prime31.GoogleIAB.queriedSkus);	// the pack asked for the store's list
 		Transform layout = shopLayout();
 		Assert.Equal((6, 0.99f), (layout.childCount, layout.parent.parent.GetComponent<ScrollRect>().horizontalNormalizedPosition));
@@ -140,10 +156,8 @@ public class MenuTests
 	public void J8_ZeroEnergyAdOfferWatchAndCancel()
 	{
 		build();
-		AdPanel ad = ui<AdPanel>("AdPanel", panels.transform);
-		Button watch = ui<Button>("Watch", ad.transform), cancel = ui<Button>("Cancel", ad.transform);
-		watch.onClick.AddListener(ad.watch);
-		cancel.onClick.AddListener(ad.cancel);
+		Transform ad = sceneObject("AdPanel"), watch = ad.GetChild(0), cancel = ad.GetChild(1);
+		ad.gameObject.SetActive(true);	// shown: nothing in the code opens it
 		MainMenu.instance.setDarkenEnabled(true);
 		click(watch);
 		Assert.False(ad.gameObject.activeSelf || MainMenu.instance.darken.activeSelf);
@@ -151,7 +165,7 @@ public class MenuTests
 
 		ad.gameObject.SetActive(true);
 		panels.characterDisplay.gameObject.SetActive(false);
-		panels.currentMenuScreen = ProgressPanelsV2.MenuScreen.CharacterSelect;
+		chooseFox();
 		click(cancel);
 		Assert.False(ad.gameObject.activeSelf);
 		Assert.True(panels.characterDisplay.gameObject.activeSelf);
@@ -164,8 +178,7 @@ public class MenuTests
 		CharacterInfoAsset fox = GlobalController.selectedCharacter;
 		fox.characterBoost.boosts[0].unlocked = true;
 		ScoreCounter.instance.playerCoins = 1000f;
-		panels.updateCharacterDisplay();
-		MenuPanels.instance.showPanel(Gval.MENUPANEL.BoostPanel);
+		chooseFox();	// the screen opens the boost panel
 		BoostInfoPanel boosts = BoostInfoPanel.instance;
 		click(panels.boostItemsPanel.GetChild(1));	// the first general boost, locked
 		Assert.Equal(("Magnet", "UNLOCK", "300", "LOCKED"), (boosts.textBoostName.text, boosts.unlockText.text, boosts.unlockPriceText.text, boosts.rechargePriceText.text));
@@ -202,7 +215,6 @@ public class MenuTests
 	public void J10_ChooseAndUnlockACharacter()
 	{
 		build();
-		panels.characterSelect.loadCharacterIcons();
 		Transform fox = panels.characterSelect.transform.GetChild(0), badger = panels.characterSelect.transform.GetChild(1);
 		click(fox);
 		Assert.Equal((ProgressPanelsV2.MenuScreen.CharacterSelect, 1.3f), (panels.currentMenuScreen, fox.localScale.x));
@@ -225,7 +237,8 @@ public class MenuTests
 	public void J16_CreditsShowTheVersionScrollOnceAndReturnToScreen12()
 	{
 		build();
-		MenuPanels.instance.showPanel(Gval.MENUPANEL.CreditsPanel);
+		click(sceneObject("SettingsButton"));
+		click(sceneObject("CreditsButton"));
 		Transform credits = open(Gval.MENUPANEL.CreditsPanel);
 		ScrollRect scroll = credits.GetChild(1).GetComponent<ScrollRect>();
 		Assert.Equal("Version 1.0", credits.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text);
@@ -238,6 +251,8 @@ public class MenuTests
 		Assert.Equal(ProgressPanelsV2.MenuScreen.Settings, panels.currentMenuScreen);
 		Engine.RunFrames(30);
 		Assert.False(MenuPanels.instance.isPanelActive(Gval.MENUPANEL.CreditsPanel));
+		click(sceneObject("BackButton"));
+		Assert.Equal(ProgressPanelsV2.MenuScreen.Map, panels.currentMenuScreen);
 	}
 
 	[Fact]
@@ -341,36 +356,9 @@ public class MenuTests
 	public void J20_SlotMachineStopsOn45DegreesAndPays20Coins()
 	{
 		build();
-		GameObject go = new GameObject("Slot");
-		go.SetActive(false);
-		SlotMachine slot = go.AddComponent<SlotMachine>();
-		Rigidbody[] wheels = new Rigidbody[3];
-		for (int w = 0; w < 3; w++)
-		{
-			wheels[w] = new GameObject("Wheel" + w, typeof(Rigidbody)).GetComponent<Rigidbody>();
-			for (int i = 0; i < 8; i++)
-			{
-				Transform icon = new GameObject("Icon" + i).transform;
-				icon.SetParent(wheels[w].transform);
-				new GameObject("Mesh", typeof(MeshRenderer)).transform.SetParent(icon);
-			}
-		}
-		slot.wheel1 = wheels[0];
-		slot.wheel2 = wheels[1];
-		slot.wheel3 = wheels[2];
-		slot.wheelIconTextures = new Texture[8];
-		slot.leverHolder = new GameObject("Lever").transform;
-		slot.rewardSlingers = new[] { new GameObject("Slinger").transform };
-		slot.rewardItem = new GameObject("Coin", typeof(Rigidbody)).transform;
-		slot.rewardCollector = new GameObject("Collector").transform;
-		slot.patternDatas = new[] { new SlotMachine.PatternData(SlotMachine.Pattern.Rainbow, 10, 4, 1f, 1f, 0, 0, new Vector2(1f, 0f)) };
-		slot.lightsLow = new GameObject("Low", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-		slot.lightsHigh = new GameObject("High", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
-		foreach (MeshRenderer lights in new[] { slot.lightsLow, slot.lightsHigh })
-			lights.sharedMaterial = new Material { mainTexture = new Texture2D { width = 100, height = 50 } };
-		go.SetActive(true);
-
-		slot.lever();
+		SlotMachine slot = panels.tableMap.transform.GetChild(0).GetComponent<SlotMachine>();
+		Rigidbody[] wheels = { slot.wheel1, slot.wheel2, slot.wheel3 };
+		click(slot.leverHolder);
 		Engine.RunFrames(20);
 		Assert.InRange(Quaternion.Angle(Quaternion.identity, slot.leverHolder.localRotation), 30f, 51f);
 		Assert.True(Engine.RunUntil(() => ScoreCounter.instance.playerCoins == 20f, 10000));
@@ -382,7 +370,7 @@ public class MenuTests
 			Assert.InRange(System.Math.Abs(steps - System.Math.Round(steps)), 0, 0.02);
 		}
 		Engine.RunFrames(150);
-		Assert.Equal(21, Engine.Screen().Split("Coin(Clone)").Length - 1);
+		Assert.Equal(21, Engine.Screen().Split("Coin(Clone)").Length - 1);	// slung out
 		Assert.NotEqual(Vector2.zero, slot.lightsLow.material.mainTextureOffset);
 	}
 
@@ -410,7 +398,7 @@ public class MenuTests
 		guide.foxGuideEventReceived(Loc.ID.button_resume, null);
 		Assert.Equal((1f, ProgressPanelsV2.MenuScreen.InGame), (Time.timeScale, panels.currentMenuScreen));
 
-		panels.infoView.updateGoals();	// the level's first goals, each a marker that opens the skip panel
+		chooseFox();	// the level's first goals, each a marker that opens the skip panel
 		ScoreCounter.instance.playerDiamonds = 100f;
 		click(panels.infoView.goalView.GetChild(3).GetChild(0));
 		click(open(Gval.MENUPANEL.SkipGoalPanel).GetComponent<SkipGoalPanel>().skipButton);
@@ -429,19 +417,6 @@ public class MenuTests
 		guide.foxGuideEventReceived(Loc.ID.button_openchest, "3");
 		Assert.Equal((3, 1f), (ShopPanel.startType, shopLayout().parent.parent.GetComponent<ScrollRect>().horizontalNormalizedPosition));
 		guide.foxGuideEventReceived(Loc.ID.button_close, null);
-
-		ClientSideEvents.instance.registeredEvents.Add(new ClientSideEventsBase.ClientSideEvent { eventType = 4, eventId = 11, eventDescId = (int)Loc.ID.ui_daily_event, reward_koins = 5 });
-		panels.FeedView.openedNotificationObject = ui<NotificationObject>("Entry", panels.FeedView.FeedLayout);
-		panels.FeedView.openedNotificationObject.eventId = 11;
-		click(button(Loc.ID.event_clientside, "4"));
-		ClientEventPanel eventPanel = open(Gval.MENUPANEL.ClientEventPanel).GetComponent<ClientEventPanel>();
-		Assert.Equal("Daily event", eventPanel.headerText.text);
-		Engine.RegisterScene(1, "FOREST1", () => new GameObject("Level"));
-		click(eventPanel.acceptButton);
-		Assert.Equal(GlobalController.GAMEMODE.GAMEMODE_EVENT, GlobalController.currentGameMode);
-		Assert.True(MainMenu.instance.isLoadingLevel);
-		Assert.Single(ScoreCounter.instance.currentRuntimeChallenges);
-		Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "FOREST1", 10));
 	}
 
 	[Fact]

@@ -4,23 +4,17 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 // J2: the online start against the server stand-in on loopback, from scene 0 with the example's scenes.
 public class NetworkTests : IDisposable
 {
 	GameServer.Server s;
-	List<string> queued = new List<string>();
-
-	void record(NotificationEventDispatcher.Notification_Event e)
-	{
-		if (e.Notification_Event_Type == Loc.ID.event_clientside) queued.Add(e.arg + " " + e.arg2);
-	}
 
 	// the server stops and the static flag goes back to its default for the tests that follow
 	public void Dispose()
 	{
-		NotificationEventDispatcher.NewNotificationEvent -= record;
 		if (s != null) s.Stop();
 		Network.LoadBalancerConnection.receivedSomething = false;
 	}
@@ -42,11 +36,11 @@ public class NetworkTests : IDisposable
 		Network.LoadBalancerConnection.port = s.loadBalancerPort;
 	}
 
-	// Starts from scene 0 with the network feature on (menu: more for the main menu); returns the loader's steps.
-	static List<Init.LoadProgress> start(Action menu = null)
+	// Starts from scene 0 with the network feature on; returns the loader's steps.
+	static List<Init.LoadProgress> start()
 	{
 		Scenes.register(true);
-		if (menu != null) Engine.RegisterScene(1, "init", () => { Scenes.init(true); menu(); });
+		GlobalController.currentThemeIndexValue = GlobalController.currentLevelIndexValue = 0;	// statics other tests leave set
 		SceneManager.LoadScene(0);
 		Engine.Frame();
 		Init loader = Init.instance;
@@ -58,7 +52,15 @@ public class NetworkTests : IDisposable
 		return steps;
 	}
 
-	// J14: the host's client events reach a new and a returning player; the Easter base hears specialEventsLoaded.
+	static string feed()
+	{
+		string entries = "";
+		foreach (Transform entry in ProgressPanelsV2.instance.FeedView.FeedLayout)
+			entries += entry.GetComponent<NotificationObject>().indicationText.text + "|";
+		return entries;
+	}
+
+	// J2 and J14: the host's client events reach a new and a returning player: the feed, its panels, the Easter base.
 	[Fact]
 	public void ANewPlayerGetsAnAccountAfterThePuzzleAndTheClientEvents()
 	{
@@ -66,34 +68,42 @@ public class NetworkTests : IDisposable
 		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
 		server(14);
 		Program.events(s);
-		NotificationEventDispatcher.NewNotificationEvent += record;
-		GameObject eggs = null;
-		Action easterBase = () => {
-			eggs = new GameObject("Eggs");
-			eggs.SetActive(false);
-			eggs.transform.SetParent(new GameObject("EasterBase").AddComponent<EnableBaseOnSpecialEvent>().transform);
-		};
-		Assert.Contains(Init.LoadProgress.AccountCreated, start(easterBase));
-		Assert.Equal("3 1,4 2,5 -1", string.Join(",", queued));
-		Assert.Equal("3 1 4 2 5 -1", string.Join(" ", ClientSideEvents.instance.registeredEvents.ConvertAll(e => e.eventType + " " + e.eventId)));
-		ClientSideEventsBase.ClientSideEvent daily = ClientSideEvents.instance.registeredEvents[1];
-		Assert.Equal((100, 5, (int)Gval.CHALLENGETYPE.HitEnemies), (daily.reward_koins, daily.reward_diamonds, daily.goalType));
-		Assert.True(daily.timeToEnd(out _, out _, out _));
-		Assert.Equal(ClientSideEventsBase.ClientSideEvent.TYPE.EASTER_TYPE, Assert.Single(ClientSideEvents.instance.specialEvents).eventType);
-		Assert.True(eggs.activeSelf);
+		Assert.Contains(Init.LoadProgress.AccountCreated, start());
 		Assert.True(Network.LoadBalancerConnection.receivedSomething);
 		int id = Settings.instance.currentUserID;
 		Assert.True(id > 1);
 		Assert.True(Network.NetworkClient.instance.connected);
 		Assert.Null(PacketHandlerEscape.instance.solver);
+		Assert.Equal("Starter pack|Daily event|Free upgrade|", feed());
+		Assert.Equal("3", ProgressPanelsV2.instance.FeedView.countText.text);
+		Transform easterEggs = ProgressPanelsV2.instance.tableMap.transform.GetChild(1).GetChild(0);
+		Assert.True(easterEggs.gameObject.activeSelf);
+		Assert.Equal(ClientSideEventsBase.ClientSideEvent.TYPE.EASTER_TYPE, Assert.Single(ClientSideEvents.instance.specialEvents).eventType);
 
 		Assert.True(run(() => DatabaseEscape.instance.allJobsDone));
 		DatabaseEscape.instance.OnApplicationQuit();
 		Engine.Reset();
-		start(easterBase);
+		start();
 		Assert.Equal(id, Settings.instance.currentUserID);
-		Assert.True(run(() => eggs.activeSelf && queued.Count == 6));
-		Assert.Equal(3, ClientSideEvents.instance.registeredEvents.Count);
+		Assert.True(run(() => feed() == "Starter pack|Daily event|Free upgrade|"));
+		Transform entries = ProgressPanelsV2.instance.FeedView.FeedLayout;
+		MenuTests.click(entries.GetChild(0));	// the starter pack opens the shop at the packs
+		Assert.Equal((3, true), (ShopPanel.startType, MenuPanels.instance.isPanelActive(Gval.MENUPANEL.ShopPanel)));
+		MenuPanels.instance.closeLastPanel();
+
+		MenuTests.click(entries.GetChild(1));
+		ClientEventPanel panel = MenuPanels.instance.getInstance(Gval.MENUPANEL.ClientEventPanel).GetComponent<ClientEventPanel>();
+		Transform rewards = panel.middleSection.GetChild(0).GetChild(1);
+		Assert.Equal(("Daily event", "Hit enemies"), (panel.headerText.text, panel.taskText.text));
+		Assert.Equal(("100", "5"), (rewards.GetChild(0).GetChild(1).GetChild(0).GetComponent<Text>().text, rewards.GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text));
+		Engine.RunFrames(2);
+		Assert.Equal(("Free upgrade|", "1"), (feed(), ProgressPanelsV2.instance.FeedView.countText.text));
+		Engine.RegisterScene(2, "FOREST1", () => new GameObject("Level"));
+		MenuTests.click(panel.acceptButton);
+		Assert.Equal(GlobalController.GAMEMODE.GAMEMODE_EVENT, GlobalController.currentGameMode);
+		Assert.Single(ScoreCounter.instance.currentRuntimeChallenges);
+		Assert.True(run(() => SceneManager.GetActiveScene().name == "FOREST1"));
+		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
 	}
 
 	[Fact]

@@ -66,6 +66,8 @@ public class StartTests
 		Assert.Equal(1, MainMenu.instance.qualityLevel);
 		Assert.Equal("1", Settings.getSettingUser(DatabaseEscape.KeyValueUser.cartoonWatched));
 		Assert.True(MainMenu.instance.cartoon.activeSelf);
+		Engine.Click(MainMenu.instance.cartoon);	// a click closes it
+		Assert.False(MainMenu.instance.cartoon.activeSelf);
 		Assert.True(init == null);
 		Assert.DoesNotContain("LoaderCanvas", Engine.Screen());
 

@@ -34,8 +34,11 @@ namespace UnityEngine
 		internal static bool loadingPrefab, inEndOfFrame;
 		internal static GameObject creating;
 
+		// Active objects get OnDisable first, as when a scene unloads, so they leave static events.
 		public static void Reset()
 		{
+			foreach (GameObject g in objects.ToArray())
+				if (!g.destroyed && g.inScene && (object)g.tr.parentT == null && g.activeInHierarchy) disableTree(g);
 			foreach (GameObject g in objects)
 			{
 				g.destroyed = true;
