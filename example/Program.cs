@@ -20,6 +20,7 @@ public static class Program
 			Thread.Sleep(16);
 		}
 		Engine.PrintScreen();
+		Engine.Quit();
 		server.Stop();
 	}
 }

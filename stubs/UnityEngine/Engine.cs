@@ -128,6 +128,14 @@ namespace UnityEngine
 
 		public static void PrintScreen() { Console.Write(Screen()); }
 
+		// The application's quit: OnApplicationQuit to every live component, as Unity sends it.
+		public static void Quit()
+		{
+			foreach (GameObject g in objects.ToArray())
+				foreach (Component c in g.comps.ToArray())
+					if (c.awoken && !c.destroyed) send(c, "OnApplicationQuit");
+		}
+
 		static void screenLines(GameObject g, int depth, StringBuilder sb)
 		{
 			if (!g.self) return;
