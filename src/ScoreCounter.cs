@@ -96,6 +96,7 @@ public class ScoreCounter : MonoBehaviour {
 			return false;
 		}
 		playerDiamonds -= amount;
+		ProgressPanelsV2.instance.updateDiamondValue();
 		return true;
 	}
 

@@ -76,13 +76,19 @@ public class foxGuide : MonoBehaviour
 			message.gameObject.SetActive(true);
 			break;
 		case Loc.ID.button_buy:
-			// energy entries keep the template's empty argument: their place in the list is their item
+			// energy entries keep the template's empty argument and buy with their energy button (child 5):
+			// their place in the list is their item; any other entry with no argument buys nothing
 			if (!int.TryParse(arg, out number))
+			{
+				if (target.GetSiblingIndex() != 5)
+					break;
 				number = target.parent.GetSiblingIndex();
+			}
 			MenuPanels.instance.getInstance(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().buyItem(number);
 			break;
 		case Loc.ID.button_buy_pack:
-			GlobalController.inAppPurchase.purchaseProduct(arg);
+			if (!string.IsNullOrEmpty(arg))	// a pack without billing has no product
+				GlobalController.inAppPurchase.purchaseProduct(arg);
 			break;
 		case Loc.ID.button_skip:
 			MenuPanels.instance.getInstance(Gval.MENUPANEL.SkipGoalPanel).GetComponent<SkipGoalPanel>().skipGoal(number);

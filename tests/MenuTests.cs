@@ -109,6 +109,10 @@ public class MenuTests
 		click(layout.GetChild(4).GetChild(5));	// no video to offer
 		Assert.Null(Supersonic.Agent.lastPlacementRequested);
 
+		score.playerDiamonds = 150f;
+		click(layout.GetChild(5).GetChild(0));	// the energy-capacity entry has no argument: nothing bought
+		Assert.Equal(150f, score.playerDiamonds);
+
 		open(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().packItemBought(21);
 		Engine.Frame();
 		Assert.Equal((6, 0, 600f), (layout.childCount, ClientSideEvents.instance.registeredEvents.Count, score.playerCoins));

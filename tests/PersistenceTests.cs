@@ -109,7 +109,7 @@ public class PersistenceTests
 	[Fact]
 	public void DiamondsArePaidOnlyWhenThereAreEnough()
 	{
-		newGame();
+		MenuTests.build();	// payWithDiamonds refreshes the menu's HUD
 		ScoreCounter score = ScoreCounter.instance;
 		score.playerDiamonds = 10f;
 		Assert.False(score.payWithDiamonds(11f));
