@@ -1022,6 +1022,7 @@ public class ChallengeUpdater
         // keeps its sentinel id and is only saved.
         if (levelID < 5)
         {
+            DatabaseEscape.instance.completeChallenge((ThemeInfo.THEME)themeID, (short)levelID, levelSet.challengeId);
             levelSet.challengeId++;
             saveToDatabase(levelSet, true);
             levelSet.challengeSet = null;

@@ -171,15 +171,15 @@ public class DatabaseEscape : DatabaseLegacy {
 	}
 
 	/// <summary>
-	/// The write of a level's challenge set, to queue with executeAsync; its values are taken now.
-	/// update == false inserts a new record and adds chalSet to listChallengeSets.
+	/// The write of a level's challenge set, to queue with executeAsync; the set is taken when the job
+	/// runs, the other values now. update == false inserts a new record and adds chalSet to listChallengeSets.
 	/// </summary>
 	public Job updateChallengeSet(int userId, ResLoad.MapLevelChallengeSet chalSet, bool update){
 		Job job = new Job();
 		job.statement = update
 			? "UPDATE challenge_sets SET user = ?, challengeId = ?, challengeSet = ? WHERE theme = ? AND level = ?"
 			: "INSERT OR REPLACE INTO challenge_sets(user, challengeId, challengeSet, theme, level) VALUES(?, ?, ?, ?, ?)";
-		string set = chalSet.challengeSet == null ? null : JsonSerializer.Serialize(chalSet.challengeSet, json);
+		Func<object> set = () => chalSet.challengeSet == null ? null : JsonSerializer.Serialize(chalSet.challengeSet, json);
 		job.binds = new List<object> { userId, chalSet.challengeId, set, chalSet.themeId, chalSet.levelId };
 		if(!update){
 			listChallengeSets.Add(chalSet);
@@ -201,6 +201,12 @@ public class DatabaseEscape : DatabaseLegacy {
 			listUnlockedCharacters.Add(type);
 			write("INSERT OR IGNORE INTO unlocked_characters(type) VALUES(?)", type);
 		}
+	}
+
+	/// <summary>Records challengeId of that level (1-based) as completed.</summary>
+	public void completeChallenge(ThemeInfo.THEME theme, short level, int challengeId){
+		challengesOf(new KeyValuePair<ThemeInfo.THEME, short>(theme, level)).Add(new ChallengeValues { challengeId = challengeId, completed = true });
+		write("INSERT INTO completed_challenges(theme, level, challengeId, challengeType, score) VALUES(?, ?, ?, ?, ?)", theme, level, challengeId, Gval.CHALLENGETYPE.NONE, 0f);
 	}
 
 	/// <summary>level is 1-based.</summary>

@@ -103,7 +103,7 @@ public class SQLite {
 			return true;
 		}
 		for(int i = 0; i < binds.Count; ++i){
-			object v = binds[i];
+			object v = binds[i] is Func<object> ? ((Func<object>)binds[i])() : binds[i];	// a value taken when the job runs
 			int r;
 			if(v == null){
 				r = sqlite3_bind_null(stmt, i + 1);

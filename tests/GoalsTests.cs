@@ -16,6 +16,13 @@ public class GoalsTests
 
 	static ThemeInfo.Challenge[] achievements { get { return ResLoad.instance.levelAchievements.achievements; } }
 
+	// The host quits, and the game starts again on the same data.
+	static void restart()
+	{
+		Engine.Quit();
+		build(Engine.DataPath);
+	}
+
 	[Fact]
 	public void J11_ChooseALevelShowsItsNameAndStars()
 	{
@@ -66,6 +73,12 @@ public class GoalsTests
 
 		click(info.goalView.GetChild(9));	// 5 diamonds are too few: nothing changes
 		Assert.Equal((5f, 2, 1), (ScoreCounter.instance.playerDiamonds, challenges.findChallengeSet(0, 0).challengeId, ScoreCounter.instance.playerLevel.level));
+
+		foxGuide.instance.foxGuideEventReceived(Loc.ID.ui_level_up, null);	// challenge 2 done: its goals dropped, none built yet
+		restart();	// the next start has what the session had: challenge 3 without goals, challenges 1 and 2 completed
+		Assert.Equal(3, ChallengeUpdater.instance.findChallengeSet(0, 0).challengeId);
+		Assert.Null(ChallengeUpdater.instance.findChallengeSet(0, 0).challengeSet);
+		Assert.Equal(new[] { 1, 2 }, DatabaseEscape.instance.dictChallenges[new KeyValuePair<ThemeInfo.THEME, short>(ThemeInfo.THEME.FOREST, 1)].ConvertAll(c => c.challengeId));
 	}
 
 	[Fact]

@@ -14,11 +14,11 @@ public class MenuTests
 {
 	public static ProgressPanelsV2 panels { get { return ProgressPanelsV2.instance; } }
 
-	// Starts the game from scene 0, offline, on a fresh data folder, and runs it to the main menu.
-	public static void build()
+	// Starts the game from scene 0, offline, on a fresh data folder (or the given one), and runs it to the main menu.
+	public static void build(string data = null)
 	{
 		Engine.Reset();
-		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
+		Engine.DataPath = data ?? Directory.CreateTempSubdirectory().FullName;
 		Network.LoadBalancerConnection.receivedSomething = false;	// statics other tests leave set
 		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
 		Scenes.register(false);

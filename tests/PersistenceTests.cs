@@ -57,7 +57,6 @@ public class PersistenceTests
 		ResLoad.MapLevelChallengeSet set = new ResLoad.MapLevelChallengeSet(1, 2, 3, new[] { goal });
 		DatabaseLegacy.Job setJob = db.updateChallengeSet(Settings.instance.currentUserID, set, false);
 		db.executeAsync(setJob);
-		set.challengeSet = null;	// as the callers do: the job took its values already
 		Assert.Contains(set, db.listChallengeSets);
 		score.markLevelGoalCompleted(1);
 		db.saveBoost(Gval.GLOBALTYPE.None, 1, new BoostInfo.Boost { unlocked = true, usesLeft = 3, currLevel = 2 });
