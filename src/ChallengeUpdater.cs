@@ -1208,9 +1208,9 @@ public class ChallengeUpdater
             if (ResLoad.instance.generalBoostInfo.boosts[i].boostLevels[0].restrictionValues.unlock_challengesCompleted <= ScoreCounter.instance.playerLevel.level
                 && !ResLoad.instance.generalBoostInfo.boosts[i].unlocked)
             {
+                ResLoad.instance.generalBoostInfo.boosts[i].usesLeft += 5;
                 GloFu.unlockHelperDataSave(ResLoad.instance.generalBoostInfo.boosts[i].myGlobalType, null);
                 ResLoad.instance.generalBoostInfo.boosts[i].unlocked = true;
-                ResLoad.instance.generalBoostInfo.boosts[i].usesLeft += 5;
             }
         }
     }

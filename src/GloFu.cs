@@ -127,6 +127,13 @@ public static class GloFu
 	public static void unlockCharacterDataSave(Gval.GLOBALTYPE type, Action onSaved)
 	{
 		DatabaseEscape.instance.unlockCharacter(type);
+		// an owned character's own boost is unlocked
+		BoostInfo.Boost[] own = ResLoad.instance.findBoostInfoAsset(type).boosts;
+		if (!own[0].unlocked)
+		{
+			own[0].unlocked = true;
+			DatabaseEscape.instance.saveBoost(type, 0, own[0]);
+		}
 		if (onSaved != null)
 			onSaved();
 	}

@@ -156,7 +156,7 @@ public class ScoreCounter : MonoBehaviour {
 			return;
 		}
 		if(goal.challengeType == Gval.CHALLENGETYPE.UnlockCharacter){
-			DatabaseEscape.instance.unlockCharacter(goal.targetID);
+			GloFu.unlockCharacterDataSave(goal.targetID, null);
 		}else if(goal.challengeType == Gval.CHALLENGETYPE.UnlockBoost || goal.challengeType == Gval.CHALLENGETYPE.UpgradeBoost){
 			Gval.GLOBALTYPE owner = goal.challengeType == Gval.CHALLENGETYPE.UnlockBoost ? Gval.GLOBALTYPE.None : goal.charRestriction;
 			BoostInfo asset = ResLoad.instance.findBoostInfoAsset(owner);

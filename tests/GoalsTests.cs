@@ -199,6 +199,8 @@ public class GoalsTests
 		Assert.Contains(Gval.GLOBALTYPE.WildWestArmadillo, DatabaseEscape.instance.listUnlockedCharacters);
 		Assert.DoesNotContain(Gval.GLOBALTYPE.ArcticPenguin, DatabaseEscape.instance.listUnlockedCharacters);	// premium
 		Assert.All(ResLoad.instance.generalBoostInfo.boosts, b => Assert.Equal((true, 5), (b.unlocked, b.usesLeft)));
+		restart();	// the uses came with the unlock and are kept
+		Assert.All(ResLoad.instance.generalBoostInfo.boosts, b => Assert.Equal((true, 5), (b.unlocked, b.usesLeft)));
 	}
 
 	[Fact]

@@ -166,7 +166,6 @@ public class MenuTests
 	{
 		build();
 		CharacterInfoAsset fox = GlobalController.selectedCharacter;
-		fox.characterBoost.boosts[0].unlocked = true;
 		ScoreCounter.instance.playerCoins = 1000f;
 		panels.updateCharacterDisplay();
 		MenuPanels.instance.showPanel(Gval.MENUPANEL.BoostPanel);
