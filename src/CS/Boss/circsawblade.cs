@@ -40,7 +40,7 @@ namespace CS.Boss
 		// Update is called once per frame
 		void Update ()
 		{
-			moveSpeed -= Time.deltaTime / 150.0f;
+			moveSpeed = Mathf.Max( 0.0f, moveSpeed - Time.deltaTime / 150.0f );
 			myTransform.eulerAngles = new Vector3( 0.0f, myTransform.eulerAngles.y, 0.0f );
 
 			// Blade animation speeds up with movement, for example 0.5 speed gives 2.5.
