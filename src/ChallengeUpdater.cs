@@ -1022,6 +1022,7 @@ public class ChallengeUpdater
         // keeps its sentinel id and is only saved.
         if (levelID < 5)
         {
+            DatabaseEscape.instance.completeChallenge((ThemeInfo.THEME)themeID, (short)levelID, levelSet.challengeId);
             levelSet.challengeId++;
             saveToDatabase(levelSet, true);
             levelSet.challengeSet = null;
@@ -1207,9 +1208,9 @@ public class ChallengeUpdater
             if (ResLoad.instance.generalBoostInfo.boosts[i].boostLevels[0].restrictionValues.unlock_challengesCompleted <= ScoreCounter.instance.playerLevel.level
                 && !ResLoad.instance.generalBoostInfo.boosts[i].unlocked)
             {
+                ResLoad.instance.generalBoostInfo.boosts[i].usesLeft += 5;
                 GloFu.unlockHelperDataSave(ResLoad.instance.generalBoostInfo.boosts[i].myGlobalType, null);
                 ResLoad.instance.generalBoostInfo.boosts[i].unlocked = true;
-                ResLoad.instance.generalBoostInfo.boosts[i].usesLeft += 5;
             }
         }
     }

@@ -14,11 +14,11 @@ public class MenuTests
 {
 	public static ProgressPanelsV2 panels { get { return ProgressPanelsV2.instance; } }
 
-	// Starts the game from scene 0, offline, on a fresh data folder, and runs it to the main menu.
-	public static void build()
+	// Starts the game from scene 0, offline, on a fresh data folder (or the given one), and runs it to the main menu.
+	public static void build(string data = null)
 	{
 		Engine.Reset();
-		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
+		Engine.DataPath = data ?? Directory.CreateTempSubdirectory().FullName;
 		Network.LoadBalancerConnection.receivedSomething = false;	// statics other tests leave set
 		GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
 		GlobalController.currentThemeIndexValue = GlobalController.currentLevelIndexValue = 0;
@@ -126,6 +126,10 @@ public class MenuTests
 		click(layout.GetChild(4).GetChild(5));	// no video to offer
 		Assert.Null(Supersonic.Agent.lastPlacementRequested);
 
+		score.playerDiamonds = 150f;
+		click(layout.GetChild(5).GetChild(0));	// the energy-capacity entry has no argument: nothing bought
+		Assert.Equal(150f, score.playerDiamonds);
+
 		open(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().packItemBought(21);
 		Engine.Frame();
 		Assert.Equal((6, 0, 600f), (layout.childCount, ClientSideEvents.instance.registeredEvents.Count, score.playerCoins));
@@ -176,7 +180,6 @@ public class MenuTests
 	{
 		build();
 		CharacterInfoAsset fox = GlobalController.selectedCharacter;
-		fox.characterBoost.boosts[0].unlocked = true;
 		ScoreCounter.instance.playerCoins = 1000f;
 		chooseFox();	// the screen opens the boost panel
 		BoostInfoPanel boosts = BoostInfoPanel.instance;
