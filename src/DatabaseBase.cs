@@ -329,9 +329,7 @@ public abstract class DatabaseBase : MonoBehaviour {
 
 		System.IntPtr myStatement;
 
-		// Length is in UTF-16 chars while SQLite expects bytes, so non-ASCII text may be
-		// truncated.
-		int result =SQLite.sqlite3_prepare_v2(db._conn,statement,statement.Length,out myStatement,System.IntPtr.Zero);
+		int result =SQLite.sqlite3_prepare_v2(db._conn,statement,System.Text.Encoding.UTF8.GetByteCount(statement),out myStatement,System.IntPtr.Zero);
 
 		if(result != SQLite.SQLITE_OK){
 
@@ -395,7 +393,7 @@ public abstract class DatabaseBase : MonoBehaviour {
 
 		System.IntPtr myStatement;
 
-		int result =SQLite.sqlite3_prepare_v2(db._conn,statement,statement.Length,out myStatement,System.IntPtr.Zero);
+		int result =SQLite.sqlite3_prepare_v2(db._conn,statement,System.Text.Encoding.UTF8.GetByteCount(statement),out myStatement,System.IntPtr.Zero);
 
 		if(result != SQLite.SQLITE_OK){
 			SQLite.sqlite3_finalize(myStatement);

@@ -89,6 +89,11 @@ public class DatabaseBaseTests
 			Assert.Equal(1, insert.returnRowid);
 			Assert.Equal(new[] { "ab 2 2 1 2", "abcd 4 4 2 2" }, read.rows);
 			Assert.Equal(3, db.finished);
+
+			Assert.True(db.executeNonSelect("UPDATE items SET name = 'café' WHERE name = 'ab'"));	// prepared whole: UTF-8 bytes, not chars
+			ReadAll again = new ReadAll();
+			Assert.True(db.executeSelect(again));
+			Assert.Equal(new[] { "abcd 4 4 2 2", "café 2 2 1 2" }, again.rows);
 		}
 		finally { db.OnApplicationQuit(); }
 	}
