@@ -47,6 +47,7 @@ namespace UnityEngine
 			{
 				foreach (string f in Directory.GetFiles(Path.GetDirectoryName(file), Path.GetFileName(file) + ".*"))
 					if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(file)) { o = (Object)Engine.newInstance(type); break; }
+				if (o is Sprite) ((Sprite)o).texture = new Texture2D { name = Path.GetFileName(path) };	// a placeholder sprite's blank texture
 			}
 			if (o == null) return null;
 			if (!(o is Component) && !(o is GameObject)) o.name = Path.GetFileName(path);
