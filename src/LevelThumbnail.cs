@@ -15,9 +15,13 @@ public class LevelThumbnail : MonoBehaviour, IPointerClickHandler
 		this.levelIndex = levelIndex;
 	}
 
+	// A click during a slide changes nothing; otherwise the goal view shows the chosen level's goals.
 	public void OnPointerClick(PointerEventData eventData)
 	{
+		if (levelPanel.progressPanels.animating)
+			return;
 		thumbnailClicked();
+		levelPanel.progressPanels.infoView.updateGoals();
 	}
 
 	public void thumbnailClicked()
