@@ -145,9 +145,11 @@ public static class Scenes
 		menu.mapPathController.path = ui<RectTransform>("Path", menu.mapPathController.transform);
 		for (int t = 0; t < 3; t++)
 		{
-			RectTransform theme = ui<RectTransform>("Theme" + t, menu.mapPathController.path);
+			int themeIndex = t;
+			Button theme = ui<Button>("Theme" + t, menu.mapPathController.path);	// a click shows its theme
+			theme.onClick.AddListener(() => panels.showThemeLevel(themeIndex, 0));
 			for (int l = 0; l < 5; l++)
-				ui<Text>("Level" + l, theme);
+				ui<Text>("Level" + l, theme.transform);
 		}
 		menu.cartoon = ui<RectTransform>("Cartoon", canvas).gameObject;
 		menu.cartoon.AddComponent<Button>().onClick.AddListener(() => menu.cartoon.SetActive(false));
@@ -162,12 +164,15 @@ public static class Scenes
 
 		// the screens' elements: the map (0) shows, the others start hidden
 		Button settingsButton = ui<Button>("SettingsButton", canvas), credits = ui<Button>("CreditsButton", canvas), back = ui<Button>("BackButton", canvas);
+		Button characterBack = ui<Button>("CharacterBackButton", canvas), lockedBack = ui<Button>("LockedBackButton", canvas);
 		settingsButton.onClick.AddListener(() => panels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Settings));
 		credits.onClick.AddListener(() => MenuPanels.instance.showPanel(Gval.MENUPANEL.CreditsPanel));
-		back.onClick.AddListener(() => panels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Map));
+		foreach (Button toMap in new[] { back, characterBack, lockedBack })
+			toMap.onClick.AddListener(() => panels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Map));
+		characterBack.onClick.AddListener(() => MenuPanels.instance.closeLastPanel());	// the boost panel screen 1 opened
 		screen(panels, ProgressPanelsV2.MenuScreen.Map, menu.mapPathController, settingsButton);
-		screen(panels, ProgressPanelsV2.MenuScreen.CharacterSelect, panels.levelPanel, panels.infoView, panels.boostItemsPanel);
-		screen(panels, ProgressPanelsV2.MenuScreen.CharacterLocked, panels.characterUnlockCostText);
+		screen(panels, ProgressPanelsV2.MenuScreen.CharacterSelect, panels.levelPanel, panels.infoView, panels.boostItemsPanel, characterBack);
+		screen(panels, ProgressPanelsV2.MenuScreen.CharacterLocked, panels.characterUnlockCostText, lockedBack);
 		screen(panels, ProgressPanelsV2.MenuScreen.Settings, credits, back);
 	}
 
