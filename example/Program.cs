@@ -17,10 +17,20 @@ public static class Program
 		server.clientEvents.Add(new GameServer.Server.ClientEvent { eventType = ClientSideEventsBase.ClientSideEvent.TYPE.EASTER_TYPE, eventId = 3, startDate = now.AddDays(-2), endDate = now.AddDays(5) });
 	}
 
+	// The store's products, the ones InAppPurchase.skus names (diamonds 614-619, packs 3, 7 and 8), each with its price.
+	public static void store()
+	{
+		string[] skus = { "614", "615", "616", "617", "618", "619", "3", "7", "8" }, prices = { "0.99€", "4.99€", "9.99€", "19.99€", "49.99€", "99.99€", "2.99€", "4.99€", "9.99€" };
+		Prime31.GoogleIAB.products.Clear();
+		for (int i = 0; i < skus.Length; i++)
+			Prime31.GoogleIAB.products.Add(new Prime31.GoogleSkuInfo { productId = skus[i], price = prices[i] });
+	}
+
 	public static void Main()
 	{
 		GameServer.Server server = new GameServer.Server();
 		events(server);
+		store();
 		server.Start(14);
 		Network.LoadBalancerConnection.port = server.loadBalancerPort;
 		Scenes.register(true);

@@ -68,6 +68,7 @@ public class NetworkTests : IDisposable
 		Engine.DataPath = Directory.CreateTempSubdirectory().FullName;
 		server(14);
 		Program.events(s);
+		Program.store();
 		Assert.Contains(Init.LoadProgress.AccountCreated, start());
 		Assert.True(Network.LoadBalancerConnection.receivedSomething);
 		int id = Settings.instance.currentUserID;
@@ -89,6 +90,12 @@ public class NetworkTests : IDisposable
 		Transform entries = ProgressPanelsV2.instance.FeedView.FeedLayout;
 		MenuTests.click(entries.GetChild(0));	// the starter pack opens the shop at the packs
 		Assert.Equal((3, true), (ShopPanel.startType, MenuPanels.instance.isPanelActive(Gval.MENUPANEL.ShopPanel)));
+		MenuPanels.instance.closeLastPanel();
+		MenuTests.click(ProgressPanelsV2.instance.diamondText);	// the store answered that opening's query: the pack is listed at its price
+		Transform shop = MenuPanels.instance.getInstance(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().shopItemsLayout, pack = shop.GetChild(shop.childCount - 1);
+		Assert.Equal(("1", "2.99€"), (pack.name, pack.GetChild(5).GetChild(0).GetComponent<Text>().text));
+		MenuTests.click(pack.GetChild(0));
+		Assert.Equal(("3", 0f, 3), (Prime31.GoogleIAB.lastPurchaseRequested, ScoreCounter.instance.playerCoins, ClientSideEvents.instance.registeredEvents.Count));	// unpaid: nothing granted
 		MenuPanels.instance.closeLastPanel();
 
 		MenuTests.click(entries.GetChild(1));

@@ -21,8 +21,10 @@ public class InAppPurchase: MonoBehaviour
 	public List<GooglePurchase> purchases = new List<GooglePurchase>();
 		
 
+	// The store's answer to queryInventory: the owned purchases and the listed products.
 	private void Awake()
 	{
+		GoogleIABManager.queryInventorySucceededEvent += (ownedPurchases, skuDetails) => { purchases = ownedPurchases; skuInfos = skuDetails; };
 	}
 
 	// Use this for initialization
