@@ -238,8 +238,13 @@ public abstract class DatabaseBase : MonoBehaviour {
 						//Now roll back database since data is inproper
 
 						JobWriteDummy rollback = new JobWriteDummy("ROLLBACK;");
-						// The ROLLBACK only undoes work if the array opened with a BEGIN job.
-						executeNonSelect_noLock(rollback);
+						// The ROLLBACK only undoes work if the array opened with a BEGIN job; then the
+						// earlier jobs fail too.
+						if(executeNonSelect(rollback)){
+							for(int d = 0; d < t; ++d){
+								transJobs[d].done = (short)JobDoneBase.ExecuteFail;
+							}
+						}
 
 						break;
 					}
@@ -262,15 +267,16 @@ public abstract class DatabaseBase : MonoBehaviour {
 			queriesDone++;
 
 			//Are statements writes or reads. execute whichever fits
-			if(job.read){
-				executeSelect(job);
+			lock(db.myLock){
+				if(job.read){
+					executeSelect(job);
 
-			}else{
-				executeNonSelect(job);
-			}
-			// Unlike the transaction path, the rowid is read even when done was set by a failure.
-			if(!job.errors && job.returnRowid != 0){
-				job.returnRowid = SQLite.sqlite3_last_insert_rowid(db._conn);
+				}else{
+					executeNonSelect(job);
+				}
+				if(!job.errors && job.done == 1 && job.returnRowid != 0){
+					job.returnRowid = SQLite.sqlite3_last_insert_rowid(db._conn);
+				}
 			}
 
 			//Is this job finished?
@@ -303,7 +309,11 @@ public abstract class DatabaseBase : MonoBehaviour {
 	public bool executeNonSelect(Job job){
 
 		lock(db.myLock){
-			return executeNonSelect_noLock(job);
+			bool result = executeNonSelect_noLock(job);
+			if(job.done == 0){
+				job.done = 1;
+			}
+			return result;
 		}
 	}
 
@@ -369,7 +379,11 @@ public abstract class DatabaseBase : MonoBehaviour {
 	 */
 	public bool executeSelect(Job job){
 		lock(db.myLock){
-			return executeSelect_noLock(job);
+			bool result = executeSelect_noLock(job);
+			if(job.done == 0){
+				job.done = 1;
+			}
+			return result;
 		}
 	}
 	/**
@@ -546,8 +560,8 @@ public abstract class DatabaseBase : MonoBehaviour {
 
 		static int _instanceID = 0;
 		protected Job(short id,bool read){
-			// Not thread-safe; the first instance gets 1, so 0 never names a job.
-			instanceID = _instanceID++ + 1;
+			// The first instance gets 1, so 0 never names a job.
+			instanceID = Interlocked.Increment(ref _instanceID);
 
 			this.id = id;
 			this.read = read;
@@ -621,7 +635,10 @@ public abstract class DatabaseBase : MonoBehaviour {
 			System.IntPtr utf8begin = SQLite.sqlite3_column_text(ptr, c);
 			int nbytes = SQLite.sqlite3_column_bytes(ptr,c++);
 			byte [] bytez = new byte[nbytes];
-			System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+			// A NULL column has no text pointer and reads as empty.
+			if(nbytes > 0){
+				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+			}
 
 			return System.Text.Encoding.UTF8.GetString(bytez);
 		}
@@ -631,7 +648,10 @@ public abstract class DatabaseBase : MonoBehaviour {
 			System.IntPtr utf8begin = SQLite.sqlite3_column_text(ptr, c);
 			int nbytes = SQLite.sqlite3_column_bytes(ptr,c++);
 			byte [] bytez = new byte[nbytes];
-			System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+			// A NULL column has no text pointer and reads as empty.
+			if(nbytes > 0){
+				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+			}
 
 			return bytez;
 		}

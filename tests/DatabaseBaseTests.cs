@@ -94,6 +94,9 @@ public class DatabaseBaseTests
 			ReadAll again = new ReadAll();
 			Assert.True(db.executeSelect(again));
 			Assert.Equal(new[] { "abcd 4 4 2 2", "café 2 2 1 2" }, again.rows);
+			DatabaseBase.JobReadString nothing = new DatabaseBase.JobReadString("SELECT NULL");
+			Assert.True(db.executeSelect(nothing));	// a NULL column reads as empty
+			Assert.Equal("", nothing.value);
 		}
 		finally { db.OnApplicationQuit(); }
 	}
@@ -122,6 +125,16 @@ public class DatabaseBaseTests
 			Assert.True(waitFor(() => db.allJobsDone()));
 			db.executeSelect(count);
 			Assert.Equal(2, count.value);
+
+			// finished jobs, the rollback's too, are not run again when collected
+			Assert.True(db.executeNonSelect("BEGIN"));
+			Assert.True(db.executeNonSelect("UPDATE items SET count = count + 1"));
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			Assert.True(db.executeNonSelect("COMMIT"));
+			DatabaseBase.JobReadInt total = new DatabaseBase.JobReadInt("SELECT SUM(count) FROM items");
+			db.executeSelect(total);
+			Assert.Equal(4, total.value);	// x and b, once each
 		}
 		finally { db.OnApplicationQuit(); }
 	}
