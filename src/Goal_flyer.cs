@@ -12,8 +12,8 @@ public class Goal_flyer : MonoBehaviour {
     public RectTransform goalLayouter;
 
 	/// <summary>
-	/// Slots are the first four children. On boss levels, regular goals shift one slot later via
-	/// bossLevelIndexInc.
+	/// Slots are the four children after the layout container (child 0). On boss levels, regular
+	/// goals shift one slot later via bossLevelIndexInc.
 	/// </summary>
 	Transform[] goalPositions = new Transform[4];
     int bossLevelIndexInc;
@@ -35,10 +35,10 @@ public class Goal_flyer : MonoBehaviour {
 
     bool bossGoalActive;
     void Awake () {
-		goalPositions[0] = transform.GetChild(0);
-		goalPositions[1] = transform.GetChild(1);
-		goalPositions[2] = transform.GetChild(2);
-		goalPositions[3] = transform.GetChild(3);
+		goalPositions[0] = transform.GetChild(1);
+		goalPositions[1] = transform.GetChild(2);
+		goalPositions[2] = transform.GetChild(3);
+		goalPositions[3] = transform.GetChild(4);
 	}
 
     void Start() {

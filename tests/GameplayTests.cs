@@ -295,8 +295,8 @@ public class GameplayTests
 		return rt;
 	}
 
-	// The level's HUD: the main controller, the level, the camera's markers; then the goal canvas with its four
-	// corner slots and, shown first, the layout holding one icon per goal (its achievement index; "Grayscale" when undoable).
+	// The level's HUD: the main controller, the level, the camera's markers; then the goal canvas with, shown first,
+	// the layout holding one icon per goal (its achievement index; "Grayscale" when undoable) and its four corner slots.
 	static GameObject GoalHud(Gval.BOSSLEVELTYPE boss, int markers, params int[] goals)
 	{
 		Obj("ResLoad", Vector3.zero).AddComponent<ResLoad>();
@@ -324,11 +324,10 @@ public class GameplayTests
 		var hud = new GameObject("GoalFlyer", typeof(RectTransform));
 		hud.AddComponent<Canvas>().worldCamera = Obj("UICamera", Vector3.zero).AddComponent<Camera>();
 		hud.AddComponent<CanvasScaler>();
+		var container = Rect("Container", hud.transform, new Vector3(0, 300, 0));
 		for (int i = 0; i < 4; i++)
 			Rect("Slot" + i, hud.transform, new Vector3(100 * i, 500, 0));
 		var flyer = hud.AddComponent<Goal_flyer>();
-		var container = Rect("Container", hud.transform, new Vector3(0, 300, 0));
-		container.SetSiblingIndex(0);
 		flyer.goalLayouter = Rect("Layout", Rect("B", Rect("A", container, Vector3.zero), Vector3.zero), Vector3.zero);
 		flyer.goalLayouter.gameObject.AddComponent<GridLayoutGroup>();
 		foreach (int goal in goals)
@@ -354,8 +353,10 @@ public class GameplayTests
 		Engine.Frame();
 		Assert.False(Gval.mainContScript.goalIndicatorMoved);
 		Assert.False(Gval.mainCamScript.icons.bossIcons.GetChild(0).gameObject.activeSelf);
-		Engine.RunFrames(170);
+		Engine.RunFrames(185);	// released: the layout's container is gone, the icons follow the slots
 		Assert.True(hud != null);
+		Transform first = hud.transform.GetChild(4), slot0 = hud.transform.GetChild(0);
+		Assert.True(Engine.RunUntil(() => Vector3.Distance(first.position, slot0.position) < 1f, 100));
 		Assert.True(Engine.RunUntil(() => hud == null, 200));
 		Assert.True(Gval.mainContScript.goalIndicatorMoved);
 		Assert.Equal(3, markers.childCount);
