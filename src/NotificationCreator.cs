@@ -30,8 +30,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 	public void TriggerIndicationEffect(string arg, string arg2) {
 		Transform objectToNotificationTo = null;
-		// Falls back to this transform when no target is set, but the client-side event branches
-		// still read objects[0] directly.
+		// Falls back to this transform when no target is set.
 		if (objects == null || objects.Length < 1 || objects [0] == null) {
 			objectToNotificationTo = this.transform;
 		} else {
@@ -44,8 +43,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			break;
 			
 		case(NOTIFICATION_CREATION_TYPE.UI_FLOATINGTEXT):
-			// Floating text is not dispatched here; UI_FLOATINGTEXT exists but this case does
-			// nothing.
+			UI_FLOATINGTEXT (objectToNotificationTo, arg);
 			break;
 		//To play an event in UI
 		case(NOTIFICATION_CREATION_TYPE.UI_CLIENTSIDE_EVENT):
@@ -72,7 +70,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// starter pack type is 3 --  CLIENTSIDE Active starter pack notification
 		if (eventType == 3 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -106,7 +104,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// DailyEvent pack type is 4 --  CLIENTSIDE Active Daily event notification
 		else if (eventType == 4 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 
@@ -138,7 +136,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		else if (eventType == 0 ) {
 		
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -158,7 +156,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		else if (eventType == 1 ) {
 
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -175,7 +173,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			
 		else if (eventType == 5) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -196,9 +194,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 				} else {
 					NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = string.Empty;
 					NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg2 = Loc.ID.ui_text_nointernetconnection;
-					// Offline branch writes to the loaded Grayscale asset itself, not a copy, so
-					// the setting is shared by every user of that material.
-					Material indicationMat = Resources.Load<Material> ("Materials/Grayscale");
+					Material indicationMat = new Material (Resources.Load<Material> ("Materials/Grayscale"));
 					indicationMat.SetFloat ("_grayscale", 1f);
 					NotificationObject_tmp_obj.transform.GetChild (0).GetComponent<Image> ().material = indicationMat;
 				}
@@ -209,7 +205,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 		else if (eventType == 6 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -227,7 +223,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// event pack type is 7 --  CLIENTSIDE Active event pack notification
 		else if (eventType == 7 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -257,7 +253,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// event pack type is 8 --  CLIENTSIDE Active event pack notification
 		else if (eventType == 8 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), objects[0].position, Quaternion.identity, objects[0]); 
+				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {

@@ -131,8 +131,7 @@ public class NotificationEventDispatcher : MonoBehaviour {
 	public void TriggerInstantIndictionEffect(Transform t, NotificationIndicator.NOTIFICATION_INDICATION_TYPE indicationType) {
 
 		// Temporary component, removed again right after firing the effect once on t.
-		t.gameObject.AddComponent<NotificationIndicator> ();
-		NotificationIndicator addedScript = t.GetComponent<NotificationIndicator> ();
+		NotificationIndicator addedScript = t.gameObject.AddComponent<NotificationIndicator> ();
 
 		addedScript.myNotificationType = indicationType;
 

@@ -130,6 +130,12 @@ public class EventsTests
 		Assert.Equal("No internet connection|", floatingTexts());
 		Engine.RunFrames(2);
 		Assert.Equal("7", panels.FeedView.countText.text);	// recounted once the entry is gone
+
+		NotificationCreator bare = panels.diamondText.gameObject.AddComponent<NotificationCreator>();	// no objects: the entry goes on the creator
+		bare.myNotificationType = NotificationCreator.NOTIFICATION_CREATION_TYPE.UI_CLIENTSIDE_EVENT;
+		bare.TriggerIndicationEffect("4", "9");
+		Transform diamonds = panels.diamondText.transform;
+		Assert.Equal(9, diamonds.GetChild(diamonds.childCount - 1).GetComponent<NotificationObject>().eventId);
 	}
 
 	[Fact]
@@ -145,9 +151,12 @@ public class EventsTests
 		Assert.True(panels.coinText.GetComponent<NotificationIndicator>() == null && energy.GetComponent<NotificationIndicator>() == null);	// they were for once
 
 		Assert.True(Engine.RunUntil(() => !energy.isPlaying, 600));
-		energy.gameObject.AddComponent<NotificationIndicator>();	// beside the counter's listener and badge creator
+		NotificationIndicator own = energy.gameObject.AddComponent<NotificationIndicator>();	// beside the counter's listener and badge creator
 		NotificationEventDispatcher.instance.AddEventToNotificationEventList(Loc.ID.shop_energy_add_1, null);
 		Assert.True(energy.isPlaying);
 		Assert.Equal(0, badges(energy.transform));
+		NotificationEventDispatcher.instance.TriggerInstantIndictionEffect(energy.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);
+		Engine.Frame();
+		Assert.Same(own, energy.GetComponent<NotificationIndicator>());	// the target's own stays, the added one goes
 	}
 }
