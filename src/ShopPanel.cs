@@ -239,6 +239,9 @@ public class ShopPanel : MenuPanelBase
             }
         }
 
+        // The entry is found by its name, the item type: items without an entry move the later ones.
+        Transform itemEntry = shopItemsLayout.Find(ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType.ToString());
+
         if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.DIAMOND && Settings.instance.features.inAppBilling)
         {
             // Hands off to the store and returns. Nothing is granted or saved in this method for a
@@ -270,7 +273,7 @@ public class ShopPanel : MenuPanelBase
             }
             else
             {
-                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), shopItemsLayout.GetChild(itemIndex).transform);
+                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), itemEntry.transform);
             }
         }
         else if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.PACK)
@@ -285,7 +288,7 @@ public class ShopPanel : MenuPanelBase
             // Energy is capped at 100 for this check. At or above it, nothing is charged.
             if (ScoreCounter.instance.playerEnergy >= 100f)
             {
-                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_full_energy), shopItemsLayout.GetChild(itemIndex).transform);
+                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_full_energy), itemEntry.transform);
                 return;
             }
             if (ScoreCounter.instance.payWithDiamonds((int)ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].costAmount))
@@ -304,14 +307,14 @@ public class ShopPanel : MenuPanelBase
             }
             else
             {
-                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), shopItemsLayout.GetChild(itemIndex).transform);
+                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), itemEntry.transform);
             }
         }
         else if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.ENERGY_FILL)
         {
             if (ScoreCounter.instance.playerEnergy >= 100f)
             {
-                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_full_energy), shopItemsLayout.GetChild(itemIndex).transform);
+                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_full_energy), itemEntry.transform);
                 return;
             }
             //Ceil will rond the number up to the next integer, for example 4.1 will be 5 and 42.7 will be 43
@@ -325,13 +328,13 @@ public class ShopPanel : MenuPanelBase
                 Settings.saveSettingsUserAsync();
 
                 // After a full refill, the entry shows the max label and a zero cost.
-                shopItemsLayout.GetChild(itemIndex).GetChild(4).GetChild(0).GetComponent<LocalizationUIElement>().text = Loc.getString(Loc.ID.ui_max);
-                shopItemsLayout.GetChild(itemIndex).GetChild(5).GetChild(0).GetChild(0).GetComponent<LocalizationUIElement>().text = 0.ToString();
+                itemEntry.GetChild(4).GetChild(0).GetComponent<LocalizationUIElement>().text = Loc.getString(Loc.ID.ui_max);
+                itemEntry.GetChild(5).GetChild(0).GetChild(0).GetComponent<LocalizationUIElement>().text = 0.ToString();
                 ProgressPanelsV2.instance.updateEnergyValue();
             }
             else
             {
-                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), shopItemsLayout.GetChild(itemIndex).transform);
+                ProgressPanelsV2.instance.showFloatingText(Loc.getString(Loc.ID.ui_text_not_enough_diamonds), itemEntry.transform);
             }
         }
         else if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.ENERGY_FROM_AD)

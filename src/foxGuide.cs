@@ -77,12 +77,12 @@ public class foxGuide : MonoBehaviour
 			break;
 		case Loc.ID.button_buy:
 			// energy entries keep the template's empty argument and buy with their energy button (child 5):
-			// their place in the list is their item; any other entry with no argument buys nothing
+			// their name, the item type, is their item; any other entry with no argument buys nothing
 			if (!int.TryParse(arg, out number))
 			{
 				if (target.GetSiblingIndex() != 5)
 					break;
-				number = target.parent.GetSiblingIndex();
+				number = System.Array.FindIndex(ResLoad.instance.generalConfigsAsset.shopItems, item => item.itemType.ToString() == target.parent.name);
 			}
 			MenuPanels.instance.getInstance(Gval.MENUPANEL.ShopPanel).GetComponent<ShopPanel>().buyItem(number);
 			break;

@@ -135,6 +135,26 @@ public class MenuTests
 		Assert.Equal((6, 0, 600f), (layout.childCount, ClientSideEvents.instance.registeredEvents.Count, score.playerCoins));
 	}
 
+	// Online with billing, a store that lists no diamonds leaves the diamond item without an entry.
+	[Fact]
+	public void AShopEntryIsItsItemsEvenWhenAnEarlierItemHasNone()
+	{
+		build();
+		Prime31.GoogleIAB.products.Clear();
+		Prime31.GoogleIAB.products.Add(new Prime31.GoogleSkuInfo { productId = "3", price = "2.99€" });
+		GlobalController.inAppPurchase.queryInventory();
+		Prime31.GoogleIAB.products.Clear();
+		Network.NetworkClient.instance.connected = true;
+		ScoreCounter.instance.playerDiamonds = 30f;
+		ScoreCounter.instance.playerEnergy = 55f;
+		click(panels.energyText);
+		Transform layout = shopLayout();
+		Assert.Equal("ENERGY_FILL", layout.GetChild(2).name);
+		click(layout.GetChild(2).GetChild(5));	// fill: ceil(45 / 10) = 5 times 4 diamonds
+		Assert.Equal((10f, 105f), (ScoreCounter.instance.playerDiamonds, ScoreCounter.instance.playerEnergy));
+		Assert.Equal("Max", layout.GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text);
+	}
+
 	[Fact]
 	public void J7_StoreQueriesBuysAndConsumesThroughBillingUnpaid()
 	{

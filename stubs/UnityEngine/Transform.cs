@@ -36,6 +36,7 @@ namespace UnityEngine
 		public Transform root { get { return (object)parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
+		public Transform Find(string name) { return children.Find(c => c.name == name); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public int GetSiblingIndex() { return (object)parentT == null ? 0 : parentT.children.IndexOf(this); }
