@@ -806,15 +806,16 @@ public class ChallengeUpdater
             {
                 int trycounter = 0;
                 bool foundGoodOne = false;
-                // Steps forward through the set, wrapping to 0, until a type not in challengesDone
-                // is reached. trycounter limits this to setLenght + 1 passes, so a set made only
-                // of used types cannot loop forever.
-                while (trycounter <= setLenght && !foundGoodOne && previousGoalType != chal.challengeType)
+                // Steps forward through the set, wrapping to 0, until a type neither in
+                // challengesDone nor previousGoalType (checked as i = -1) is reached. trycounter
+                // limits this to setLenght + 1 passes, so a set made only of used types cannot
+                // loop forever.
+                while (trycounter <= setLenght && !foundGoodOne)
                 {
                     foundGoodOne = true;
-                    for (int i = 0, count = challengesDone.Count; i < count; i++)
+                    for (int i = -1, count = challengesDone.Count; i < count; i++)
                     {
-                        if (challengesDone[i] == chal.challengeType)
+                        if ((i < 0 ? previousGoalType : challengesDone[i]) == chal.challengeType)
                         {
                             setIndex++;
                             if (setIndex > setLenght - 1)
@@ -1073,6 +1074,7 @@ public class ChallengeUpdater
             int defenceModeChallengeIndex = 555;
             for (int w = ResLoad.instance.themeInfos[count].levels.Length, k = 0; k < w; k++)
             {
+                defenceModeChallengeIndex = 555;
                 ResLoad.MapLevelChallengeSet challengeSet = findChallengeSet(count, k);
 
                 for (int l = ResLoad.instance.themeInfos[count].levels[k].challengeBasedLevelSettings.Length, count2 = 0; count2 < l; count2++)
