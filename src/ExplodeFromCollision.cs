@@ -13,6 +13,7 @@ public class ExplodeFromCollision : MonoBehaviour {
 
     public bool explodingBarrel = true;
 	public int explosionEffectLevel = 1;
+	bool exploded;	// a second hit before the end-of-frame destroy finds it exploded
 	
 	void Start () {
 		objGloInf = GetComponent<ObjectGlobalInfo>();
@@ -47,6 +48,10 @@ public class ExplodeFromCollision : MonoBehaviour {
 	}
 	
 	void explodeObject() {
+		if (exploded) {
+			return;
+		}
+		exploded = true;
 		//This section below makes the explosion Effect - what level it will be depending on level of explosion
 		if (explosionEffectLevel == 1) {
 			GloFu.PlayEffectAsset(myTransform.position, ResLoad.instance.effAssets.boomEffect);

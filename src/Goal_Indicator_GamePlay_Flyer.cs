@@ -38,9 +38,9 @@ public class Goal_Indicator_GamePlay_Flyer : MonoBehaviour {
         myTransform.localPosition = localPos;
         myTransform.localScale = Vector3.Lerp(myTransform.localScale, targetScale, Time.deltaTime * 6);
 
-        // Only the x distance is checked. The Lerp approaches the target without reaching it
-        // exactly, so a 0.01 tolerance ends the flight.
-        if (Mathf.Abs(localPos.x - targetLocalPos.x) < .01f) {
+        // The Lerp approaches the target without reaching it exactly, so a 0.01 tolerance ends
+        // the flight.
+        if (Vector3.Distance(localPos, targetLocalPos) < .01f) {
             Destroy(gameObject);
         }
 	}

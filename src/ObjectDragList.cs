@@ -35,11 +35,12 @@ public class ObjectDragList
 
 	public void setNewTouch(Transform target, int fingerId, Vector3 startPos)
 	{
+		// An existing mouse entry is always released before a slot is filled, so a mouse drag
+		// cannot sit alongside a new touch, wherever it sits.
+		this.removeTouch(-2);
 		for (int i = 0; i < this.maxTouchCount; i++)
 		{
 			ObjectDragList.TouchInfo touchInfo = this.dragList[i];
-			// An existing mouse entry is always released before a slot is filled, so a mouse drag
-			// cannot sit alongside a new touch.
 			if (touchInfo.touchId == -2)
 			{
 				this.removeTouch(-2);

@@ -368,7 +368,7 @@ public class SlotMachine : MonoBehaviour
 		// After a while our pattern will have displaced enough that we are starting to reveal the bit that is supposed to form the seam when tiled, so our shader will wrap the pattern
 		// but the pattern is as high as it is wide so we need to adjust size of the offset by how many times the pattern should tile to fill the space
 
-		data.currentOffset.x += data.speed.x * tilingYMulti * Time.deltaTime;
+		data.currentOffset.x += data.speed.x * tilingXMulti * Time.deltaTime;
 		data.currentOffset.y += data.speed.y * tilingYMulti * Time.deltaTime;
 
 		// Now by applying a module we wrap the offset values to prevent them climbing too high for reducing a float value to "superfine" granular precision where if we keep climbing
