@@ -113,9 +113,12 @@ public class BoostInfoPanel : MonoBehaviour {
 			return;
 		}
 
-		// Always rebuilt from the selected character's boost info at index 0, so any character
-		// boost chosen earlier by selectBoost is replaced before the checks below run.
-		currentBoostButtonSelectionInfo.characterBoost = new boostTypeInfo(GlobalController.selectedCharacter.characterBoost,0);
+		// Rebuilt from the selected character's boost info at index 0 unless the selection already
+		// holds one of that character's boosts, which selectBoost may have chosen.
+		if(currentBoostButtonSelectionInfo.characterBoost == null || currentBoostButtonSelectionInfo.characterBoost.boostInfo != GlobalController.selectedCharacter.characterBoost)
+		{
+			currentBoostButtonSelectionInfo.characterBoost = new boostTypeInfo(GlobalController.selectedCharacter.characterBoost,0);
+		}
 		
 		// This branch runs only when no target button is recorded. Setting 2 refreshes the counter
 		// text without touching icon visibility, and setting 3 hides the icon and counter.

@@ -234,6 +234,22 @@ public class MenuTests
 		Assert.Equal("Scarf", boosts.textBoostName.text);
 	}
 
+	// A character with two boosts of its own: the second, once clicked, is the one the buttons and the upgrade take.
+	[Fact]
+	public void ASecondCharacterBoostStaysSelected()
+	{
+		build();
+		BoostInfo foxBoosts = GlobalController.selectedCharacter.characterBoost;
+		BoostInfo.Boost second = foxBoosts.boosts[0];
+		second.boostName = Loc.ID.boost_badgerdig;
+		foxBoosts.boosts = new[] { foxBoosts.boosts[0], second };
+		chooseFox();
+		click(panels.boostItemsPanel.GetChild(1));
+		Assert.Equal(("Badger Dig", Loc.ID.boost_badgerdig), (BoostInfoPanel.instance.textBoostName.text, GlobalController.currentCharacterBoost.boostName));
+		click(BoostInfoPanel.instance.unlockButton);
+		Assert.Equal(1, UnlockPanel.currentBoost.boostID);
+	}
+
 	[Fact]
 	public void J10_ChooseAndUnlockACharacter()
 	{
