@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The scenes the host registers: 0 the loader, "init" the main menu, built in code with the
-// inspector values the jobs need. The engine runs Awake after a builder returns.
+// inspector values the game needs. The engine runs Awake after a builder returns.
 public static class Scenes
 {
 	public static void register(bool network)

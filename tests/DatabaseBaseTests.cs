@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J5: DatabaseBase through a subclass of its caller's, on a temp file.
+// DatabaseBase through a subclass of its caller's, on a temp file.
 public class DatabaseBaseTests
 {
 	class ItemDatabase : DatabaseBase

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static MenuTests;
 
-// J14, J15: client events, the notification queue, and the scene's listeners: the feed and the energy counter's badge.
+// Client events, the notification queue, and the scene's listeners: the feed and the energy counter's badge.
 public class EventsTests
 {
 	static void clientEvent(string type, string arg2)
@@ -26,7 +26,7 @@ public class EventsTests
 		return n;
 	}
 
-	// A played event's summary (J14 from the server: NetworkTests): its feed entry goes when the summary closes.
+	// A played event's summary (client events from the server: NetworkTests): its feed entry goes when the summary closes.
 	[Fact]
 	public void APlayedEventsSummaryTakesItsFeedEntryAway()
 	{
@@ -61,7 +61,7 @@ public class EventsTests
 	}
 
 	[Fact]
-	public void J15_QueuedEventsReachTheirListenersAndTheBadgeShowsOnce()
+	public void QueuedEventsReachTheirListenersAndTheBadgeShowsOnce()
 	{
 		build();
 		NotificationEventDispatcher dispatcher = NotificationEventDispatcher.instance;

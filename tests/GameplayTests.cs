@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J22 gameplay pieces and J21 the in-level goal HUD, run by the engine stand-in; the test is the physics host.
+// Gameplay pieces and the in-level goal HUD, run by the engine stand-in; the test is the physics host.
 public class GameplayTests
 {
 	static GameObject Obj(string name, Vector3 pos, Transform parent = null)

@@ -6,7 +6,7 @@ using Xunit;
 using static MenuTests;
 using static Scenes;
 
-// J11-J13: levels, challenges and goals in the main menu's views.
+// Levels, challenges and goals in the main menu's views.
 public class GoalsTests
 {
 	static string text(InfoView info, int child)
@@ -24,7 +24,7 @@ public class GoalsTests
 	}
 
 	[Fact]
-	public void J11_ChooseALevelShowsItsNameAndStars()
+	public void ChooseALevelShowsItsNameAndStars()
 	{
 		build();
 		var completed = new System.Collections.Generic.List<DatabaseEscape.ChallengeValues>();
@@ -48,7 +48,7 @@ public class GoalsTests
 	}
 
 	[Fact]
-	public void J12_ChallengeSetsGoalViewsSkipAndLevelUp()
+	public void ChallengeSetsGoalViewsSkipAndLevelUp()
 	{
 		build();
 		ChallengeUpdater challenges = ChallengeUpdater.instance;
@@ -82,7 +82,7 @@ public class GoalsTests
 	}
 
 	[Fact]
-	public void J13_SkipAGoalForItsShareOfThePrice()
+	public void SkipAGoalForItsShareOfThePrice()
 	{
 		build();
 		achievements[1].score = 4f;	// hit 4 of 10 enemies: 10 x 0.6 = 6 diamonds

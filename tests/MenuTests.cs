@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 
-// J6-J10, J16-J20: the main menu the host starts (the example's scenes), its panels opened through
+// The main menu the host starts (the example's scenes), its panels opened through
 // MenuPanels, clicks through MouseDownMethodCall and the router. Its helpers serve the other menu tests.
 public class MenuTests
 {
@@ -91,7 +91,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_ShopSellsForDiamondsAndListsPacksFromEvents()
+	public void ShopSellsForDiamondsAndListsPacksFromEvents()
 	{
 		build();
 		ScoreCounter score = ScoreCounter.instance;
@@ -156,7 +156,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J7_StoreQueriesBuysAndConsumesThroughBillingUnpaid()
+	public void StoreQueriesBuysAndConsumesThroughBillingUnpaid()
 	{
 		build();
 		Prime31.InAppPurchase store = GlobalController.inAppPurchase;
@@ -177,7 +177,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J8_ZeroEnergyAdOfferWatchAndCancel()
+	public void ZeroEnergyAdOfferWatchAndCancel()
 	{
 		build();
 		Transform ad = sceneObject("AdPanel"), watch = ad.GetChild(0), cancel = ad.GetChild(1);
@@ -196,7 +196,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J9_BoostPanelSelectsAndChangesBoostsThroughUnlockPanel()
+	public void BoostPanelSelectsAndChangesBoostsThroughUnlockPanel()
 	{
 		build();
 		CharacterInfoAsset fox = GlobalController.selectedCharacter;
@@ -251,7 +251,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J10_ChooseAndUnlockACharacter()
+	public void ChooseAndUnlockACharacter()
 	{
 		build();
 		Transform fox = panels.characterSelect.transform.GetChild(0), badger = panels.characterSelect.transform.GetChild(1);
@@ -273,7 +273,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J16_CreditsShowTheVersionScrollOnceAndReturnToScreen12()
+	public void CreditsShowTheVersionScrollOnceAndReturnToScreen12()
 	{
 		build();
 		click(sceneObject("SettingsButton"));
@@ -295,7 +295,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J17_AnimatedMenuShowsHidesAndOpensItsPanels()
+	public void AnimatedMenuShowsHidesAndOpensItsPanels()
 	{
 		build();
 		AnimatedMenu menu = panels.menuScreens[4];
@@ -324,7 +324,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J18_PopupShowsItsTextsAndWaitsForTheClick()
+	public void PopupShowsItsTextsAndWaitsForTheClick()
 	{
 		build();
 		Popups popup = panels.popup;
@@ -352,7 +352,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J19_AccountRowsAndAHeldPressToDelete()
+	public void AccountRowsAndAHeldPressToDelete()
 	{
 		Engine.Reset();
 		AccountManager accounts = new GameObject("Accounts").AddComponent<AccountManager>();
@@ -392,7 +392,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J20_SlotMachineStopsOn45DegreesAndPays20Coins()
+	public void SlotMachineStopsOn45DegreesAndPays20Coins()
 	{
 		build();
 		SlotMachine slot = panels.tableMap.transform.GetChild(0).GetComponent<SlotMachine>();

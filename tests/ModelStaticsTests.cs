@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// J1/J6/J14: translations loaded from the shipped file; the time left of a client event and its dates.
+// Translations loaded from the shipped file; the time left of a client event and its dates.
 public class ModelStaticsTests
 {
 	[Fact]

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J2: the online start against the server stand-in on loopback, from scene 0 with the example's scenes.
+// The online start against the server stand-in on loopback, from scene 0 with the example's scenes.
 public class NetworkTests : IDisposable
 {
 	GameServer.Server s;
@@ -60,7 +60,7 @@ public class NetworkTests : IDisposable
 		return entries;
 	}
 
-	// J2 and J14: the host's client events reach a new and a returning player: the feed, its panels, the Easter base.
+	// The host's client events reach a new and a returning player: the feed, its panels, the Easter base.
 	[Fact]
 	public void ANewPlayerGetsAnAccountAfterThePuzzleAndTheClientEvents()
 	{

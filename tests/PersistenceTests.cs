@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J4: the player's data in DatabaseEscape's file, read back by the next start; ScoreCounter's rules.
+// The player's data in DatabaseEscape's file, read back by the next start; ScoreCounter's rules.
 public class PersistenceTests
 {
 	// What the game's startup does: the objects, then the loads once the DB thread is done.

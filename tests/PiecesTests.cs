@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The small J22 pieces, each run by the engine stand-in.
+// The small gameplay pieces, each run by the engine stand-in.
 public class PiecesTests
 {
 	public class Receiver : MonoBehaviour

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J1 and J3: the game started the way the host starts it, from scene 0 with the example's scenes, offline.
+// The game started the way the host starts it, from scene 0 with the example's scenes, offline.
 public class StartTests
 {
 	static bool run(Func<bool> condition)

@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// J23: the utilities' values, computed by their own code.
+// The utilities' values, computed by their own code.
 public class UtilityTests
 {
 	[Fact]
