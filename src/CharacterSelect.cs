@@ -105,11 +105,11 @@ public class CharacterSelect : MonoBehaviour
 		// needs at least one.
 		if(GlobalController.selectedCharacter.themeRestriction == selectedTheme.theme)
 	    {
-			base.transform.parent.GetComponent<CharacterPanel>().characterChanged(GlobalController.selectedCharacter);
+			transform.parent.GetComponent<CharacterPanel>().characterChanged(GlobalController.selectedCharacter);
 		}
 		else
 		{
-			base.transform.parent.GetComponent<CharacterPanel>().characterChanged(selectedTheme.characters[0]);
+			transform.parent.GetComponent<CharacterPanel>().characterChanged(selectedTheme.characters[0]);
 		}
 	}
 

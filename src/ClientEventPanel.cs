@@ -99,7 +99,7 @@ public class ClientEventPanel : MenuPanelBase
                         mdm.arg1 = ClientSideEvents.instance.registeredEvents[i].eventId.ToString();
                         // The reward layout is assumed to hold an item template at child 0 and the
                         // item container at child 1.
-                        RectTransform rt = (RectTransform)GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/RewardLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
+                        RectTransform rt = GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/RewardLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
                         descriptionText.gameObject.SetActive(false);
                         // The task line takes the event description, so the separate description
                         // text is hidden.
@@ -109,7 +109,7 @@ public class ClientEventPanel : MenuPanelBase
                         {
                             // Rewards of zero or less get no item, so a row may show one, two or
                             // three items.
-                            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+                            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
                             rewardItem.SetParent(rt.GetChild(1), false);
                             rewardItem.GetChild(1).GetChild(0).GetComponent<LocalizationUIElement>().text = ClientSideEvents.instance.registeredEvents[i].reward_koins.ToString();
                             rewardItem.GetChild(1).GetChild(1).GetComponent<Image>().sprite = GloFu.getMenuImage(ResLoad.EMenuImages.CURRENCY_Koin);
@@ -118,7 +118,7 @@ public class ClientEventPanel : MenuPanelBase
 
                         if (ClientSideEvents.instance.registeredEvents[i].reward_diamonds > 0)
                         {
-                            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+                            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
                             rewardItem.SetParent(rt.GetChild(1), false);
                             rewardItem.GetChild(1).GetChild(0).GetComponent<LocalizationUIElement>().text = ClientSideEvents.instance.registeredEvents[i].reward_diamonds.ToString();
                             rewardItem.GetChild(1).GetChild(1).GetComponent<Image>().sprite = GloFu.getMenuImage(ResLoad.EMenuImages.UI_DiamondIcon);
@@ -127,7 +127,7 @@ public class ClientEventPanel : MenuPanelBase
 
                         if (ClientSideEvents.instance.registeredEvents[i].reward_freeupgrades > 0)
                         {
-                            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+                            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
                             rewardItem.SetParent(rt.GetChild(1), false);
                             rewardItem.GetChild(1).GetChild(0).GetComponent<LocalizationUIElement>().text = ClientSideEvents.instance.registeredEvents[i].reward_freeupgrades.ToString();
                             rewardItem.GetChild(1).GetChild(1).GetComponent<Image>().sprite = GloFu.getMenuImage(ResLoad.EMenuImages.UI_Icon_Free_Upgrade);
@@ -146,7 +146,7 @@ public class ClientEventPanel : MenuPanelBase
                     }
                     else if (ClientSideEvents.instance.registeredEvents[i].eventType == (int)Gval.CLIENTSIDEEVENTS.FREE_UPGRADE)
                     {
-                        RectTransform adButtons = (RectTransform)GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/AdLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
+                        RectTransform adButtons = GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/AdLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
                         adButtons.GetChild(0).GetComponent<MouseDownMethodCall>().arg2 = Loc.ID.button_free_upgrade;
                         adButtons.GetChild(0).GetComponent<MouseDownMethodCall>().arg1 = ClientSideEvents.instance.registeredEvents[i].eventId.ToString();
                         adButtons.GetChild(1).GetComponent<MouseDownMethodCall>().arg2 = Loc.ID.button_free_upgrade;
@@ -187,10 +187,10 @@ public class ClientEventPanel : MenuPanelBase
         headerText.gameObject.SetActive(true);
         taskText.text = Loc.getString(Loc.ID.ui_text_completed);
         taskText.gameObject.SetActive(true);
-        RectTransform rt = (RectTransform)GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/RewardLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
+        RectTransform rt = GameObject.Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/RewardLayoutTemplate"), middleSection.position, middleSection.rotation, middleSection);
         if (koins > 0)
         {
-            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
             rewardItem.SetParent(rt.GetChild(1), false);
             // Unlike the daily-challenge rows, completed rows also turn on the item's first child.
             rewardItem.GetChild(0).gameObject.SetActive(true);
@@ -201,7 +201,7 @@ public class ClientEventPanel : MenuPanelBase
 
         if (diamonds > 0)
         {
-            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
             rewardItem.SetParent(rt.GetChild(1), false);
             rewardItem.GetChild(0).gameObject.SetActive(true);
             rewardItem.GetChild(1).GetChild(0).GetComponent<LocalizationUIElement>().text = diamonds.ToString();
@@ -211,7 +211,7 @@ public class ClientEventPanel : MenuPanelBase
 
         if (freeUpgrades > 0)
         {
-            Transform rewardItem = (Transform)GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
+            Transform rewardItem = GameObject.Instantiate(rt.GetChild(0), rt.GetChild(1).position, rt.GetChild(0).rotation);
             rewardItem.SetParent(rt.GetChild(1), false);
             rewardItem.GetChild(0).gameObject.SetActive(true);
             rewardItem.GetChild(1).GetChild(0).GetComponent<LocalizationUIElement>().text = freeUpgrades.ToString();

@@ -70,11 +70,11 @@ public static class DataUtils{
 		// The cast truncates toward zero; the sign was already written, so whole is never negative
 		// here.
 		int whole = (int)num;
-		float phalf = num - (float)whole;
+		float fraction = num - whole;
 		// Scales the fraction so its first digits become the integer part, e.g. 0.25 with 2
 		// decimals gives 25.
 		for(int i = 0; i < decimals; ++i){
-			phalf*=10;
+			fraction*=10;
 		}
 
 		//Whole
@@ -99,7 +99,7 @@ public static class DataUtils{
 			start = p;
 
 			// Truncates, so trailing digits are dropped and never rounded.
-			int decimalValue = (int)(phalf);
+			int decimalValue = (int)(fraction);
 
 			while(decimalValue >0){
 				buff[p++] = (char)(zero + decimalValue%10);
@@ -178,13 +178,13 @@ public static class DataUtils{
 		}
 		for (int i = 0; i < len; ++i) {
 			// Uses Unity's non-cryptographic generator and runs on the main thread only.
-			buff[i] = chars[(char)UnityEngine.Random.Range(0,chars.Length)];
+			buff[i] = chars[UnityEngine.Random.Range(0,chars.Length)];
 		}
 		return new string(buff,0,len);
 	}
 	public static void randomString(ref char[] arr,int len) {
 		for (int i = 0; i < len; ++i) {
-			arr[i] = chars[(char)UnityEngine.Random.Range(0,chars.Length)];
+			arr[i] = chars[UnityEngine.Random.Range(0,chars.Length)];
 		}
 	}
 
@@ -327,8 +327,7 @@ public static class DataUtils{
 		
 		protected override void ThreadFunction()
 		{
-			int tmp = DataUtils.solveSHA512Puzzle(chalStringB64,constString,baseString,max);
-			iters = tmp;
+			iters = DataUtils.solveSHA512Puzzle(chalStringB64,constString,baseString,max);
 		}
 	}
 

@@ -108,7 +108,7 @@ public class Goal_Progress_Indicator : MonoBehaviour {
                 scaleUp = false;
                 targetScale = originalScale;
             } else if (Vector3.Distance(myTransform.localScale, targetScale) < .01f) {
-                Transform fx = (Transform)Instantiate(ResLoad.instance.effAssets.goalBuff, myTransform.position, myTransform.rotation);
+                Transform fx = Instantiate(ResLoad.instance.effAssets.goalBuff, myTransform.position, myTransform.rotation);
                 fx.SetParent(myTransform);
                 fx.localScale = Vector3.one;
                 Destroy(fx.gameObject, 1);

@@ -198,7 +198,7 @@ public class Goal_flyer : MonoBehaviour {
                     if (bossGoalActive && i < 1) {
                         Gval.mainCamScript.icons.bossIcons.GetChild(0).gameObject.SetActive(true);
                         Gval.mainCamScript.icons.bossIcons.GetChild(1).gameObject.SetActive(true);
-                        Transform fx = (Transform)Instantiate(ResLoad.instance.effAssets.goalBuff, Gval.mainCamScript.icons.bossIcons.GetChild(0).position, Gval.mainCamScript.icons.bossIcons.GetChild(0).rotation);
+                        Transform fx = Instantiate(ResLoad.instance.effAssets.goalBuff, Gval.mainCamScript.icons.bossIcons.GetChild(0).position, Gval.mainCamScript.icons.bossIcons.GetChild(0).rotation);
                         fx.SetParent(Gval.mainCamScript.icons.bossIcons.GetChild(0));
                         fx.localScale = Vector3.one;
                         Destroy(fx.gameObject, 1);

@@ -35,7 +35,7 @@ public class Hunters_base : MonoBehaviour
 				baseCurrentModelState();
 				if (groundQuad != null)
 				{
-					UnityEngine.Object.Destroy(groundQuad);
+					Destroy(groundQuad);
 				}
 				checkIfBaseIsDestroyed();
 			}
@@ -51,7 +51,7 @@ public class Hunters_base : MonoBehaviour
 		{
 			ProgressPanelsV2.instance.tableMap.huntersBase.GetComponent<Hunters_base>().baseIsJustDestroyed = false;
 			foxGuide.instance.foxGuideEventReceivedTarget(Loc.ID.event_vault_explosion, string.Empty, null);
-			base.enabled = false;
+			enabled = false;
 		}
 	}
 
@@ -64,16 +64,15 @@ public class Hunters_base : MonoBehaviour
 			return;
 		}
 		ThemeInfo.Challenge achievement = ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase);
-		var num = (int)achievement.score - 1;
+		var lastHiddenIndex = (int)achievement.score - 1;
 		if (achievement.challengeType == Gval.CHALLENGETYPE.DestroyHunterBase)
 		{
 			// Targets with index above score - 1 stay active, the rest are hidden. With 4 targets
 			// and a score of 2, targets 0 and 1 are hidden and 2 and 3 stay visible, so the array
 			// is consumed from the top.
-			int num2 = targets.Length;
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < targets.Length; i++)
 			{
-				if (i > num)
+				if (i > lastHiddenIndex)
 				{
 					targets[i].gameObject.SetActive(true);
 				}
@@ -89,26 +88,25 @@ public class Hunters_base : MonoBehaviour
 	public void hitBase()
 	{
 		ThemeInfo.Challenge achievement = ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase);
-		var num = (int)achievement.score;
-		if (num < 0)
+		var targetIndex = (int)achievement.score;
+		if (targetIndex < 0)
 		{
-			num = 0;
+			targetIndex = 0;
 		}
 		// The score is clamped into the targets range, so a score past the last piece still maps
 		// to the last target instead of throwing.
-		if (num > targets.Length - 1)
+		if (targetIndex > targets.Length - 1)
 		{
-			num = targets.Length - 1;
+			targetIndex = targets.Length - 1;
 		}
 		// The score is bumped before the piece is destroyed, and the achievement is re-read so
 		// that completed reflects this hit.
 		ScoreCounter.instance.updateAchievement(Gval.CHALLENGETYPE.DestroyHunterBase, 1f, false);
 		achievement = ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase);
-		Vector3 vector = targets[num].position;
-		Transform transform = (Transform)UnityEngine.Object.Instantiate(ResLoad.instance.effAssets.BigboomEffect, targets[num].position, Quaternion.Euler(-90f, 0f, 0f));
-		GloFu.playAudioInSpot(targets[num].position, ResLoad.instance.returnAudioFile(ResLoad.SOUNDEFFCLIPS.game_effect_exprockhit), 1f);
-		UnityEngine.Object.Destroy(targets[num].gameObject);
-		NotificationEventDispatcher.instance.AddEventToNotificationEventList(Loc.ID.event_clientside, base.transform, 6.ToString(), "-555");
+		Instantiate(ResLoad.instance.effAssets.BigboomEffect, targets[targetIndex].position, Quaternion.Euler(-90f, 0f, 0f));
+		GloFu.playAudioInSpot(targets[targetIndex].position, ResLoad.instance.returnAudioFile(ResLoad.SOUNDEFFCLIPS.game_effect_exprockhit), 1f);
+		Destroy(targets[targetIndex].gameObject);
+		NotificationEventDispatcher.instance.AddEventToNotificationEventList(Loc.ID.event_clientside, transform, "6", "-555");
 		if (achievement.completed)
 		{
 			ProgressPanelsV2.instance.tableMap.huntersBase.GetComponent<Hunters_base>().baseIsJustDestroyed = true;
@@ -122,15 +120,15 @@ public class Hunters_base : MonoBehaviour
 		ThemeInfo.Challenge achievement = ScoreCounter.instance.getAchievement(Gval.CHALLENGETYPE.DestroyHunterBase);
 		// The same clamp as hitBase, so this yields the position of the piece the next hit will
 		// remove.
-		var num = (int)achievement.score;
-		if (num < 0)
+		var targetIndex = (int)achievement.score;
+		if (targetIndex < 0)
 		{
-			num = 0;
+			targetIndex = 0;
 		}
-		if (num > targets.Length - 1)
+		if (targetIndex > targets.Length - 1)
 		{
-			num = targets.Length - 1;
+			targetIndex = targets.Length - 1;
 		}
-		return targets[num].position;
+		return targets[targetIndex].position;
 	}
 }

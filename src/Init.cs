@@ -66,10 +66,10 @@ public class Init : MonoBehaviour
         // Get a child, that is the fill of the slider
         if (slider != null && slider.transform.childCount > 1)
         {
-            Transform g = slider.transform.GetChild(1);
-            if (g.childCount > 0)
+            Transform fillArea = slider.transform.GetChild(1);
+            if (fillArea.childCount > 0)
             {
-                sliderFill = g.GetChild(0);
+                sliderFill = fillArea.GetChild(0);
             }
         }
     }
@@ -141,7 +141,7 @@ public class Init : MonoBehaviour
         MainMenu.instance.StartCoroutine(MainMenu.instance.Startup_LoadDatabase(false));
         // Startup_LoadDatabase is expected to call loadDone(DatabaseLoaded). If it never does,
         // this loop never ends.
-        while ((int)currentProgress < (int)LoadProgress.DatabaseLoaded)
+        while (currentProgress < LoadProgress.DatabaseLoaded)
         {
             yield return null;
         }
@@ -190,7 +190,7 @@ public class Init : MonoBehaviour
                     float timeoutConnected = 4.2f;
                     // The wait for a connection is about 4.2 seconds of frame time, and it ends
                     // early once connected.
-                    while (timeoutConnected > 00)
+                    while (timeoutConnected > 0)
                     {
                         timeoutConnected -= Time.deltaTime;
                         yield return null;
@@ -203,7 +203,7 @@ public class Init : MonoBehaviour
                     if (Network.NetworkClient.instance.connected)
                     {
                         float timeoutAccountCreated = 5f;
-                        while ((int)currentProgress < (int)LoadProgress.AccountCreated && timeoutAccountCreated > 0)
+                        while (currentProgress < LoadProgress.AccountCreated && timeoutAccountCreated > 0)
                         {
                             // The account timeout only counts down while the solver is null, so
                             // the time spent solving is not counted toward the 5 seconds.
@@ -349,13 +349,13 @@ public class Init : MonoBehaviour
 
     public static bool gotGatewayWithRightVersion()
     {
-        int num = 0;
+        int gatewayCount = 0;
         if (DatabaseEscape.instance.listGateways != null)
         {
-            num = DatabaseEscape.instance.listGateways.Count;
+            gatewayCount = DatabaseEscape.instance.listGateways.Count;
         }
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < gatewayCount; i++)
         {
             PacketHandlerEscape.GatewayServerInfo gw = DatabaseEscape.instance.listGateways[i];
 

@@ -21,7 +21,7 @@ public class LevelPanel : MonoBehaviour
 	
     void Awake ()
 	{
-		this._transform = base.transform;
+		this._transform = transform;
 	}
 
 	void Start()

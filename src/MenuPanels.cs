@@ -31,7 +31,7 @@ public class MenuPanels : MonoBehaviour
 	{
 		if (isPanelActive(panel))
 			return;
-		GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Menu/Panels/" + panel));
+		GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/Menu/Panels/" + panel));
 		go.transform.SetParent(transform, false);
 		openTypes.Add(panel);
 		openPanels.Add(go.transform);

@@ -70,7 +70,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// starter pack type is 3 --  CLIENTSIDE Active starter pack notification
 		if (eventType == 3 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -104,7 +104,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// DailyEvent pack type is 4 --  CLIENTSIDE Active Daily event notification
 		else if (eventType == 4 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 
@@ -136,7 +136,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		else if (eventType == 0 ) {
 		
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -156,7 +156,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		else if (eventType == 1 ) {
 
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -173,7 +173,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			
 		else if (eventType == 5) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -205,7 +205,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 		else if (eventType == 6 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -223,7 +223,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// event pack type is 7 --  CLIENTSIDE Active event pack notification
 		else if (eventType == 7 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
@@ -253,7 +253,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		// event pack type is 8 --  CLIENTSIDE Active event pack notification
 		else if (eventType == 8 ) {
 			GameObject NotificationObject_tmp_obj =
-				(GameObject)Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
+				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {

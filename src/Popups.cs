@@ -24,7 +24,7 @@ public class Popups : MonoBehaviour
 
     void Awake()
     {
-        this._transform = base.transform;
+        this._transform = transform;
     }
 
 	// Use this for initialization

@@ -98,7 +98,7 @@ public class ShopPanel : MenuPanelBase
                 // item. It keeps the template's name, and its child 5 click handler is disabled.
                 if (i == ResLoad.instance.generalConfigsAsset.shopItems.Length - 1)
                 {
-                    RectTransform shopEntry = (RectTransform)Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
+                    RectTransform shopEntry = Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
                     shopEntry.SetParent(shopItemsLayout, false);
                     // Child 5 of the capacity entry stays visible but does not respond to clicks.
                     shopEntry.GetChild(5).GetComponent<MouseDownMethodCall>().enabled = false;
@@ -119,7 +119,7 @@ public class ShopPanel : MenuPanelBase
                 {
                     continue;
                 }
-                RectTransform shopEntry = (RectTransform)Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
+                RectTransform shopEntry = Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
                 shopEntry.SetParent(shopItemsLayout, false);
                 // The name is the item type string, which findOpeningPosition searches for, for
                 // example "KOIN".
@@ -191,13 +191,13 @@ public class ShopPanel : MenuPanelBase
             // TryParse leaves 0 when productId is not numeric. Matching is by the numeric value
             // against the config's shopItemID.
             int.TryParse(GlobalController.inAppPurchase.skuInfos[i].productId, out ProductIDINT);
-            if (ProductIDINT == (int)ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].shopItemID)
+            if (ProductIDINT == ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].shopItemID)
             {
                 if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.PACK)
                 {
                     continue;
                 }
-                RectTransform shopEntry = (RectTransform)Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
+                RectTransform shopEntry = Instantiate(shopItemTemplate, shopItemTemplate.position, shopItemTemplate.rotation);
                 shopEntry.SetParent(shopItemsLayout, false);
                 shopEntry.name = ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType.ToString();
                 shopEntry.GetChild(2).GetComponent<Image>().sprite = ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].getIcon_shop;
@@ -230,10 +230,9 @@ public class ShopPanel : MenuPanelBase
         // Clears any floating messages from a previous tap before a new one can appear.
         if (ProgressPanelsV2.instance.floatingTextHolder.childCount > 0)
         {
-            int childcount2 = ProgressPanelsV2.instance.floatingTextHolder.childCount;
             // Destroy is deferred, so children are still counted until the end of the frame.
             // Walking downward keeps each index valid either way.
-            for (int i = childcount2 - 1; i > -1; i--)
+            for (int i = ProgressPanelsV2.instance.floatingTextHolder.childCount - 1; i > -1; i--)
             {
                 Destroy(ProgressPanelsV2.instance.floatingTextHolder.GetChild(i).gameObject);
             }
@@ -246,7 +245,7 @@ public class ShopPanel : MenuPanelBase
         {
             // Hands off to the store and returns. Nothing is granted or saved in this method for a
             // store diamond purchase.
-            GlobalController.inAppPurchase.purchaseProduct(((int)ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].shopItemID).ToString());
+            GlobalController.inAppPurchase.purchaseProduct(ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].shopItemID.ToString());
             return;
         }
         else if (ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].itemType == GeneralConfigsAsset.SHOP_ITEM_TYPE.DIAMOND && !Settings.instance.features.inAppBilling)
@@ -329,7 +328,7 @@ public class ShopPanel : MenuPanelBase
 
                 // After a full refill, the entry shows the max label and a zero cost.
                 itemEntry.GetChild(4).GetChild(0).GetComponent<LocalizationUIElement>().text = Loc.getString(Loc.ID.ui_max);
-                itemEntry.GetChild(5).GetChild(0).GetChild(0).GetComponent<LocalizationUIElement>().text = 0.ToString();
+                itemEntry.GetChild(5).GetChild(0).GetChild(0).GetComponent<LocalizationUIElement>().text = "0";
                 ProgressPanelsV2.instance.updateEnergyValue();
             }
             else
@@ -436,7 +435,7 @@ public class ShopPanel : MenuPanelBase
 
     void parsePackItem(int eventIndex, int IAPItemIndex)
     {
-        RectTransform packEntry = (RectTransform)Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/ShopPackItemTemplate"), Vector3.zero, Quaternion.identity, shopItemsLayout);
+        RectTransform packEntry = Instantiate(Resources.Load<RectTransform>("Prefabs/Menu/Templates/ShopPackItemTemplate"), Vector3.zero, Quaternion.identity, shopItemsLayout);
         // The entry is named by eventId, and packItemBought finds it to remove it by this name.
         packEntry.name = ClientSideEvents.instance.registeredEvents[eventIndex].eventId.ToString();
         packEntry.GetChild(1).GetComponent<LocalizationUIElement>().text = Loc.getString((Loc.ID)ClientSideEvents.instance.registeredEvents[eventIndex].eventDescId);

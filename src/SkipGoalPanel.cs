@@ -38,7 +38,7 @@ public class SkipGoalPanel : MenuPanelBase
 	{
 		int completedGoals = 0;
 		List<int> levelGoals = new List<int> ();
-		ScoreCounter.instance.getLevelGoals (ThemeInfo.THEME.NONE, (short)0, (short)(ScoreCounter.instance.playerLevel.level), Gval.GLOBALTYPE.None, false, levelGoals);
+		ScoreCounter.instance.getLevelGoals (ThemeInfo.THEME.NONE, 0, (short)(ScoreCounter.instance.playerLevel.level), Gval.GLOBALTYPE.None, false, levelGoals);
 		for (int i = 0; i < levelGoals.Count; i++) 
 		{
 			if (ResLoad.instance.levelAchievements.achievements [levelGoals [i]].isCompleted_goal)

@@ -180,7 +180,7 @@ public class SlotMachine : MonoBehaviour
 				break;
 			}
 
-			Transform instance = Instantiate (rewardItem, rewardSlingers [slingerIndex].position, Quaternion.identity) as Transform;
+			Transform instance = Instantiate (rewardItem, rewardSlingers [slingerIndex].position, Quaternion.identity);
 			instance.GetComponent<Rigidbody> ().AddForce (rewardSlingers [slingerIndex].forward * slingSpeed, ForceMode.VelocityChange);
 			instance.GetComponent<Rigidbody> ().AddRelativeTorque (Random.Range (-10.0f, 10.0f), 0.0f, Random.Range (-50.0f, 50.0f), ForceMode.VelocityChange);
 
@@ -301,7 +301,7 @@ public class SlotMachine : MonoBehaviour
 							wheelTorgues [i] = 0.0f;
 							wheelsSpinning [i] = false;
 							rand = Random.Range (1, 8);
-							Debug.Log ("wheel " + ((int)(i + 1)) + " stopped spinning");
+							Debug.Log ("wheel " + (i + 1) + " stopped spinning");
 							currentWheel++;
 
 						} 
