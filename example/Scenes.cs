@@ -62,7 +62,7 @@ public static class Scenes
 			screen.panels = new Gval.MENUPANEL[0];
 			panels.menuScreens[i] = screen;
 		}
-		panels.menuScreens[1].panels = new[] { Gval.MENUPANEL.BoostPanel };
+		panels.menuScreens[(int)ProgressPanelsV2.MenuScreen.CharacterSelect].panels = new[] { Gval.MENUPANEL.BoostPanel };
 		// the HUD's counters open the shop at their entries (ShopPanel.startType)
 		panels.coinText = shopOpener("Coins", "0", canvas);
 		panels.diamondText = shopOpener("Diamonds", "1", canvas);

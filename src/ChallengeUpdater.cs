@@ -9,7 +9,6 @@ public class ChallengeUpdater
 	/// Sentinel challenge id for boss levels. Non-boss ids run from 1 upward, and any id above 6
 	/// (other than this one) means the level's goals are all done.
 	/// </summary>
-	[NonSerialized]
   public const int bossLevelChallengeId = 999999;
 	
     public static ChallengeUpdater instance;
@@ -27,13 +26,13 @@ public class ChallengeUpdater
     {
         ChallengeUpdater.instance = this;
 
-        int ThemeIndices = ResLoad.instance.themeInfos.Length;
+        int themeCount = ResLoad.instance.themeInfos.Length;
 
-        for (int i=0; i< ThemeIndices; i++)
+        for (int i=0; i< themeCount; i++)
         {
-            int LevelCount = ResLoad.instance.themeInfos[i].levels.Length;
+            int levelCount = ResLoad.instance.themeInfos[i].levels.Length;
 
-            for (int j = 0; j < LevelCount; j++ )
+            for (int j = 0; j < levelCount; j++ )
             {
                 // The fifth level of every theme (index 4) is the boss level and gets the boss
                 // sentinel id. All other levels start at challenge 1.
@@ -66,7 +65,7 @@ public class ChallengeUpdater
                 {
                     if (GlobalController.currentGameMode == GlobalController.GAMEMODE.GAMEMODE_EVENT)
                     {                       
-                        ProgressPanelsV2.instance.changeMenuScreen(0);
+                        ProgressPanelsV2.instance.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Map);
                         GlobalController.currentGameMode = GlobalController.GAMEMODE.GAMEMODE_NORMAL;
                     }
                     else
@@ -76,7 +75,7 @@ public class ChallengeUpdater
                     }
                     else
                     {
-                        ProgressPanelsV2.instance.changeMenuScreen(1);
+                        ProgressPanelsV2.instance.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.CharacterSelect);
                     }
                     // Cleared after every game-over continue, so a later screen does not trigger
                     // the level-up a second time.
@@ -162,17 +161,17 @@ public class ChallengeUpdater
             {               
                 if (ResLoad.instance.themeInfos[i].levels[j].restrictionValues.unlock_challengesCompleted <= ScoreCounter.instance.playerLevel.level)
                 {
-                    bool shouldCityconstructionBeOpened = true;
+                    bool shouldLevelBeOpened = true;
                     if (i > 0)
                     {
                         // (THEME)i without + 1 is the previous theme, since theme index n maps to
                         // THEME n + 1 elsewhere. A theme's levels open only after the boss of the
                         // theme before it is beaten. The first theme has no such gate.
-                        shouldCityconstructionBeOpened = checkBossLevelAlreadyCompleted((ThemeInfo.THEME)i);
+                        shouldLevelBeOpened = checkBossLevelAlreadyCompleted((ThemeInfo.THEME)i);
                     }
                     // Levels are never unlocked while in a multiplayer battle, even when the
                     // player level allows it.
-                    if (shouldCityconstructionBeOpened && GlobalController.currentGameMode != GlobalController.GAMEMODE.GAMEMODE_MULTIPLAYER_BATTLE)
+                    if (shouldLevelBeOpened && GlobalController.currentGameMode != GlobalController.GAMEMODE.GAMEMODE_MULTIPLAYER_BATTLE)
                         GloFu.unlockLevelDataSave(i, j);
                 }
             }
@@ -310,9 +309,7 @@ public class ChallengeUpdater
             string challengeNumber = Loc.getString(Loc.ID.ui_challenge) + " " + challengeSet.challengeId.ToString();
             infoView.updateChallengeStatus(challengeNumber);
 
-            int levelChallengeId = challengeSet.challengeId;
-
-            instance.populateChallengeLevelRandomGoals(levelChallengeId, challengeSet.challengeId, goalView);
+            instance.populateChallengeLevelRandomGoals(challengeSet.challengeId, challengeSet.challengeId, goalView);
             MainMenu.instance.mapPathController.updateStarCount((ThemeInfo.THEME)(GlobalController.currentThemeIndexValue + 1), GlobalController.currentLevelIndexValue + 1, challengeSet.challengeId);
             infoView.updateProgressLayout(1);
 
@@ -410,8 +407,8 @@ public class ChallengeUpdater
             instance.resetRandomGoalValues(goalView);
         }
 
-        string challengeId = Loc.getString(Loc.ID.ui_challenge) + " " + challengeSet.challengeId.ToString();
-        infoView.updateChallengeStatus(challengeId);
+        string challengeTitle = Loc.getString(Loc.ID.ui_challenge) + " " + challengeSet.challengeId.ToString();
+        infoView.updateChallengeStatus(challengeTitle);
 
         ProgressPanelsV2.instance.infoView.gameObject.SetActive(true);
     }
@@ -442,8 +439,8 @@ public class ChallengeUpdater
 
         if (!allGoalsCompleted)
         {
-            string challengeId = Loc.getString(Loc.ID.ui_boss) + " " + Loc.getString(Loc.ID.ui_challenge);
-            infoView.updateChallengeStatus(challengeId);
+            string challengeTitle = Loc.getString(Loc.ID.ui_boss) + " " + Loc.getString(Loc.ID.ui_challenge);
+            infoView.updateChallengeStatus(challengeTitle);
            
             if (ProgressPanelsV2.instance.currentMenuScreen == ProgressPanelsV2.MenuScreen.GameOver)
                 infoView.updateProgressLayout(2);
@@ -513,7 +510,7 @@ public class ChallengeUpdater
         allLevelGoals = ScoreCounter.instance.levelGoalIndexes;
 
         int numOfCompletedGoals = 0;
-		int numOfNotCompleted=-1;		
+		int firstNotCompletedIndex=-1;		
         int numGoals = allLevelGoals.Count;
 
         ScoreCounter.instance.currentRuntimeChallenges.Clear();
@@ -526,9 +523,9 @@ public class ChallengeUpdater
             {
                 numOfCompletedGoals++;
             }
-			else if (numOfNotCompleted == -1)
+			else if (firstNotCompletedIndex == -1)
             {
-                numOfNotCompleted = i;
+                firstNotCompletedIndex = i;
                 setRuntimeGoal(ResLoad.instance.levelAchievements.achievements[allLevelGoals[i]], true);
             }
             else
@@ -770,30 +767,30 @@ public class ChallengeUpdater
     }
 
     /// <summary>
-    /// Draws amountOfGoalsToRandom goals from randomChallengeSets[ChallengeSet]. It tries to keep
+    /// Draws amountOfGoalsToRandom goals from randomChallengeSets[challengeSetIndex]. It tries to keep
     /// goal types unique until the set has been cycled through once, then stores the result as the
     /// level's saved goal set.
     /// </summary>
-    public void GetSetChallenges(int amountOfGoalsToRandom, RectTransform goalview, int ChallengeSet)
+    public void GetSetChallenges(int amountOfGoalsToRandom, RectTransform goalview, int challengeSetIndex)
     {
         ScoreCounter.instance.currentRuntimeChallenges.Clear();
 		
         int curGoalCount = 1;
 
-        int setLenght = ResLoad.instance.generalConfigsAsset.randomChallengeSets[ChallengeSet].randomGoal.Length;
+        int setLength = ResLoad.instance.generalConfigsAsset.randomChallengeSets[challengeSetIndex].randomGoal.Length;
 
         Gval.CHALLENGETYPE previousGoalType = Gval.CHALLENGETYPE.NONE;
         List<Gval.CHALLENGETYPE> challengesDone = new List<Gval.CHALLENGETYPE>();
         while (curGoalCount <= amountOfGoalsToRandom)
         {
-            int setIndex = UnityEngine.Random.Range(0, setLenght);
+            int setIndex = UnityEngine.Random.Range(0, setLength);
             previousGoalType = Gval.CHALLENGETYPE.NONE;
-            ThemeInfo.Challenge chal = ResLoad.instance.generalConfigsAsset.randomChallengeSets[ChallengeSet].randomGoal[setIndex].challenge;
+            ThemeInfo.Challenge chal = ResLoad.instance.generalConfigsAsset.randomChallengeSets[challengeSetIndex].randomGoal[setIndex].challenge;
 
             // Once as many goals have been drawn as the set has entries, the uniqueness history is
             // cleared so drawing can go on. The last drawn type is kept in previousGoalType so the
             // next goal still does not repeat it straight away.
-            if (curGoalCount == setLenght)
+            if (curGoalCount == setLength)
             {
                 if (challengesDone.Count > 0)
                 {
@@ -808,9 +805,9 @@ public class ChallengeUpdater
                 bool foundGoodOne = false;
                 // Steps forward through the set, wrapping to 0, until a type neither in
                 // challengesDone nor previousGoalType (checked as i = -1) is reached. trycounter
-                // limits this to setLenght + 1 passes, so a set made only of used types cannot
+                // limits this to setLength + 1 passes, so a set made only of used types cannot
                 // loop forever.
-                while (trycounter <= setLenght && !foundGoodOne)
+                while (trycounter <= setLength && !foundGoodOne)
                 {
                     foundGoodOne = true;
                     for (int i = -1, count = challengesDone.Count; i < count; i++)
@@ -818,11 +815,11 @@ public class ChallengeUpdater
                         if ((i < 0 ? previousGoalType : challengesDone[i]) == chal.challengeType)
                         {
                             setIndex++;
-                            if (setIndex > setLenght - 1)
+                            if (setIndex > setLength - 1)
                             {
                                 setIndex = 0;
                             }
-                            chal = ResLoad.instance.generalConfigsAsset.randomChallengeSets[ChallengeSet].randomGoal[setIndex].challenge;
+                            chal = ResLoad.instance.generalConfigsAsset.randomChallengeSets[challengeSetIndex].randomGoal[setIndex].challenge;
                             foundGoodOne = false;
                         }
                     }
@@ -912,16 +909,16 @@ public class ChallengeUpdater
 
         ThemeInfo.Challenge[] goalArray = TempGoals.ToArray();
 
-        int index2 = 0;
+        int randomIndex = 0;
         if (goalArray.Length > 1)
         {
             // The int overload of Random.Range excludes its upper bound, so every pool entry from
             // 0 to Length - 1 can be drawn.
-            index2 = UnityEngine.Random.Range(0, goalArray.Length);
+            randomIndex = UnityEngine.Random.Range(0, goalArray.Length);
         }
         if (goalArray.Length > 0)
         {
-            ReturnGoal = goalArray[index2];
+            ReturnGoal = goalArray[randomIndex];
         }
         else
         {
@@ -937,36 +934,36 @@ public class ChallengeUpdater
     /// reward 2, and goal 10 gives 3 with reward 4. Other types scale with the goal count, so base
     /// 2.5 at goal 3 gives Ceil(7.5) = 8.
     /// </summary>
-    ThemeInfo.Challenge calcCorrectCompletionMax(ThemeInfo.Challenge chal, float baseValue, int currenGoalCount)
+    ThemeInfo.Challenge calcCorrectCompletionMax(ThemeInfo.Challenge chal, float baseValue, int currentGoalCount)
     {
         ThemeInfo.Challenge retChal = chal;
         if (chal.challengeType == Gval.CHALLENGETYPE.ComboCount)
         {
             retChal.score = 0;
-            if (currenGoalCount < 4)
+            if (currentGoalCount < 4)
             {
-                retChal.completionMax = currenGoalCount + 2;
+                retChal.completionMax = currentGoalCount + 2;
                 retChal.challengeCompletionReward = 1;
             }
-            else if (currenGoalCount < 7)
+            else if (currentGoalCount < 7)
             {
-                retChal.completionMax = currenGoalCount - 1;
+                retChal.completionMax = currentGoalCount - 1;
                 retChal.challengeCompletionReward = 2;
             }
-            else if (currenGoalCount < 10)
+            else if (currentGoalCount < 10)
             {
-                retChal.completionMax = currenGoalCount - 4;
+                retChal.completionMax = currentGoalCount - 4;
                 retChal.challengeCompletionReward = 3;
             }
             else
             {
-                retChal.completionMax = currenGoalCount - 7;
+                retChal.completionMax = currentGoalCount - 7;
                 retChal.challengeCompletionReward = 4;
             }
         }
         else
         {
-            retChal.completionMax = Mathf.Ceil(baseValue * currenGoalCount);
+            retChal.completionMax = Mathf.Ceil(baseValue * currentGoalCount);
             retChal.challengeCompletionReward = 0;
         }
 
@@ -1069,19 +1066,19 @@ public class ChallengeUpdater
     public void LEGACY_checkDefenceModeCatapultStatus()
     {
         int catapultDestroyed = 0;
-        for (int i = ResLoad.instance.themeInfos.Length, count = 0; count < i; count++)
+        for (int themeCount = ResLoad.instance.themeInfos.Length, themeIndex = 0; themeIndex < themeCount; themeIndex++)
         {
             int defenceModeChallengeIndex = 555;
-            for (int w = ResLoad.instance.themeInfos[count].levels.Length, k = 0; k < w; k++)
+            for (int levelCount = ResLoad.instance.themeInfos[themeIndex].levels.Length, levelIndex = 0; levelIndex < levelCount; levelIndex++)
             {
                 defenceModeChallengeIndex = 555;
-                ResLoad.MapLevelChallengeSet challengeSet = findChallengeSet(count, k);
+                ResLoad.MapLevelChallengeSet challengeSet = findChallengeSet(themeIndex, levelIndex);
 
-                for (int l = ResLoad.instance.themeInfos[count].levels[k].challengeBasedLevelSettings.Length, count2 = 0; count2 < l; count2++)
+                for (int settingCount = ResLoad.instance.themeInfos[themeIndex].levels[levelIndex].challengeBasedLevelSettings.Length, settingIndex = 0; settingIndex < settingCount; settingIndex++)
                 {
-                    if (ResLoad.instance.themeInfos[count].levels[k].challengeBasedLevelSettings[count2].gameMode == GlobalController.GAMEMODE.GAMEMODE_DEFENCE)
+                    if (ResLoad.instance.themeInfos[themeIndex].levels[levelIndex].challengeBasedLevelSettings[settingIndex].gameMode == GlobalController.GAMEMODE.GAMEMODE_DEFENCE)
                     {
-                        defenceModeChallengeIndex = count2;
+                        defenceModeChallengeIndex = settingIndex;
                     }
                 }
                 // A level counts as a destroyed base once its challenge id is past the defence
@@ -1140,11 +1137,11 @@ public class ChallengeUpdater
             // The levels still owed are the gap between the stored player level and the rebuilt
             // one.
             int updateAmount = ScoreCounter.instance.playerLevel.level - playerLevel;
-            for (int i = ScoreCounter.instance.playerLevel.level, count = 0; count < i; count++)
+            for (int count = ScoreCounter.instance.playerLevel.level, i = 0; i < count; i++)
             {
                 for (int j = 0; j < themeCount; j++)
                 {
-                    for (int k = ResLoad.instance.themeInfos[j].levels.Length, l = 0; l < k; l++)
+                    for (int levelCount = ResLoad.instance.themeInfos[j].levels.Length, l = 0; l < levelCount; l++)
                     {
                         ResLoad.MapLevelChallengeSet mapSet = instance.returnChallengeSet(j, l);
 
@@ -1275,11 +1272,11 @@ public class ChallengeUpdater
 
     public int LEGACY_getCorrectLevelAchievementId(Gval.CHALLENGETYPE chalType)
     {
-        for (int i = ResLoad.instance.levelAchievements.achievements.Length, count = 0; count < i; count++)
+        for (int count = ResLoad.instance.levelAchievements.achievements.Length, i = 0; i < count; i++)
         {
-            if (ResLoad.instance.levelAchievements.achievements[count].challengeType == chalType)
+            if (ResLoad.instance.levelAchievements.achievements[i].challengeType == chalType)
             {
-                return count;
+                return i;
             }
         }
 

@@ -157,7 +157,7 @@ public class CharacterSelect : MonoBehaviour
 			// Set Text
 			ProgressPanelsV2.instance.characterUnlockCostText.GetComponent<LocalizationUIElement>().text = GlobalController.selectedCharacter.costToUnlock.ToString();
 
-            progressPanels.changeMenuScreen(5);
+            progressPanels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.CharacterLocked);
 
 			// Delete any active goals
 			GoalUpdater.instance.delete();
@@ -199,7 +199,7 @@ public class CharacterSelect : MonoBehaviour
 				}
 			}
 
-			progressPanels.changeMenuScreen(1);
+			progressPanels.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.CharacterSelect);
             progressPanels.updateCharacterDisplay();
 
             ProgressPanelsV2.instance.infoView.updateGoals();

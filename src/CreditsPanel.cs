@@ -32,7 +32,7 @@ public class CreditsPanel : MenuPanelBase
     protected override void closeMe()
     {
         this.animatedMenuElement.hideAnimated();
-        ProgressPanelsV2.instance.changeMenuScreen(12);
+        ProgressPanelsV2.instance.changeMenuScreen((int)ProgressPanelsV2.MenuScreen.Settings);
     }
 
     protected override void destroyed()

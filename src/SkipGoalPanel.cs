@@ -48,7 +48,7 @@ public class SkipGoalPanel : MenuPanelBase
 		if (ScoreCounter.instance.playerLevel.level < rewardSlotCounter && completedGoals == levelGoals.Count)
 		{
 			//hide all goals
-			ProgressPanelsV2.instance.menuScreens [1].shownElements [2].hideImmediate ();
+			ProgressPanelsV2.instance.menuScreens [(int)ProgressPanelsV2.MenuScreen.CharacterSelect].shownElements [2].hideImmediate ();
 		}
 	}
 
