@@ -172,8 +172,6 @@ public abstract class DatabaseBase : MonoBehaviour {
 		int transactionLen = jobsWaiting_transaction.Count;
 		int len = jobsWaiting.Count;
 
-		int queriesDone = 0;
-
 		if(len != 0){
 			lock(jobsWaiting){
 				_jobs.AddRange(jobsWaiting);
@@ -204,7 +202,6 @@ public abstract class DatabaseBase : MonoBehaviour {
 
 				for(int t=0;t<transJobs.Length;++t){
 					Job job = transJobs[t];
-					queriesDone++;
 
 					//Are statements writes or reads. execute whichever fits
 					if(job.read){
@@ -264,7 +261,6 @@ public abstract class DatabaseBase : MonoBehaviour {
 
 		for(int i = 0; i < len;++i){
 			Job job = _jobs[i];
-			queriesDone++;
 
 			//Are statements writes or reads. execute whichever fits
 			lock(db.myLock){
@@ -600,7 +596,7 @@ public abstract class DatabaseBase : MonoBehaviour {
 		}
 		//Retun int16
 		public short readInt16(){
-			int val = SQLite.sqlite3_column_int32(ptr, c++);
+			int val = SQLite.sqlite3_column_int(ptr, c++);
 			// Clamps out-of-range column values to the short range instead of wrapping.
 			if(val > short.MaxValue){
 				val = short.MaxValue;
@@ -611,7 +607,7 @@ public abstract class DatabaseBase : MonoBehaviour {
 		}
 		//return int32
 		public int readInt32(){
-			int val = SQLite.sqlite3_column_int32(ptr, c++);
+			int val = SQLite.sqlite3_column_int(ptr, c++);
 			return val;
 		}
 
@@ -634,26 +630,26 @@ public abstract class DatabaseBase : MonoBehaviour {
 		public string readString(){
 			System.IntPtr utf8begin = SQLite.sqlite3_column_text(ptr, c);
 			int nbytes = SQLite.sqlite3_column_bytes(ptr,c++);
-			byte [] bytez = new byte[nbytes];
+			byte [] bytes = new byte[nbytes];
 			// A NULL column has no text pointer and reads as empty.
 			if(nbytes > 0){
-				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytes,0,nbytes);
 			}
 
-			return System.Text.Encoding.UTF8.GetString(bytez);
+			return System.Text.Encoding.UTF8.GetString(bytes);
 		}
 		//return  length + byte []
 		public byte[] readByteArray(){
 			// Reads through the text accessor, so a blob column is converted to text first.
 			System.IntPtr utf8begin = SQLite.sqlite3_column_text(ptr, c);
 			int nbytes = SQLite.sqlite3_column_bytes(ptr,c++);
-			byte [] bytez = new byte[nbytes];
+			byte [] bytes = new byte[nbytes];
 			// A NULL column has no text pointer and reads as empty.
 			if(nbytes > 0){
-				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytez,0,nbytes);
+				System.Runtime.InteropServices.Marshal.Copy(utf8begin,bytes,0,nbytes);
 			}
 
-			return bytez;
+			return bytes;
 		}
 		public void writeInt16(short value){
 			if( SQLite.sqlite3_bind_int(ptr, c++, value) != SQLite.SQLITE_OK){
@@ -683,14 +679,14 @@ public abstract class DatabaseBase : MonoBehaviour {
 		public void writeByteArray(byte [] value){
 			// -1 as the destructor asks SQLite to copy the data, so the managed array may move
 			// afterwards.
-			if( SQLite.sqlite3_bind_blob(ptr, c++, value, value.Length,(System.IntPtr)(-1)) != SQLite.SQLITE_OK){
+			if( SQLite.sqlite3_bind_blob(ptr, c++, value, value.Length,SQLite.SQLITE_TRANSIENT) != SQLite.SQLITE_OK){
 				errors = true;
 			}
 		}
 		public void writeString(string value){
 			// Byte count, not char count, since SQLite needs the UTF-8 length.
 			int byteCount = System.Text.Encoding.UTF8.GetByteCount(value);
-			if( SQLite.sqlite3_bind_text(ptr, c++, value, byteCount,(System.IntPtr)(-1)) != SQLite.SQLITE_OK){
+			if( SQLite.sqlite3_bind_text(ptr, c++, value, byteCount,SQLite.SQLITE_TRANSIENT) != SQLite.SQLITE_OK){
 				errors = true;
 			}
 		}

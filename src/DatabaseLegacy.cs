@@ -39,7 +39,7 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 		/// Starts at 20000 and increments before use, so generated ids begin at 20001, above the
 		/// named range.
 		/// </summary>
-		private static int idCounter = 20000;
+		private static int idCounter = idNamedEnd;
 
 		/*
 		 * Flag:
@@ -265,8 +265,6 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 		int transactionLen = listJobsWaiting_transaction.Count;
 		int len = listJobsWaiting.Count;
 
-		int queriesDone = 0;
-
 		if(len != 0){
 			lock(listJobsWaiting){
 				listCheckJobs.AddRange(listJobsWaiting);
@@ -295,7 +293,6 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 
 				for(int t=0;t<transJobs.Length;++t){
 					Job job = transJobs[t];
-					queriesDone++;
 					if(job.id > idMultistageEnd){
 
 						//Are statements writes or reads. execute whichever fits
@@ -325,7 +322,6 @@ public abstract class DatabaseLegacy : MonoBehaviour {
 		
 		for(int i = 0; i < len;++i){
 			Job job = listCheckJobs[i];
-			queriesDone++;
 
 			if(job.id > idMultistageEnd){
 

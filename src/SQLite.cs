@@ -16,7 +16,7 @@ public class SQLite {
 	public const int SQLITE_ROW = 100;
 	public const int SQLITE_DONE = 101;
 
-	static readonly IntPtr SQLITE_TRANSIENT = (IntPtr)(-1);
+	public static readonly IntPtr SQLITE_TRANSIENT = (IntPtr)(-1);
 
 	public IntPtr _conn = IntPtr.Zero;
 	public object myLock = new object();
@@ -32,7 +32,7 @@ public class SQLite {
 	[DllImport(lib)] public static extern int sqlite3_step(IntPtr stmt);
 	[DllImport(lib)] public static extern int sqlite3_finalize(IntPtr stmt);
 	[DllImport(lib)] public static extern long sqlite3_last_insert_rowid(IntPtr db);
-	[DllImport(lib, EntryPoint = "sqlite3_column_int")] public static extern int sqlite3_column_int32(IntPtr stmt, int iCol);
+	[DllImport(lib)] public static extern int sqlite3_column_int(IntPtr stmt, int iCol);
 	[DllImport(lib)] public static extern long sqlite3_column_int64(IntPtr stmt, int iCol);
 	[DllImport(lib)] public static extern double sqlite3_column_double(IntPtr stmt, int iCol);
 	[DllImport(lib)] public static extern IntPtr sqlite3_column_text(IntPtr stmt, int iCol);
