@@ -10,13 +10,11 @@ public static class Calculations
 	/// </summary>
 	public static float resolveTaxationCalculation( float caller_attitude, int caller_persuasion , float other_attitude, int other_persuasion, float modifier )
 	{
-		float r = 0;
-
 		//////////
 		/// variables
 		float caller_persuasion_calc = 0;
 		float other_persuasion_calc = 0;
-		float origin_16 = 0;
+		float callerShare = 0;
 
 		//////////
 		/// the attitudes
@@ -38,10 +36,8 @@ public static class Calculations
 
 		//////////
 		/// then calculate 
-		origin_16 = caller_persuasion_calc / (caller_persuasion_calc + other_persuasion_calc);
+		callerShare = caller_persuasion_calc / (caller_persuasion_calc + other_persuasion_calc);
 		
-		r = origin_16;
-
-		return r;
+		return callerShare;
 	}
 }

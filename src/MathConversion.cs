@@ -62,16 +62,16 @@ public static class Math2D {
 		float t2 = -1;
 		bool success = false;
 		//p = p0 + t*p0p1 = p2 + u*p2p3
-		float denominato = (b0 - b1) * (x0 - x1) - (y0 - y1) * (a0 - a1);
-		if (denominato == 0) {
+		float denominator = (b0 - b1) * (x0 - x1) - (y0 - y1) * (a0 - a1);
+		if (denominator == 0) {
 			//Lines are parallel
 		}else{
-			t1 = (a0 * (y1 - b1) + a1 * (b0 - y1) + x1 * (b1 - b0)) / denominato;
+			t1 = (a0 * (y1 - b1) + a1 * (b0 - y1) + x1 * (b1 - b0)) / denominator;
 			// edge trims both ends, e.g. edge 0.1 accepts only t in [0.1, 0.9]; negative edge
 			// widens the range.
 			success = isBetween(0+edge,t1,1-edge);
 			if(success){
-				t2 = (y1 * (x0 - a1) + b1 * (x1 - x0) + y0 * (a1 - x1)) / denominato;
+				t2 = (y1 * (x0 - a1) + b1 * (x1 - x0) + y0 * (a1 - x1)) / denominator;
 			}
 		}
 		

@@ -29,7 +29,7 @@ public class ObjectDragList
 		this.dragList = new ObjectDragList.TouchInfo[maxTouchCount];
 		for (int i = 0; i < maxTouchCount; i++)
 		{
-			this.dragList[i] = new ObjectDragList.TouchInfo(null, -1, 0f, Vector3.zero);
+			this.dragList[i] = new ObjectDragList.TouchInfo(null, badFingerId, 0f, Vector3.zero);
 		}
 	}
 
@@ -37,17 +37,17 @@ public class ObjectDragList
 	{
 		// An existing mouse entry is always released before a slot is filled, so a mouse drag
 		// cannot sit alongside a new touch, wherever it sits.
-		this.removeTouch(-2);
+		this.removeTouch(fingerIdMouse);
 		for (int i = 0; i < this.maxTouchCount; i++)
 		{
 			ObjectDragList.TouchInfo touchInfo = this.dragList[i];
-			if (touchInfo.touchId == -2)
+			if (touchInfo.touchId == fingerIdMouse)
 			{
-				this.removeTouch(-2);
+				this.removeTouch(fingerIdMouse);
 			}
 			// The first free slot is taken. When every slot is used, the touch is silently dropped
 			// and the count is unchanged.
-			if (touchInfo.touchId == -1)
+			if (touchInfo.touchId == badFingerId)
 			{
 				touchInfo.target = target;
 				touchInfo.touchId = fingerId;
@@ -120,7 +120,7 @@ public class ObjectDragList
 			this.target = null;
 			// Only the target and id are cleared. The times and positions are overwritten by the
 			// next setNewTouch.
-			this.touchId = -1;
+			this.touchId = badFingerId;
 		}
 	}
 }

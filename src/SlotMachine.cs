@@ -234,10 +234,10 @@ public class SlotMachine : MonoBehaviour
 		wheelsSpinning [0] = true;
 		wheelsSpinning [1] = true;
 		wheelsSpinning [2] = true;
-		float[] wheelTorgues = new float[3];
-		wheelTorgues [0] = 300.0f;
-		wheelTorgues [1] = 300.0f;
-		wheelTorgues [2] = 300.0f;
+		float[] wheelTorques = new float[3];
+		wheelTorques [0] = 300.0f;
+		wheelTorques [1] = 300.0f;
+		wheelTorques [2] = 300.0f;
 		Rigidbody[] wheels = new Rigidbody[3];
 		wheels [0] = wheel1;
 		wheels [1] = wheel2;
@@ -250,7 +250,7 @@ public class SlotMachine : MonoBehaviour
 		{
 			for (int i = 0; i < 3; i++) 
 			{
-				float change = wheelTorgues [i] * Time.deltaTime;
+				float change = wheelTorques [i] * Time.deltaTime;
 
 				wheels [i].rotation = wheels [i].rotation * Quaternion.Euler (change, 0, 0);
 			}	
@@ -264,18 +264,18 @@ public class SlotMachine : MonoBehaviour
 		{
 			for (int i = 0; i < 3; i++) 
 			{
-				float torgueLeft = wheelTorgues [i];
+				float torqueLeft = wheelTorques [i];
 
 				if (currentWheel == i) 
 				{
 
-					if (torgueLeft > 40) 
+					if (torqueLeft > 40) 
 					{
-						torgueLeft -= rand * Time.deltaTime * 20;
+						torqueLeft -= rand * Time.deltaTime * 20;
 
-						if (torgueLeft <= 40) 
+						if (torqueLeft <= 40) 
 						{
-							if (torgueLeft<10) torgueLeft = 10;
+							if (torqueLeft<10) torqueLeft = 10;
 
 							// calculate wheel rotation left to be used for next spin
 							Vector3 currentForward = wheels[i].transform.forward;
@@ -287,18 +287,18 @@ public class SlotMachine : MonoBehaviour
 							rotationLeft = 45 - (angle % 45);
 						}
 
-						wheelTorgues [i] = torgueLeft;
+						wheelTorques [i] = torqueLeft;
 					}
 
-					float change = torgueLeft * Time.deltaTime;
+					float change = torqueLeft * Time.deltaTime;
 
-					if (torgueLeft <= 40) 
+					if (torqueLeft <= 40) 
 					{
 						if (change > rotationLeft) 
 						{
 							change = rotationLeft;
 							rotationLeft = 0;
-							wheelTorgues [i] = 0.0f;
+							wheelTorques [i] = 0.0f;
 							wheelsSpinning [i] = false;
 							rand = Random.Range (1, 8);
 							Debug.Log ("wheel " + (i + 1) + " stopped spinning");
@@ -316,7 +316,7 @@ public class SlotMachine : MonoBehaviour
 				} 
 				else 
 				{
-					float change = wheelTorgues [i] * Time.deltaTime;
+					float change = wheelTorques [i] * Time.deltaTime;
 
 					wheels [i].rotation = wheels [i].rotation * Quaternion.Euler (change, 0, 0);
 				}
