@@ -14,7 +14,7 @@ public class BoostInfo : ScriptableObject {
  		public Transform boostModel;	//model that spins in the center of the screen as a boost result
 		public ParticleSystem boostBuff;	//particles when this boost is activated
 		public float unlockPrice;       //price to unlock this boost
-		public GGval.EeffectsClips audioClip;
+		public GGval.EEffectsClips audioClip;
 		public RestrictionValues restrictionValues;
 		
 		#region c'tor
@@ -32,7 +32,7 @@ public class BoostInfo : ScriptableObject {
 						Transform boostModel,			// model that does a pseudo spin in a boostTrigger
 						ParticleSystem boostBuff,		// particle effect that goes with a boost
 						float unlockPrice,				// price to unlock this boost
-						GGval.EeffectsClips audioClip)		// what clip to play when the boost is activated
+						GGval.EEffectsClips audioClip)		// what clip to play when the boost is activated
 		{
 			this.boostIsActive 	= boostIsActive;
 			this.triggerScore 	= triggerScore;

@@ -71,20 +71,18 @@ public class ClientEventPanel : MenuPanelBase
 
     protected override void setupInfo(string arg)
     {
-        int eventId;
+        int eventType;
         // A non-numeric argument leaves the panel unchanged, without even showing the background
         // or event image.
-        if (!int.TryParse(arg, out eventId))
+        if (!int.TryParse(arg, out eventType))
             return;
 
         int count = ClientSideEvents.instance.registeredEvents.Count;
         for (int i = 0; i < count; ++i)
         {
-            // Events are matched by eventType, not eventId, so the first registered event of that
-            // type wins.
-            if (eventId == ClientSideEvents.instance.registeredEvents[i].eventType)
+            // Events are matched by type, so the first registered event of that type wins.
+            if (eventType == ClientSideEvents.instance.registeredEvents[i].eventType)
             {
-                string text = Loc.getString((Loc.ID)ClientSideEvents.instance.registeredEvents[i].eventDescId);
                 eventImage.sprite = ResLoad.instance.getCorrectEventIcon((Gval.CLIENTSIDEEVENTS)ClientSideEvents.instance.registeredEvents[i].eventType);
                 MouseDownMethodCall mdm = this.acceptButton.GetComponent<MouseDownMethodCall>();
                 // Content is built only when the matched event is the one opened in the feed;
@@ -153,14 +151,14 @@ public class ClientEventPanel : MenuPanelBase
                         adButtons.GetChild(1).GetComponent<MouseDownMethodCall>().arg1 = ClientSideEvents.instance.registeredEvents[i].eventId.ToString();
                         // Both ad buttons share the same arg pair and get their availability set
                         // together.
-                        GloFu.SetAdsAvailabeUI(Gval.ADSUITYPE.FREE_UPGRADE, false, new Transform[] { adButtons.GetChild(0), adButtons.GetChild(1) }, 0);
+                        GloFu.SetAdsAvailableUI(Gval.ADSUITYPE.FREE_UPGRADE, false, new Transform[] { adButtons.GetChild(0), adButtons.GetChild(1) }, 0);
                         headerText.text = Loc.getString(Loc.ID.ui_free_upgrade);
                         taskText.text = Loc.getString(Loc.ID.ui_watchad_freeupgrade_desc);
                         taskText.gameObject.SetActive(true);
-                        Vector2 newAchorMin = this.acceptButton.parent.GetComponent<RectTransform>().anchorMin;
+                        Vector2 buttonRowAnchorMin = this.acceptButton.parent.GetComponent<RectTransform>().anchorMin;
                         // The task text's lower anchor is set to twice the button row's, e.g. 0.1
                         // becomes 0.2, lifting it clear of the ad buttons.
-                        taskText.GetComponent<RectTransform>().anchorMin = new Vector2(newAchorMin.x, newAchorMin.y * 2.0f);
+                        taskText.GetComponent<RectTransform>().anchorMin = new Vector2(buttonRowAnchorMin.x, buttonRowAnchorMin.y * 2.0f);
                         this.middleSection.gameObject.SetActive(true);
                         this.alternativeCancelButton.gameObject.SetActive(true);
                         adButtons.gameObject.SetActive(true);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public static class GGval
 {
-	public enum EeffectsClips { NONE }
+	public enum EEffectsClips { NONE }
 
 	public static List<AudioObject> audioObjects = new List<AudioObject>();
 }

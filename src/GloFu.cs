@@ -108,7 +108,7 @@ public static class GloFu
 	}
 
 	// The ad buttons from firstButton on react and look bright only while a rewarded video is ready.
-	public static void SetAdsAvailabeUI(Gval.ADSUITYPE adType, bool forceAvailable, Transform[] buttons, int firstButton)
+	public static void SetAdsAvailableUI(Gval.ADSUITYPE adType, bool forceAvailable, Transform[] buttons, int firstButton)
 	{
 		bool available = forceAvailable || Supersonic.Agent.isRewardedVideoAvailable();
 		for (int i = firstButton; i < buttons.Length; i++)

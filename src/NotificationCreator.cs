@@ -68,7 +68,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			return;
 		
 		// starter pack type is 3 --  CLIENTSIDE Active starter pack notification
-		if (eventType == 3 ) {
+		if (eventType == (int)Gval.CLIENTSIDEEVENTS.STARTER_PACK) {
 			GameObject NotificationObject_tmp_obj =
 				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
@@ -86,12 +86,12 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = "3";
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg2 = Loc.ID.button_openchest;
-				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString (3);
+				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString ((int)Gval.CLIENTSIDEEVENTS.STARTER_PACK);
 				NotificationObject_tmp_obj.GetComponent<NotificationObject> ().eventId = eventID;
 				NotificationObjectScript.selfDestruct = true;
 
 			} else {  //if the NotificationObject.prefab is ever diferent from the assumption that it has this script attached...
-				Destroy(NotificationObject_tmp_obj.gameObject);
+				Destroy(NotificationObject_tmp_obj);
 			}
 
 			//if there is no internet connection available on opening map for first time, then it wont be able to construct productitems.json also. So starter button will be missing
@@ -102,7 +102,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		}
 
 		// DailyEvent pack type is 4 --  CLIENTSIDE Active Daily event notification
-		else if (eventType == 4 ) {
+		else if (eventType == (int)Gval.CLIENTSIDEEVENTS.DAILYEVENT) {
 			GameObject NotificationObject_tmp_obj =
 				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
@@ -117,12 +117,12 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 				indicationMat.SetColor("_ColorAdd", new Color32(150,126,26,0));
 
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = eventType.ToString();
-				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString (4);
+				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString ((int)Gval.CLIENTSIDEEVENTS.DAILYEVENT);
 				NotificationObject_tmp_obj.GetComponent<NotificationObject> ().eventId = eventID;
 				NotificationObjectScript.selfDestruct = true;
 
 			} else {  //if the NotificationObject.prefab is ever diferent from the assumption that it has this script attached...
-				Destroy(NotificationObject_tmp_obj.gameObject);
+				Destroy(NotificationObject_tmp_obj);
 			}
 
 			//if there is no internet connection available on opening map for first time, then it wont be able to construct productitems.json also. So starter button will be missing
@@ -171,14 +171,12 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 		}
 			
-		else if (eventType == 5) {
+		else if (eventType == (int)Gval.CLIENTSIDEEVENTS.FREE_CHARACTER_UPGRADE) {
 			GameObject NotificationObject_tmp_obj =
 				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
-				int type = 0;
-				int.TryParse (arg2, out type);
 				NotificationObjectScript.indicationImage.sprite = ResLoad.instance.getCorrectEventIcon(Gval.CLIENTSIDEEVENTS.FREE_CHARACTER_UPGRADE);
 				NotificationObjectScript.indicationText.text = Loc.getString (Loc.ID.ui_free_upgrade);
 				NotificationObjectScript.selfDestruct = true;
@@ -209,8 +207,6 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
 
 			if (NotificationObjectScript != null) {
-				int type = 0;
-				int.TryParse (arg2, out type);
 				NotificationObjectScript.indicationImage.sprite = Resources.Load<Sprite>("Sprites/Goals/Goal_Icon_DefendCatapult");
 				NotificationObjectScript.indicationText.text = Loc.getString (Loc.ID.ui_text_huntersvaulthit);
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = eventType.ToString();
@@ -221,7 +217,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		}
 
 		// event pack type is 7 --  CLIENTSIDE Active event pack notification
-		else if (eventType == 7 ) {
+		else if (eventType == (int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_1) {
 			GameObject NotificationObject_tmp_obj =
 				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
@@ -236,7 +232,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = "3";
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg2 = Loc.ID.button_openchest;
-				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString (7);
+				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString ((int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_1);
 				NotificationObject_tmp_obj.GetComponent<NotificationObject> ().eventId = eventID;
 				NotificationObjectScript.selfDestruct = true;
 
@@ -251,7 +247,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 			}
 		}
 		// event pack type is 8 --  CLIENTSIDE Active event pack notification
-		else if (eventType == 8 ) {
+		else if (eventType == (int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_2) {
 			GameObject NotificationObject_tmp_obj =
 				Instantiate (Resources.Load<GameObject> ("Prefabs/Menu/Templates/NotificationObject"), obj.position, Quaternion.identity, obj); 
 			NotificationObject NotificationObjectScript = NotificationObject_tmp_obj.GetComponent<NotificationObject> ();
@@ -266,7 +262,7 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg1 = "3";
 				NotificationObject_tmp_obj.GetComponent<MouseDownMethodCall> ().arg2 = Loc.ID.button_openchest;
-				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString (8);
+				NotificationObjectScript.indicationText.text = ProgressPanelsV2.instance.getCorrectEventTranslationString ((int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_2);
 				NotificationObject_tmp_obj.GetComponent<NotificationObject> ().eventId = eventID;
 				NotificationObjectScript.selfDestruct = true;
 
@@ -297,9 +293,9 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 
 		// Badge pinned to the upper-right corner of the target's RectTransform; the target must be
 		// a UI element.
-		GameObject gameObject = GloFu.addExclamationPointAsChild(obj.GetComponent<RectTransform>(),TextAnchor.UpperRight, notificationSprite);
-		gameObject.AddComponent<NotificationObject>();
-		gameObject.GetComponent<NotificationObject> ().selfDestruct = true;
+		GameObject badge = GloFu.addExclamationPointAsChild(obj.GetComponent<RectTransform>(),TextAnchor.UpperRight, notificationSprite);
+		badge.AddComponent<NotificationObject>();
+		badge.GetComponent<NotificationObject> ().selfDestruct = true;
 
 		
 		//check how many similar objects we could have added
@@ -307,11 +303,11 @@ public class NotificationCreator : MonoBehaviour, IPointerClickHandler {
 		int totalChildCount = obj.childCount;
 		for (int i = 0; i < totalChildCount; i++) {
 
-			if (obj.GetChild (i).name == gameObject.name) {
+			if (obj.GetChild (i).name == badge.name) {
 				siblingCount++;
 				//if more than one is counted, one was already there, so destroy this attempt and quit this method
 				if (siblingCount > 1) {
-					Destroy (gameObject.gameObject);
+					Destroy (badge);
 					return;
 				}
 			}

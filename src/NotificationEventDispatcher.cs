@@ -57,8 +57,7 @@ public class NotificationEventDispatcher : MonoBehaviour {
 				}
 
 				if (checkpass) {
-					Notification_Event tmpList = NotificationEventsList [i];
-					returnList.Add(tmpList);
+					returnList.Add(NotificationEventsList [i]);
 					NotificationEventsList.RemoveAt (i);
 				}
 			}
@@ -74,23 +73,23 @@ public class NotificationEventDispatcher : MonoBehaviour {
 
 	//NOTIFICATION EVENT CLASS (can have parameters and arguments if needed.
 	public class Notification_Event {
-		public Notification_Event(int notificationEventId, Loc.ID Notification_Event_Type, Transform MonobehaviourScript, string arg){
+		public Notification_Event(int notificationEventId, Loc.ID Notification_Event_Type, Transform caller, string arg){
 			this.notificationEventId = notificationEventId;
 			this.Notification_Event_Type = Notification_Event_Type;
-			this.MonobehaviourScript = MonobehaviourScript;
+			this.caller = caller;
 			this.arg = arg;
 			arg2 = string.Empty;
 		}
-		public Notification_Event(int notificationEventId, Loc.ID Notification_Event_Type, Transform MonobehaviourScript, string arg, string arg2){
+		public Notification_Event(int notificationEventId, Loc.ID Notification_Event_Type, Transform caller, string arg, string arg2){
 			this.notificationEventId = notificationEventId;
 			this.Notification_Event_Type = Notification_Event_Type;
-			this.MonobehaviourScript = MonobehaviourScript;
+			this.caller = caller;
 			this.arg = arg;
 			this.arg2 = arg2;
 		}
 		public int notificationEventId;
 		public Loc.ID Notification_Event_Type;
-		public Transform MonobehaviourScript;
+		public Transform caller;
 		public string arg = null;
 		public string arg2 = null;
 	}
@@ -128,7 +127,7 @@ public class NotificationEventDispatcher : MonoBehaviour {
 		instance = this;
 	}
 
-	public void TriggerInstantIndictionEffect(Transform t, NotificationIndicator.NOTIFICATION_INDICATION_TYPE indicationType) {
+	public void TriggerInstantIndicationEffect(Transform t, NotificationIndicator.NOTIFICATION_INDICATION_TYPE indicationType) {
 
 		// Temporary component, removed again right after firing the effect once on t.
 		NotificationIndicator addedScript = t.gameObject.AddComponent<NotificationIndicator> ();

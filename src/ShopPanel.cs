@@ -317,11 +317,11 @@ public class ShopPanel : MenuPanelBase
                 return;
             }
             //Ceil will rond the number up to the next integer, for example 4.1 will be 5 and 42.7 will be 43
-            double amountRefil = System.Math.Ceiling((100f - ScoreCounter.instance.playerEnergy) / 10f);
-            if (ScoreCounter.instance.payWithDiamonds((int)(ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].costAmount * amountRefil)))
+            double amountRefill = System.Math.Ceiling((100f - ScoreCounter.instance.playerEnergy) / 10f);
+            if (ScoreCounter.instance.payWithDiamonds((int)(ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].costAmount * amountRefill)))
             {
                 GloFu.playAudioInSpot(GlobalController.activeCamera.position, ResLoad.instance.returnAudioFile(ResLoad.SOUNDEFFCLIPS.menu_fill_energy_full), 1f);
-                ScoreCounter.instance.playerEnergy += ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].gainAmount * (float)amountRefil;
+                ScoreCounter.instance.playerEnergy += ResLoad.instance.generalConfigsAsset.shopItems[itemIndex].gainAmount * (float)amountRefill;
 
                 Settings.setSettingUser(DatabaseEscape.KeyValueUser.energy, ScoreCounter.instance.playerEnergy.ToString("#.000"));
                 Settings.saveSettingsUserAsync();
@@ -371,12 +371,8 @@ public class ShopPanel : MenuPanelBase
         }
     }
 
-    /// <summary>
-    /// loadedPackItems is counted but not read afterwards.
-    /// </summary>
     void checkIfStartedPackAvailable()
     {
-        int loadedPackItems = 0;
         int clientSideEventsCount = ClientSideEvents.instance.registeredEvents.Count;
         for (int i = 0; i < clientSideEventsCount; i++)
         {
@@ -390,13 +386,11 @@ public class ShopPanel : MenuPanelBase
                     if (IAPIndex != -1)
                     {
                         parsePackItem(i, IAPIndex);
-                        loadedPackItems += 1;
                     }
                 }
                 else
                 {
                     parsePackItem(i, -1);
-                    loadedPackItems += 1;
                 }
             }
         }
@@ -405,14 +399,14 @@ public class ShopPanel : MenuPanelBase
     bool checkIfPack(int eventType)
     {
         // Only event types 3, 7 and 8 are treated as packs.
-        if (eventType == 3 || eventType == 7 || eventType == 8)
+        if (eventType == (int)Gval.CLIENTSIDEEVENTS.STARTER_PACK || eventType == (int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_1 || eventType == (int)Gval.CLIENTSIDEEVENTS.EVENT_PACK_2)
         {
             return true;
         }
         return false;
     }
 
-    int getIAPIndex(int ID)
+    int getIAPIndex(int eventType)
     {
         int skuInfosCount = GlobalController.inAppPurchase.skuInfos.Count;
         if (skuInfosCount < 1)
@@ -425,7 +419,7 @@ public class ShopPanel : MenuPanelBase
             int.TryParse(GlobalController.inAppPurchase.skuInfos[i].productId, out ProductIDINT);
             // Returns the first SKU whose numeric productId equals the event type, or -1 when none
             // matches or the list was empty.
-            if (ProductIDINT == ID)
+            if (ProductIDINT == eventType)
             {
                 return i;
             }
@@ -444,7 +438,7 @@ public class ShopPanel : MenuPanelBase
         int daysLeft; int hoursLeft; int minsLeft;
         // A countdown is shown only for eventType 3 and only when timeToEnd reports a remaining
         // time.
-        if (ClientSideEvents.instance.registeredEvents[eventIndex].eventType == 3 && ClientSideEvents.instance.registeredEvents[eventIndex].timeToEnd(out daysLeft, out hoursLeft, out minsLeft))
+        if (ClientSideEvents.instance.registeredEvents[eventIndex].eventType == (int)Gval.CLIENTSIDEEVENTS.STARTER_PACK && ClientSideEvents.instance.registeredEvents[eventIndex].timeToEnd(out daysLeft, out hoursLeft, out minsLeft))
         {
             packEntry.GetChild(7).GetComponent<LocalizationUIElement>().text = string.Format("{0}\n{1}d {2}h {3}m", Loc.getString(Loc.ID.ui_text_available), daysLeft, hoursLeft, minsLeft);
             packEntry.GetChild(7).gameObject.SetActive(true);
@@ -463,7 +457,7 @@ public class ShopPanel : MenuPanelBase
         }
 
         // A globalType of 0 means no item preview is shown on the pack.
-        if (ClientSideEvents.instance.registeredEvents[eventIndex].globalType != 0)
+        if (ClientSideEvents.instance.registeredEvents[eventIndex].globalType != (int)Gval.GLOBALTYPE.None)
         {
             tryFindItemType((Gval.GLOBALTYPE)ClientSideEvents.instance.registeredEvents[eventIndex].globalType, packEntry);
         }

@@ -142,10 +142,10 @@ public class EventsTests
 	public void IndicationPlaysTheTargetsAnimationAndWinsOverTheCreator()
 	{
 		build();
-		NotificationEventDispatcher.instance.TriggerInstantIndictionEffect(panels.coinText.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);	// nothing to play
+		NotificationEventDispatcher.instance.TriggerInstantIndicationEffect(panels.coinText.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);	// nothing to play
 		Animation energy = panels.energyText.gameObject.AddComponent<Animation>();
 		energy.clip = Resources.Load<AnimationClip>("Animations/TextScale");
-		NotificationEventDispatcher.instance.TriggerInstantIndictionEffect(energy.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);
+		NotificationEventDispatcher.instance.TriggerInstantIndicationEffect(energy.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);
 		Assert.True(energy.isPlaying);
 		Engine.Frame();
 		Assert.True(panels.coinText.GetComponent<NotificationIndicator>() == null && energy.GetComponent<NotificationIndicator>() == null);	// they were for once
@@ -155,7 +155,7 @@ public class EventsTests
 		NotificationEventDispatcher.instance.AddEventToNotificationEventList(Loc.ID.shop_energy_add_1, null);
 		Assert.True(energy.isPlaying);
 		Assert.Equal(0, badges(energy.transform));
-		NotificationEventDispatcher.instance.TriggerInstantIndictionEffect(energy.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);
+		NotificationEventDispatcher.instance.TriggerInstantIndicationEffect(energy.transform, NotificationIndicator.NOTIFICATION_INDICATION_TYPE.BUMP_SCALE);
 		Engine.Frame();
 		Assert.Same(own, energy.GetComponent<NotificationIndicator>());	// the target's own stays, the added one goes
 	}
