@@ -295,9 +295,6 @@ public class BoostInfoPanel : MonoBehaviour {
 			return;
 		}
 
-		Color disabled = new Color(1,1,1, .5f);
-		Color enabled = Color.white;
-		
 		// Four button states follow. An unlocked boost that is not at max shows the next level's
 		// price. A locked boost that is not at max shows the level 0 price. A locked boost at max
 		// shows the current level price. An unlocked boost at max shows MAX and disables the
@@ -528,11 +525,6 @@ public class BoostInfoPanel : MonoBehaviour {
 				currentBoostButtonSelectionInfo.generalBoost = bti;
 
 				currentBoostButtonSelectionInfo.boostButtonType = Gval.BOOSTTYPE.GENERALBOOST;
-
-				currentBoostButtonSelectionInfo.characterBoost = currentBoostButtonSelectionInfo.characterBoost;
-
-				currentBoostButtonSelectionInfo.generalBoost = bti;
-				   
 			}/// player already has a selection for a boost
 			else
 			{

@@ -42,14 +42,14 @@ public class CharacterPanel : MonoBehaviour {
 	void Awake () 
 	{
         // Instantaniate a new material so it doesnt affect the material asset itself
-        var meshRendererMaterial = upgradeCharacterButton.GetComponent<Image>().material;
-        upgradeCharacterButton.GetComponent<Image>().material = new Material(meshRendererMaterial);
+        var originalMaterial = upgradeCharacterButton.GetComponent<Image>().material;
+        upgradeCharacterButton.GetComponent<Image>().material = new Material(originalMaterial);
         upgradeCharacterButton.GetComponent<Image>().material.SetFloat("_grayscale", 0f);
 
         // The image under child 0, child 1 gets the same treatment and is greyed together with the
         // button.
-        meshRendererMaterial = upgradeCharacterButton.transform.GetChild(0).GetChild(1).GetComponent<Image>().material;
-        upgradeCharacterButton.transform.GetChild(0).GetChild(1).GetComponent<Image>().material = new Material(meshRendererMaterial);
+        originalMaterial = upgradeCharacterButton.transform.GetChild(0).GetChild(1).GetComponent<Image>().material;
+        upgradeCharacterButton.transform.GetChild(0).GetChild(1).GetComponent<Image>().material = new Material(originalMaterial);
         upgradeCharacterButton.transform.GetChild(0).GetChild(1).GetComponent<Image>().material.SetFloat("_grayscale", 0f);
 	}
 

@@ -35,9 +35,8 @@ public class CharacterSelect : MonoBehaviour
 		// Generic
 		ThemeInfo selectedTheme = ResLoad.instance.themeInfos[progressPanels.selectedThemeIndex];
 
-		// Despite its name, this flag means the current character is owned or free (cost 0). It is
-		// cleared at the end of each pass, so it never carries over.
-		bool isFirstUnlockedCharacter = false;
+		// Cleared at the end of each pass, so it never carries over.
+		bool isUnlockedOrFree = false;
 		
 		GloFu.destroyChildren(_transform);
 
@@ -51,7 +50,7 @@ public class CharacterSelect : MonoBehaviour
 			if (DatabaseEscape.instance.listUnlockedCharacters.Contains(selectedTheme.characters[character].myType)
 			    || selectedTheme.characters[character].costToUnlock == 0)
 			{
-				isFirstUnlockedCharacter = true;
+				isUnlockedOrFree = true;
 			}
 
             // Set name to characters type for tutorial reasons
@@ -60,7 +59,7 @@ public class CharacterSelect : MonoBehaviour
             // Set up the character thumbnail
 			thumbnailTransform.GetComponent<CharacterThumbnail>().setup(_transform.GetComponent<RectTransform>(), 
                                                                         selectedTheme.characters[character], 
-                                                                        isFirstUnlockedCharacter);
+                                                                        isUnlockedOrFree);
 	
             // Set parents
 			thumbnailTransform.SetParent(_transform, false);
@@ -69,13 +68,13 @@ public class CharacterSelect : MonoBehaviour
 			_transform.GetChild(character).GetComponent<Image>().sprite = selectedTheme.characters[character].card;
 
             // Instantaniate a new material so it doesnt affect the material asset itself
-            var meshRendererMaterial = _transform.GetChild(character).GetComponent<Image>().material;
+            var originalMaterial = _transform.GetChild(character).GetComponent<Image>().material;
             // Each card gets its own material copy, so greying one card leaves the others and the
             // asset untouched.
-            _transform.GetChild(character).GetComponent<Image>().material = new Material(meshRendererMaterial);
+            _transform.GetChild(character).GetComponent<Image>().material = new Material(originalMaterial);
 
             // If is the selected character
-			if(GlobalController.selectedCharacter == selectedTheme.characters[character] && isFirstUnlockedCharacter)
+			if(GlobalController.selectedCharacter == selectedTheme.characters[character] && isUnlockedOrFree)
 			{
                 _transform.GetChild(character).localScale = new Vector3(1.3f, 1.3f, 1.3f);
                 _transform.GetChild(character).GetComponent<Image>().material.SetFloat("_grayscale", 0f);
@@ -84,7 +83,7 @@ public class CharacterSelect : MonoBehaviour
 			{
 				_transform.GetChild(character).localScale = new Vector3(1f, 1f, 1f);
 
-				if (isFirstUnlockedCharacter)
+				if (isUnlockedOrFree)
 				{
 					_transform.GetChild(character).GetComponent<Image>().sprite = selectedTheme.characters[character].card;
 					_transform.GetChild(character).GetComponent<Image>().material.SetFloat("_grayscale", 0f);
@@ -96,7 +95,7 @@ public class CharacterSelect : MonoBehaviour
 				}
 			}
 
-			isFirstUnlockedCharacter = false;
+			isUnlockedOrFree = false;
 		}
 
 
