@@ -41,7 +41,7 @@ public class AIMover : MonoBehaviour {
 	}
 
 	// A point escapeDistance away on the ground, straight away from the threat; zero when there is none.
-	public Vector3 GetEscapeDirection(Transform threat) {
+	public Vector3 GetEscapePosition(Transform threat) {
 		if (threat == null) {
 			return Vector3.zero;
 		}

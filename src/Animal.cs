@@ -50,10 +50,10 @@ public class Animal : MonoBehaviour
 					StartCoroutine( myTransform.GetComponent<AIMover>().PathFindAndMoveToPosition ( target.position, Gval.MOVEMENTRESPONSE.PATHFOLLOWING ) );
 					break;
 			
-				// A zero vector from GetEscapeDirection means no escape point was found, so the
+				// A zero vector from GetEscapePosition means no escape point was found, so the
 				// animal keeps its reset, idle mover.
 				case MOVEMENTTYPE.ESCAPE:
-					Vector3 escapePosition = aiMover.GetEscapeDirection( Gval.player );
+					Vector3 escapePosition = aiMover.GetEscapePosition( Gval.player );
 					if (escapePosition != Vector3.zero)
 						StartCoroutine(myTransform.GetComponent<AIMover>().PathFindAndMoveToPosition(escapePosition, Gval.MOVEMENTRESPONSE.PATHFOLLOWING));
 					break;

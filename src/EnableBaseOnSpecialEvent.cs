@@ -37,8 +37,8 @@ public class EnableBaseOnSpecialEvent : MonoBehaviour
         
         // Every direct child is set, so with no active Easter event, or an empty list, all
         // children are hidden.
-        eventCount = transform.childCount;
-        for (int i = 0; i < eventCount; i++)
+        int childCount = transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             myTransform.GetChild(i).gameObject.SetActive(baseEnabled);
         }

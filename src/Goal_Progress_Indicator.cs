@@ -42,17 +42,15 @@ public class Goal_Progress_Indicator : MonoBehaviour {
             completionValue = ResLoad.instance.findCharacterInfoAsset(challenge.targetID).costToUnlock;
             updateIcon = true;
         } else if (challenge.challengeType == Gval.CHALLENGETYPE.UnlockBoost) {
-            int boostLvl = 0;
-            boostLvl = ResLoad.instance.findBoostInfoAsset(Gval.GLOBALTYPE.None).globalTypeToIndex(challenge.targetID);
-            completionValue = ResLoad.instance.findBoostInfoAsset(Gval.GLOBALTYPE.None).boosts[boostLvl].boostLevels[0].unlockPrice;
+            int boostIndex = ResLoad.instance.findBoostInfoAsset(Gval.GLOBALTYPE.None).globalTypeToIndex(challenge.targetID);
+            completionValue = ResLoad.instance.findBoostInfoAsset(Gval.GLOBALTYPE.None).boosts[boostIndex].boostLevels[0].unlockPrice;
             updateIcon = true;
         } else if (challenge.challengeType == Gval.CHALLENGETYPE.UpgradeBoost) {
-            int boostLvl = 0;
-            boostLvl = ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).globalTypeToIndex(challenge.targetID);
+            int boostIndex = ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).globalTypeToIndex(challenge.targetID);
             // Without a next level, completionValue stays 0, so any positive coin-plus-score total
             // counts as affordable.
-            if (ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).boosts[boostLvl].hasNextLvl) {
-                completionValue = ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).boosts[boostLvl].nextLvl.unlockPrice;
+            if (ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).boosts[boostIndex].hasNextLvl) {
+                completionValue = ResLoad.instance.findBoostInfoAsset(challenge.charRestriction).boosts[boostIndex].nextLvl.unlockPrice;
             }
 
             updateIcon = true;

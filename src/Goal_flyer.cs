@@ -80,8 +80,7 @@ public class Goal_flyer : MonoBehaviour {
             Vector3 parentTargetpos = new Vector3(GetComponent<RectTransform>().position.x, GetComponent<RectTransform>().position.y*-1, goalParent.GetComponent<RectTransform>().position.z);
             goalParent.GetComponent<RectTransform>().position = Vector3.Lerp(goalParent.GetComponent<RectTransform>().position, parentTargetpos, Time.deltaTime * 4);
 
-            int centerPos = goalMaxCount;
-            for (int k = 0; k < centerPos; k++) {
+            for (int k = 0; k < goalMaxCount; k++) {
                 RectTransform temp = goalLayouter.GetChild(k).GetChild(0).GetComponent<RectTransform>();
                 RectTransform temp2 = temp.GetChild(0).GetComponent<RectTransform>();
                 temp2.position = new Vector3(temp2.position.x, temp.position.y, temp2.position.z);

@@ -71,7 +71,7 @@ public class PiecesTests
 		go.SetActive(false);
 		go.transform.position = new Vector3(1, 1, 1);
 		var line = go.AddComponent<LineRenderer>();
-		go.AddComponent<CS.Test.Teeest1>().target = target;
+		go.AddComponent<CS.Test.LineToTarget>().target = target;
 		go.SetActive(true);
 		Assert.Equal(new Vector3(1, 1, 1), line.GetPosition(0));
 		Assert.Equal(new Vector3(3, 4, 5), line.GetPosition(1));

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace CS.Test {
 
-    public class Teeest1 : MonoBehaviour {
+    public class LineToTarget : MonoBehaviour {
 
         public Transform target;
         public Transform target2;
